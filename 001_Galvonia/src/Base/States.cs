@@ -1,0 +1,8 @@
+namespace Galvonia.Base
+{
+    public enum States
+    {
+        Loaded,
+        Unloaded
+    };
+}

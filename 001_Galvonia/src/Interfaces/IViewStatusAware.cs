@@ -1,0 +1,8 @@
+namespace Galvonia.Interfaces
+{
+    public interface IViewStatusAware
+    {
+        void Load();
+        void UnLoad();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Galvonia.Mediator
+{
+    public enum BaseMediatorMessages
+    {
+        OnVisualStateChange,
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+namespace Galvonia.Infrastructure
+{
+   public class ConcurrentList<T> : List<T>
+   {
+      /// <summary>
+      /// Lock the list when adding new items to allow concurrency.
+      /// </summary>
+      private readonly object _locker = new object();
+
+      public ConcurrentList()
+      {
+         
+      }
+
+      public ConcurrentList(IEnumerable<T> i_list)
+      {
+         AddRange(i_list);
+      }
+
+      /// <summary>
+      /// Add a collection to the list
+      /// </summary>
+      public new void AddRange(IEnumerable<T> i_list)
+      {
+         lock (_locker)
+            base.AddRange(i_list);
+      }
+
+      /// <summary>
+      /// Add a single item to the list (if it doesn't already exist)
+      /// </summary>
+      public new bool Add(T i_item)
+      {
+         if (!Contains(i_item))
+         {
+            lock (_locker)
+            {
+               base.Add(i_item);
+               return true;
+            }
+         }
+         return false;
+      }
+
+      /// <summary>
+      /// Remove a particular item from the list
+      /// </summary>
+      public new bool Remove(T i_item)
+      {
+         if(!Contains(i_item))
+            return false;
+         else
+         {
+            lock (_locker)
+            {
+               base.Remove(i_item);
+               return true;
+            }
+         }
+      }
+   }
+}

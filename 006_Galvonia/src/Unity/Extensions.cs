@@ -1,0 +1,26 @@
+using Microsoft.Practices.Unity;
+using Galvonia.UnityBootstrap;
+
+namespace Galvonia.Unity
+{
+    public static class Extensions
+    {
+        /// <summary>
+        /// Returns the proper LifetimeManager for this attribute
+        /// </summary>
+        public static LifetimeManager GetLifetimeManager(this Galvonia.UnityBootstrap.Unity attribute)
+        {
+            LifetimeManager mgr = null;
+            switch (attribute.Lifetime)
+            {
+                case UnityLifetime.PerResolve:
+                    mgr = new TransientLifetimeManager();
+                    break;
+                case UnityLifetime.Singleton:
+                    mgr = new ContainerControlledLifetimeManager();
+                    break;
+            }
+            return mgr;
+        }
+    }
+}

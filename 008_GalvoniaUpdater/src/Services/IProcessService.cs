@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Galvonia.Updater.Services
+{
+    public interface IProcessService
+    {
+        Process TargetAppToUpdate { get; set; }
+    }
+}

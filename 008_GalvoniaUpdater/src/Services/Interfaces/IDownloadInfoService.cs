@@ -1,0 +1,11 @@
+using Galvonia.Updater.Models;
+using Galvonia.Updater.Models.XmlSerialize;
+using System.Threading.Tasks;
+
+namespace Galvonia.Updater.Services.Interfaces
+{
+    public interface IDownloadInfoService
+    {
+        Task<XmlDownloadInfo> Get(XmlUpdate i_UpdateFile, IUpdateObject i_OriginatingUpdateObject);
+    }
+}

@@ -1,0 +1,12 @@
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+using Galvonia.Updater.Models;
+using Galvonia.Updater.Models.XmlSerialize;
+
+namespace Galvonia.Updater.Services.Interfaces
+{
+    public interface IPatchDownloadService
+    {
+        Task Download(UpdateFileViewModel i_UpdateFileViewModel);
+    }
+}

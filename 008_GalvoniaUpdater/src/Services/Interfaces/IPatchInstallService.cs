@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using Galvonia.Updater.Models;
+
+namespace Galvonia.Updater.Services.Interfaces
+{
+    public interface IPatchInstallService
+    {
+        Task Install(UpdateFileViewModel i_UpdateFileViewModel);
+    }
+}

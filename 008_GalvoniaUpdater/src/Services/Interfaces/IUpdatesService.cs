@@ -1,0 +1,17 @@
+using System.Collections.Concurrent;
+using System.Threading.Tasks;
+using Galvonia.Updater.Models;
+using Galvonia.Updater.Models.XmlSerialize;
+using System.Collections.Generic;
+
+namespace Galvonia.Updater.Services.Interfaces
+{
+    public interface IUpdatesService
+    {
+        Task<List<UpdateFileViewModel>> GetList(ICoreSettings i_Settings);
+
+        Task DownloadAndInstallUpdate(UpdateFileViewModel i_UpdateFileViewModel);
+
+        Task<bool> IsUpdatesAvailable(ICoreSettings i_CoreSettings);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Beehive.Models
+{
+    public class BuildBranch
+    {
+        public string Type => "Release";
+    }
+}

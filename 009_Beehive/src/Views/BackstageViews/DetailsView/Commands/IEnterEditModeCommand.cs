@@ -1,0 +1,18 @@
+namespace Beehive.Views.BackstageViews.DetailsView.Commands {
+	using System;
+
+	using Galvonia.Base;
+	using Galvonia.Commands;
+	using Galvonia.UnityBootstrap;
+
+	[Unity(Type = UnityType.Auto)]
+	public interface IEnterEditModeCommand {
+		DynamicViewModelBase ViewModel { get; set; }
+
+		void ExecuteCommand();
+
+		bool CanExecuteCommand();
+
+		RelayCommand Wire(object i_Vm);
+	}
+}

@@ -1,0 +1,42 @@
+using Beehive.Interfaces;
+using Beehive.Utilities;
+using Beehive.Views.BackstageViews.BrowserView.ViewModel;
+using Beehive.Views.BackstageViews.DetailsView.Commands;
+using Galvonia.Base;
+using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.View.Embedded;
+using Honeycomb.Sdk.v1_0.Adapter.Service;
+using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
+using Beehive.Views.BackstageViews.BrowserView.Models;
+
+
+namespace Beehive.Views.BackstageViews.DetailsView
+{
+	public class DetailsViewModelHome : DetailsViewModel
+	{
+		#region constructor
+
+		public DetailsViewModelHome() 
+		{
+		}
+
+		public DetailsViewModelHome(IHoneycombContainer i_Container, INavigationManager i_NavigationManager, 
+		                            ICopyIdToClipboardCommand i_CopyIdToClipboardCommand, 
+		                            IExecuteItemCommand i_ExecuteItemCommand, 
+		                            IEnterEditModeCommand i_EnterEditModeCommand, 
+		                            IUpdateNodeNameCommand i_UpdateNodeNameCommand, 
+		                            IDeleteProductCommand i_DeleteProductCommand, 
+		                            ISetThumbnailCommand i_SetThumbnailCommand) : base(i_Container, i_NavigationManager, i_CopyIdToClipboardCommand, i_ExecuteItemCommand, i_EnterEditModeCommand, i_UpdateNodeNameCommand, i_DeleteProductCommand, i_SetThumbnailCommand)
+		{
+		}
+		
+		public override void Load()
+		{
+		}
+
+		public override void UnLoad() 
+		{
+		}
+		#endregion
+    }
+}

@@ -1,0 +1,11 @@
+using WpfWebUpdaterMVVM.AppSettings.Models;
+
+namespace Beehive.Views.BackstageViews.GeneralOptionsView.Design
+{
+	public class DesignGeneralOptionsViewModel : GeneralOptionsViewModel
+	{
+		public DesignGeneralOptionsViewModel()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Beehive.Views.BackstageViews.GeneralOptionsView {
+	public enum SettingScopesTypes {
+		System,
+		User,
+		Custom
+	}
+}

@@ -1,0 +1,11 @@
+namespace Beehive.Views.BackstageViews.SettingsView.Design
+{
+    public class DesignSettingsViewModel : SettingsViewModel
+    {
+        public DesignSettingsViewModel()
+        {
+
+        }
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace Beehive.Views.BackstageViews.WorkflowInfoWindow.Design
+{
+    public class DesignWorkflowInfoWindowViewModel : WorkflowInfoWindowViewModel
+    {
+        public DesignWorkflowInfoWindowViewModel()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Beehive.Views.MainView.Design
+{
+    public class DesignMainViewModel : MainViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Beehive.Views.SystemTrayLoginWindow.Design
+{
+    public class DesignSystemTrayLoginWindowViewModel : SystemTrayLoginWindowViewModel
+    {
+        public DesignSystemTrayLoginWindowViewModel()
+        {
+        }
+    }
+} 

@@ -1,0 +1,4 @@
+namespace Garrolor.Help.View.Views.HelpView
+{
+    public enum ViewHelpType { ChmHelp, HtmlHelp }
+}

@@ -1,0 +1,7 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Security
+{
+    public interface ISecurityTokenHasImage : ISecurityToken
+    {
+        object Image { get; set; }
+    }
+}

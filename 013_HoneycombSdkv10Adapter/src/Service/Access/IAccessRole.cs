@@ -1,0 +1,7 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Service.Access
+{
+    public interface IAccessRole
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Service.Nodes
+{
+    using Access;
+
+    public interface IEditableAccessControlRole : INode
+    {
+        AccessControlRoleSet RoleSecurity { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Service.Nodes
+{
+    public interface IParentService : INode
+    {
+        IServiceCRUDable ParentService { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml;
+
+namespace SimplePlanXmlFile.Construction {
+	public class OffsetPlane : ConstructedFeature {
+		public OffsetPlane(PCDLRN.Command i_Visitable, XmlWriter i_XmlWriter) : base(i_Visitable, i_XmlWriter) {
+			Visitable = i_Visitable;
+		}
+
+		public override string GetXmlType() {
+			return "offsetPlane";
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using PCDLRN;
+using System.Globalization;
+using System.Xml;
+
+namespace SimplePlanXmlFile.Dimensions
+{
+    public class LegacyCoaxiality : Dimension
+    {
+        public LegacyCoaxiality(Command i_Visitable, XmlWriter i_XmlWriter)
+            :base(i_Visitable, i_XmlWriter)
+        {
+            Visitable = i_Visitable;
+        }
+
+        public override void ToPlanXml()
+        {
+            WriteDimensionStartElement("coaxiality");
+
+            Writer.WriteStartElement("featureId");
+            Writer.WriteAttributeString("value", Visitable.DimensionCommand.Feat1);
+            Writer.WriteEndElement();
+
+            Writer.WriteStartElement("PTol");
+            Writer.WriteAttributeString("value", Visitable.DimensionCommand.Plus.ToString(CultureInfo.InvariantCulture));
+            WriteTolUnitsAttribute();
+            Writer.WriteEndElement();
+
+            WriteGuid();
+            Writer.WriteEndElement();
+        }
+    }
+}
