@@ -6,7 +6,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 #endregion
 
@@ -21,12 +22,17 @@ namespace Galvonia.UnityBootstrap {
 
     public enum UnityLifetime {
         Singleton,
-        Transient
+        Transient,
+        PerResolve
     }
 
     public enum UnityType {
         Class,
-        Interface
+        Interface,
+        /// <summary>Registered as a class or as an interface, as the type is; with the attribute's lifetime.</summary>
+        Auto,
+        /// <summary>An interface whose implementations are registered as singletons.</summary>
+        Singletone
     }
 
     public class Unity : Attribute {
@@ -138,7 +144,12 @@ namespace Galvonia.UnityBootstrap {
                         continue;
                     }
 
-                    switch (unityClass.Type) {
+                    UnityType unityType = unityClass.Type;
+                    if (unityType == UnityType.Auto) {
+                        unityType = localType.IsInterface ? UnityType.Interface : UnityType.Class;
+                    }
+
+                    switch (unityType) {
                         case UnityType.Class:
                             try {
                                 i_unityContainer.RegisterType(localType, unityClass.GetLifetimeManager());
@@ -149,6 +160,7 @@ namespace Galvonia.UnityBootstrap {
                             }
                             break;
                         case UnityType.Interface:
+                        case UnityType.Singletone:
                             IEnumerable<Type> relatedTypes = i_types.Where(
                                 i_type =>
                                     (localType.IsAssignableFrom(i_type) || IsAssignableToGenericType(i_type, localType)) &&
@@ -159,7 +171,9 @@ namespace Galvonia.UnityBootstrap {
                                     i_unityContainer.RegisterType(
                                         localType,
                                         relatedType,
-                                        unityClass.GetLifetimeManager());
+                                        unityType == UnityType.Singletone
+                                            ? (ITypeLifetimeManager) new ContainerControlledLifetimeManager()
+                                            : unityClass.GetLifetimeManager());
                                     Trace.WriteLine(string.Format("Registered UnityInterface: {0} => {1}",
                                         localType.Name, relatedType.Name));
                                 } catch (Exception e) {
@@ -212,21 +226,21 @@ namespace Galvonia.UnityBootstrap {
         /// </summary>
         public static void ReinitializeRegisteredSingletons(IUnityContainer i_unityContainer,
             bool i_clearProtected = false) {
-            foreach (ContainerRegistration registration in i_unityContainer.Registrations) {
+            foreach (IContainerRegistration registration in i_unityContainer.Registrations) {
                 RemoveRegistration(registration, i_clearProtected);
             }
         }
 
         public static void RemoveRegistration(UnityContainer i_unityContainer, bool i_clearProtected,
             Type i_registration) {
-            ContainerRegistration registration =
+            IContainerRegistration registration =
                 i_unityContainer.Registrations.FirstOrDefault(x => x.RegisteredType == i_registration);
             RemoveRegistration(registration, i_clearProtected);
         }
 
         #endregion
 
-        private static void RemoveRegistration(ContainerRegistration i_registration, bool i_clearProtected) {
+        private static void RemoveRegistration(IContainerRegistration i_registration, bool i_clearProtected) {
             if (i_registration != null) {
                 try {
                     Type type = i_registration.RegisteredType;
@@ -258,8 +272,8 @@ namespace Galvonia.UnityBootstrap {
     }
 
     public static class Extensions {
-        public static LifetimeManager GetLifetimeManager(this Unity attribute) {
-            LifetimeManager lifetimeManager = null;
+        public static ITypeLifetimeManager GetLifetimeManager(this Unity attribute) {
+            ITypeLifetimeManager lifetimeManager = null;
             switch (attribute.Lifetime) {
                 case UnityLifetime.Transient:
                     lifetimeManager = new TransientLifetimeManager();

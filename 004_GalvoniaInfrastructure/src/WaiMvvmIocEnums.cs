@@ -1,0 +1,30 @@
+namespace Galvonia.Infrastructure
+{
+    /// <summary>
+    /// How a type marked with <see cref="WaiMvvmIoc"/> takes part in the registration.
+    /// </summary>
+    public enum WaiMvvmIocBehavior
+    {
+        AutoRegister,
+        NonIntializable,
+        Protected
+    }
+
+    /// <summary>
+    /// What a type marked with <see cref="WaiMvvmIoc"/> is registered as.
+    /// </summary>
+    public enum WaiMvvmIocType
+    {
+        Class,
+        Interface,
+        freshClassNotRegistered
+    }
+
+    /// <summary>
+    /// Lifetime of a type marked with <see cref="WaiMvvmIoc"/>.
+    /// </summary>
+    public enum WaiMvvmIocLifetime
+    {
+        Singleton
+    }
+}
