@@ -1,0 +1,203 @@
+// Stand-in for System.Windows.Interactivity (Expression Blend SDK), which no package registry serves.
+// Only what this tree calls: behaviours, trigger actions, triggers and the Interaction.Triggers
+// attached collection that XAML fills.
+using System.Windows;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/expression/2010/interactivity", "System.Windows.Interactivity")]
+
+namespace System.Windows.Interactivity
+{
+    /// <summary>
+    /// An object that is attached to a dependency object.
+    /// </summary>
+    public interface IAttachedObject
+    {
+        DependencyObject AssociatedObject { get; }
+
+        void Attach(DependencyObject i_dependencyObject);
+
+        void Detach();
+    }
+
+    /// <summary>
+    /// Holds the object a behaviour, trigger or action is attached to.
+    /// </summary>
+    public abstract class AttachedObject : Freezable, IAttachedObject
+    {
+        #region Properties
+
+        /// <summary>
+        /// The object this is attached to.
+        /// </summary>
+        protected DependencyObject AssociatedObject { get; private set; }
+
+        DependencyObject IAttachedObject.AssociatedObject => AssociatedObject;
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Attaches to the given object.
+        /// </summary>
+        public void Attach(DependencyObject i_dependencyObject)
+        {
+            AssociatedObject = i_dependencyObject;
+            OnAttached();
+        }
+
+        /// <summary>
+        /// Detaches from the object it is attached to.
+        /// </summary>
+        public void Detach()
+        {
+            OnDetaching();
+            AssociatedObject = null;
+        }
+
+        protected virtual void OnAttached()
+        {
+        }
+
+        protected virtual void OnDetaching()
+        {
+        }
+
+        protected override Freezable CreateInstanceCore()
+        {
+            return (Freezable)Activator.CreateInstance(GetType());
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// A behaviour attached to an object of type T.
+    /// </summary>
+    public abstract class Behavior<T> : AttachedObject where T : DependencyObject
+    {
+        protected new T AssociatedObject => (T)base.AssociatedObject;
+    }
+
+    /// <summary>
+    /// An action that a trigger invokes.
+    /// </summary>
+    public abstract class TriggerAction : AttachedObject
+    {
+        internal void CallInvoke(object i_parameter)
+        {
+            Invoke(i_parameter);
+        }
+
+        protected abstract void Invoke(object i_parameter);
+    }
+
+    /// <summary>
+    /// An action that a trigger invokes on an object of type T.
+    /// </summary>
+    public abstract class TriggerAction<T> : TriggerAction where T : DependencyObject
+    {
+        protected new T AssociatedObject => (T)base.AssociatedObject;
+    }
+
+    /// <summary>
+    /// An action on a target: TargetObject when it is set, else the object the action is attached to.
+    /// </summary>
+    public abstract class TargetedTriggerAction<T> : TriggerAction where T : class
+    {
+        public static readonly DependencyProperty TargetObjectProperty = DependencyProperty.Register(
+            "TargetObject", typeof(object), typeof(TargetedTriggerAction<T>), new PropertyMetadata(null));
+
+        public object TargetObject
+        {
+            get { return GetValue(TargetObjectProperty); }
+            set { SetValue(TargetObjectProperty, value); }
+        }
+
+        protected T Target => (TargetObject ?? AssociatedObject) as T;
+    }
+
+    /// <summary>
+    /// The actions of a trigger.
+    /// </summary>
+    public class TriggerActionCollection : FreezableCollection<TriggerAction>
+    {
+    }
+
+    /// <summary>
+    /// A trigger: it invokes its actions on the object it is attached to.
+    /// </summary>
+    [ContentProperty("Actions")]
+    public abstract class TriggerBase : AttachedObject
+    {
+        public TriggerActionCollection Actions { get; } = new TriggerActionCollection();
+
+        protected void InvokeActions(object i_parameter)
+        {
+            foreach (TriggerAction action in Actions)
+            {
+                action.CallInvoke(i_parameter);
+            }
+        }
+
+        protected override void OnAttached()
+        {
+            foreach (TriggerAction action in Actions)
+            {
+                action.Attach(AssociatedObject);
+            }
+        }
+
+        protected override void OnDetaching()
+        {
+            foreach (TriggerAction action in Actions)
+            {
+                action.Detach();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The triggers of an object; each is attached to the object as it is added.
+    /// </summary>
+    public class TriggerCollection : FreezableCollection<TriggerBase>
+    {
+        internal DependencyObject Host { get; set; }
+
+        public TriggerCollection()
+        {
+            ((System.Collections.Specialized.INotifyCollectionChanged)this).CollectionChanged += (i_sender, i_args) =>
+            {
+                if (Host != null && i_args.NewItems != null)
+                {
+                    foreach (TriggerBase trigger in i_args.NewItems)
+                    {
+                        trigger.Attach(Host);
+                    }
+                }
+            };
+        }
+    }
+
+    /// <summary>
+    /// The Interaction.Triggers attached collection.
+    /// </summary>
+    public static class Interaction
+    {
+        private static readonly DependencyProperty ShadowTriggersProperty = DependencyProperty.RegisterAttached(
+            "ShadowTriggers", typeof(TriggerCollection), typeof(Interaction), new PropertyMetadata(null));
+
+        public static TriggerCollection GetTriggers(DependencyObject i_obj)
+        {
+            var triggers = (TriggerCollection)i_obj.GetValue(ShadowTriggersProperty);
+            if (triggers == null)
+            {
+                triggers = new TriggerCollection { Host = i_obj };
+                i_obj.SetValue(ShadowTriggersProperty, triggers);
+            }
+
+            return triggers;
+        }
+    }
+}
