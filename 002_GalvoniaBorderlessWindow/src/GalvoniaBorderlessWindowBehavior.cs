@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interactivity;
 using System.Windows.Interop;
-using Microsoft.Windows.Shell;
 using Point=System.Windows.Point;
 
 namespace Galvonia.BorderlessWindow
@@ -88,7 +87,7 @@ namespace Galvonia.BorderlessWindow
         this.AlternateStyle = "GalvoniaBorderlessToolWindowStyle";
       else if( string.IsNullOrEmpty( AlternateStyle ) )
       {
-        AlternateStyle = "Resources/GalvoniaBorderlessWindowStyle.xaml";
+        AlternateStyle = "/Galvonia.BorderlessWindow;component/Resources/GalvoniaBorderlessWindowStyle.xaml";
         AlternateIsFile = true;
       }
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Interactivity;
 using System.Windows.Interop;
-using Microsoft.Windows.Shell;
 using Point=System.Windows.Point;
 
 namespace Galvonia.BorderlessWindow

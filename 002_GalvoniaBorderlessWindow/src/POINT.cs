@@ -1,0 +1,11 @@
+namespace Galvonia.BorderlessWindow
+{
+  /// <summary>
+  /// The Win32 POINT structure.
+  /// </summary>
+  public struct POINT
+  {
+    public int x;
+    public int y;
+  }
+}
