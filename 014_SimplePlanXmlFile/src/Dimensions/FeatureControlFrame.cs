@@ -40,7 +40,7 @@ namespace SimplePlanXmlFile.Dimensions
         /// <returns> Dimension type string.</returns>
         private string GetDimensionTypeString()
         {
-            switch (Visitable.GetToggleValue[ENUM_FIELD_TYPES.GDT_SYMBOL, 0])
+            switch (Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.GDT_SYMBOL, 0))
             {
                 case (int)FCFDimensionToggle.Position:
                     return "position";
@@ -123,19 +123,19 @@ namespace SimplePlanXmlFile.Dimensions
 
             if (i_DatumIndex == 0)
             {
-                toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.DATUM1_MODIFIER, 1];
+                toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.DATUM1_MODIFIER, 1);
                 return GetDatumModifier(toggleValue);
             }
 
             if (i_DatumIndex == 1)
             {
-                toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.DATUM2_MODIFIER, 1];
+                toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.DATUM2_MODIFIER, 1);
                 return GetDatumModifier(toggleValue);
             }
 
             if (i_DatumIndex == 2)
             {
-                toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.DATUM3_MODIFIER, 1];
+                toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.DATUM3_MODIFIER, 1);
                 return GetDatumModifier(toggleValue);
             }
 
@@ -147,7 +147,7 @@ namespace SimplePlanXmlFile.Dimensions
         /// </summary>
         private void WriteMaterialModifier()
         {
-            int toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.TP_MODIFIER, 1];
+            int toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.TP_MODIFIER, 1);
             WriteMaterialModifier(GetDatumModifier(toggleValue));
         }
 
@@ -183,7 +183,7 @@ namespace SimplePlanXmlFile.Dimensions
         /// </summary>
         private void WriteFirstLineResSymbol()
         {
-            dynamic toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.SIZE_SYMBOL, 0];
+            dynamic toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.SIZE_SYMBOL, 0);
 
             int index = toggleValue;
 
@@ -203,7 +203,7 @@ namespace SimplePlanXmlFile.Dimensions
         private void WriteSecondLineDiamSymbol()
         {
             // toggleValue is a toggle index 0: none value: , 1: diam value: ?
-            dynamic toggleValue = Visitable.GetToggleValue[ENUM_FIELD_TYPES.FCF_TOL_ZONE_TYPE, 1];
+            dynamic toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.FCF_TOL_ZONE_TYPE, 1);
 
             bool diameterSymbolIsPresent = (int)toggleValue == 1;
 

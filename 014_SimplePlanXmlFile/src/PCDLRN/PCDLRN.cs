@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 
 namespace PCDLRN
 {
-  [TypeIdentifier("7B1E293F-219C-4F48-81FC-1DB24F7DC527", "PCDLRN.OBTYPE")]
   public enum OBTYPE
   {
     START_ALIGN = 1,
@@ -433,7 +432,6 @@ namespace PCDLRN
     HYPER_LABEL = 12356,
   }
 
-  [TypeIdentifier("7B1E293F-219C-4F48-81FC-1DB24F7DC527", "PCDLRN.UNITTYPE")]
   public enum UNITTYPE
   {
     INCH,

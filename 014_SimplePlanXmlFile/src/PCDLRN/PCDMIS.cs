@@ -8,7 +8,6 @@ namespace PCDLRN
     /// Identifies the data set that the FEATURE should have its data collected
     /// from
     /// </summary>
-    [TypeIdentifier("7B1E293F-219C-4F48-81FC-1DB24F7DC527", "PCDLRN.FDATA_DATASET")]
     public enum FDATA_DATASET
     {
         FDATA_THEO = 2,
@@ -36,7 +35,6 @@ namespace PCDLRN
     /// <summary>
     /// The types of vectors PC-DMIS can analyze
     /// </summary>
-    [TypeIdentifier("7B1E293F-219C-4F48-81FC-1DB24F7DC527", "PCDLRN.FVECTOR_TYPES")]
     public enum FVECTOR_TYPES
     {
         FVECTOR_VECTOR = 1,
@@ -60,7 +58,6 @@ namespace PCDLRN
     /// Different COMMANDs expose different methods and properties but all
     /// COMMANDs implement this interface.
     /// </summary>
-    [TypeIdentifier]
     [Guid("FCCF1AEB-FA24-11D1-94DC-0060084043B5")]
     [ComImport]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
