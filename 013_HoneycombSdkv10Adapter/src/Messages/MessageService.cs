@@ -15,6 +15,9 @@ namespace Honeycomb.Sdk.v1_0.Adapter.Messages
         UiCommandExplore,
         StartEdit,
         EditCompleted,
-        ReportRecieved
+        ReportRecieved,
+        Executing,
+        Execute,
+        PreventLogout
     }
 }

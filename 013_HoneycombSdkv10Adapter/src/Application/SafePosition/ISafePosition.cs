@@ -1,0 +1,6 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Application.SafePosition
+{
+    public interface ISafePosition
+    {
+    }
+}

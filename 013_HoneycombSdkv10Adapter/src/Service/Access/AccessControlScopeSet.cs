@@ -1,0 +1,8 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Service.Access
+{
+    using System.Collections.Generic;
+
+    public class AccessControlScopeSet : List<IAccessScope>
+    {
+    }
+}

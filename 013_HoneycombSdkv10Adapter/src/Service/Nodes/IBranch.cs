@@ -1,0 +1,6 @@
+namespace Honeycomb.Sdk.v1_0.Adapter.Service.Nodes
+{
+    public interface IBranch : INode
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Honeycomb.Shared.Store
+{
+    /// <summary>
+    /// Callers import this namespace; a namespace reaches another assembly only through a type it holds.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Honeycomb.Sdk.v1_0
+{
+    public delegate object ActionWithResult();
+
+    public delegate object ActionWithParameterAndResult(object i_Parameter);
+}

@@ -1,0 +1,8 @@
+namespace Honeycomb.Sdk.v1_0
+{
+    using Adapter.Events;
+
+    public interface IAdapter : IEventObject
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Honeycomb.Sdk.v1_1.Adapter.Watch.EventArgs
+{
+    public class EventArgsWatchResource : EventArgsWatchBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Honeycomb.Sdk.v1_1.Adapter.Watch
+{
+    using System;
+    using EventArgs;
+
+    public interface IAdapterTransmitWatchResource : IAdapterTransmitWatch
+    {
+        event EventHandler<EventArgsWatchResource> WatchResourceChanged;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Honeycomb.Sdk.v1_1.ExecutionOptions
+{
+    public enum MeasureUnitType
+    {
+        Inch = 0,
+        Millimeter = 1
+    }
+}

@@ -1,0 +1,6 @@
+namespace Honeycomb.Sdk.v1_2.Adapter.Home.Start
+{
+    public interface IHomeElementStartContent
+    {
+    }
+}
