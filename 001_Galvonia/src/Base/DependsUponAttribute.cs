@@ -159,6 +159,21 @@ namespace Galvonia.Base
             }
         }
 
+        /// <summary>
+        /// Raises what depends upon the member <paramref name="i_name"/> of the instance: its dependent
+        /// properties and commands, and its dependent methods.
+        /// </summary>
+        public static void RaiseDependencies<T>(T i_Instance, string i_name) where T : class, ISupportDependsUpon
+        {
+            Type type = i_Instance.GetType();
+            if (_propertyMap.ContainsKey(type) && _propertyMap[type].ContainsKey(i_name))
+            {
+                RaiseDependencyProperties(i_Instance, _propertyMap[type][i_name]);
+            }
+            FireChangesOnDependentCommands(type, i_name, method => i_Instance.RaiseCanExecuteChangedEvent(method.Replace(CAN_EXECUTE_PREFIX, "")));
+            ExecuteDependentMethods(i_Instance, i_name);
+        }
+
         private static void RaiseDependencyProperties<T>(T instance, List<string> depProps) where T : class, ISupportDependsUpon
         {
             Type i_instanceType = instance.GetType();

@@ -1,4 +1,4 @@
-namespace Galvonia.Mediator
+namespace Galvonia.Threading.Mediator
 {
     public enum BaseMediatorMessages
     {

@@ -1,7 +1,8 @@
 using Microsoft.Practices.Prism.PubSubEvents;
 using System.Linq;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using Unity.Lifetime;
+using CommonServiceLocator;
 using System;
 using System.Runtime.CompilerServices;
 using Galvonia.Base;

@@ -1,12 +1,12 @@
 using Galvonia.Commands;
-using Galvonia.Infrastructure;
+using Galvonia.UnityBootstrap;
 using Galvonia.Updater.Models;
 
 using System;
 
 namespace Galvonia.Updater.Views.UpdatesView.Commands
 {
-    [WaiMvvmIoc(Type = WaiMvvmIocType.freshClassNotRegistered)]
+    [UnityBootstrap.Unity(Type = UnityType.Interface, Lifetime = UnityLifetime.Transient)]
     public interface IDownloadAndInstallCommand
     {
         UpdatesViewModel ViewModel { get; set; }

@@ -1,10 +1,10 @@
 using Galvonia.Commands;
-using Galvonia.Infrastructure;
+using Galvonia.UnityBootstrap;
 using Galvonia.Updater.Models;
 
 namespace Galvonia.Updater.Views.UpdatesView.Commands
 {
-    [WaiMvvmIoc(Type = WaiMvvmIocType.freshClassNotRegistered)]
+    [UnityBootstrap.Unity(Type = UnityType.Interface, Lifetime = UnityLifetime.Transient)]
     public interface IInstallUpdateCommand
     {
 

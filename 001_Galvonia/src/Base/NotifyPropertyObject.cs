@@ -1,0 +1,78 @@
+using System;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace Galvonia.Base
+{
+    /// <summary>
+    /// An object that tells bindings when its properties change.
+    /// </summary>
+    public class NotifyPropertyObject : INotifyPropertyChanged
+    {
+        #region Fields
+
+        private static bool? _isInDesignMode;
+
+        #endregion
+
+        #region Events
+
+        /// <inheritdoc />
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Whether the code runs in a designer.
+        /// </summary>
+        public static bool IsInDesignModeStatic
+        {
+            get
+            {
+                if (!_isInDesignMode.HasValue)
+                {
+                    _isInDesignMode = IsDesignerRunning();
+                }
+
+                return _isInDesignMode.Value;
+            }
+        }
+
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Raises <see cref="PropertyChanged"/> for the property.
+        /// </summary>
+        public virtual void RaisePropertyChanged([CallerMemberName] string i_propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(i_propertyName));
+        }
+
+        /// <summary>
+        /// Raises <see cref="PropertyChanged"/> for the property that the expression names.
+        /// </summary>
+        public void RaisePropertyChanged<T>(Expression<Func<T>> i_expression)
+        {
+            RaisePropertyChanged(((MemberExpression)i_expression.Body).Member.Name);
+        }
+
+        #endregion
+
+        #region Non-public methods
+
+        private static bool IsDesignerRunning()
+        {
+            return (bool)DependencyPropertyDescriptor
+                .FromProperty(DesignerProperties.IsInDesignModeProperty, typeof(FrameworkElement))
+                .Metadata.DefaultValue;
+        }
+
+        #endregion
+    }
+}
