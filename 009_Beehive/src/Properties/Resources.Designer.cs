@@ -1266,6 +1266,12 @@ namespace Beehive.Properties {
             }
         }
         
+        public static string ViewBackstage_AllFiles_Filter {
+            get {
+                return ResourceManager.GetString("ViewBackstage_AllFiles_Filter", resourceCulture);
+            }
+        }
+        
         public static string ViewBackstage_BackstageView_About_Button {
             get {
                 return ResourceManager.GetString("ViewBackstage_BackstageView_About_Button", resourceCulture);
@@ -1446,6 +1452,12 @@ namespace Beehive.Properties {
             }
         }
         
+        public static string ViewBackstage_DeleteRevisionGeneric_Text {
+            get {
+                return ResourceManager.GetString("ViewBackstage_DeleteRevisionGeneric_Text", resourceCulture);
+            }
+        }
+        
         public static string ViewBackstage_DetailsView_ChangeThumbnail {
             get {
                 return ResourceManager.GetString("ViewBackstage_DetailsView_ChangeThumbnail", resourceCulture);
@@ -1620,6 +1632,12 @@ namespace Beehive.Properties {
             }
         }
         
+        public static string ViewBackstage_InspectionPlanEnterNameDialog_Title {
+            get {
+                return ResourceManager.GetString("ViewBackstage_InspectionPlanEnterNameDialog_Title", resourceCulture);
+            }
+        }
+        
         public static string ViewBackstage_ListViewColumnHeader_Name {
             get {
                 return ResourceManager.GetString("ViewBackstage_ListViewColumnHeader_Name", resourceCulture);
@@ -1662,6 +1680,30 @@ namespace Beehive.Properties {
             }
         }
         
+        public static string ViewBackstage_NameRoutineDialog_Title {
+            get {
+                return ResourceManager.GetString("ViewBackstage_NameRoutineDialog_Title", resourceCulture);
+            }
+        }
+        
+        public static string ViewBackstage_RevisionNotSelected_Error {
+            get {
+                return ResourceManager.GetString("ViewBackstage_RevisionNotSelected_Error", resourceCulture);
+            }
+        }
+        
+        public static string ViewBackstage_SelectInspectionPlanDialog_Title {
+            get {
+                return ResourceManager.GetString("ViewBackstage_SelectInspectionPlanDialog_Title", resourceCulture);
+            }
+        }
+        
+        public static string ViewBackstage_SelectMeasurementRoutineDialog_Title {
+            get {
+                return ResourceManager.GetString("ViewBackstage_SelectMeasurementRoutineDialog_Title", resourceCulture);
+            }
+        }
+        
         public static string ViewBackstage_SelectRoutineWindow_AcceptButton {
             get {
                 return ResourceManager.GetString("ViewBackstage_SelectRoutineWindow_AcceptButton", resourceCulture);
@@ -1680,9 +1722,51 @@ namespace Beehive.Properties {
             }
         }
         
+        public static string ViewBackstage_ServiceAdapter_UnknownError {
+            get {
+                return ResourceManager.GetString("ViewBackstage_ServiceAdapter_UnknownError", resourceCulture);
+            }
+        }
+        
         public static string ViewBackstage_ThumbnailCommand_ImageFiles_Filter {
             get {
                 return ResourceManager.GetString("ViewBackstage_ThumbnailCommand_ImageFiles_Filter", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_AddCad_Error_Message {
+            get {
+                return ResourceManager.GetString("ViewBacktage_AddCad_Error_Message", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_ConfirmCancelDelete_Cad {
+            get {
+                return ResourceManager.GetString("ViewBacktage_ConfirmCancelDelete_Cad", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_ConfirmCancelDelete_Generic {
+            get {
+                return ResourceManager.GetString("ViewBacktage_ConfirmCancelDelete_Generic", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_ConfirmCancelDelete_InspectionPlane {
+            get {
+                return ResourceManager.GetString("ViewBacktage_ConfirmCancelDelete_InspectionPlane", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_ConfirmCancelDelete_OtherFile {
+            get {
+                return ResourceManager.GetString("ViewBacktage_ConfirmCancelDelete_OtherFile", resourceCulture);
+            }
+        }
+        
+        public static string ViewBacktage_ConfirmCancelDelete_Routine {
+            get {
+                return ResourceManager.GetString("ViewBacktage_ConfirmCancelDelete_Routine", resourceCulture);
             }
         }
         

@@ -1,0 +1,8 @@
+namespace Beehive.Models.SortableCollectionComponent
+{
+    public enum SortDirection
+    {
+        Ascending,
+        Descending
+    }
+}
