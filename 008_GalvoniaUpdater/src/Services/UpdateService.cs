@@ -87,7 +87,7 @@ namespace Galvonia.Updater.Services
                 var newUpdateFileViewModel = IoC.Current.Container.GetInstance<UpdateFileViewModel>();
 
                 var xmlDownloadInfo = await _downloadInfoService.Get(i_Update, i_UpdateFolder);
-                _logger.Trace("Initializing and adding ({0}) to available updates", xmlDownloadInfo.DisplayName);
+                _logger.Trace("Initializing and adding ({0}) to available updates", (object)xmlDownloadInfo.DisplayName);
                 newUpdateFileViewModel.Initialize(i_UpdateFolder, xmlDownloadInfo);
                 
                 AnalyticService.Client.TrackEvent($"Check : {newUpdateFileViewModel.DisplayName}", 
@@ -104,10 +104,10 @@ namespace Galvonia.Updater.Services
 
         public async Task DownloadAndInstallUpdate(UpdateFileViewModel i_UpdateFileViewModel)
         {
-            _logger.Trace("Starting download of {0}", i_UpdateFileViewModel.RemoteRelativeFilename);
+            _logger.Trace("Starting download of {0}", (object)i_UpdateFileViewModel.RemoteRelativeFilename);
             await _patchDownloadService.Download(i_UpdateFileViewModel);
 
-            _logger.Trace("Starting install of {0}", i_UpdateFileViewModel.LocalUpdateFullFilename);
+            _logger.Trace("Starting install of {0}", (object)i_UpdateFileViewModel.LocalUpdateFullFilename);
             await _patchInstallService.Install(i_UpdateFileViewModel);
         }
 
@@ -157,13 +157,13 @@ namespace Galvonia.Updater.Services
                 MPath.CreateDirRecursive(i_UpdateFolder.LocalDestinationPath);
                 MPath.SetAttributesRecursive(Path.GetDirectoryName(i_UpdateFolder.LocalDestinationPath), "*.*", FileAttributes.Normal);
 
-                _logger.Trace("Downloading {0} to {1}", i_UpdateFolder.RemoteFullFilename, i_UpdateFolder.LocalFullFilename);
+                _logger.Trace("Downloading {0} to {1}", (object)i_UpdateFolder.RemoteFullFilename, (object)i_UpdateFolder.LocalFullFilename);
 
                 await _httpService.DownloadFileAsync(i_Settings,
                                                      i_UpdateFolder.RemoteFullFilename,
                                                      i_UpdateFolder.LocalFullFilename,
                                                      i_UpdateFolder);
-                _logger.Trace("Deserializing {0}", i_UpdateFolder.LocalFullFilename);
+                _logger.Trace("Deserializing {0}", (object)i_UpdateFolder.LocalFullFilename);
 
                 var updates = XmlService.Deserialize<XmlUpdatesCollection>(i_UpdateFolder.LocalFullFilename);
                 updates.OriginatingUpdateObject = i_UpdateFolder;

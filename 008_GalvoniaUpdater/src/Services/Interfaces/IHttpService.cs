@@ -1,9 +1,11 @@
+using Galvonia.UnityBootstrap;
 using System.Net;
 using System.Threading.Tasks;
 using Galvonia.Updater.Models;
 
 namespace Galvonia.Updater.Services.Interfaces
 {
+    [UnityBootstrap.Unity(Type = UnityType.Interface)]
     public interface IHttpService
     {
         Task<object> DownloadFileAsync(ICoreSettings i_CoreSettings, string i_RemoteFullFilename, string i_ILocalFullFilename, object i_UserData, DownloadProgressChangedEventHandler i_Progress = null);

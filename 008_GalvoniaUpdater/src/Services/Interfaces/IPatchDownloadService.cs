@@ -1,3 +1,4 @@
+using Galvonia.UnityBootstrap;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using Galvonia.Updater.Models;
@@ -5,6 +6,7 @@ using Galvonia.Updater.Models.XmlSerialize;
 
 namespace Galvonia.Updater.Services.Interfaces
 {
+    [UnityBootstrap.Unity(Type = UnityType.Interface)]
     public interface IPatchDownloadService
     {
         Task Download(UpdateFileViewModel i_UpdateFileViewModel);

@@ -1,3 +1,4 @@
+using Galvonia.UnityBootstrap;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
 using Galvonia.Updater.Models;
@@ -6,6 +7,7 @@ using System.Collections.Generic;
 
 namespace Galvonia.Updater.Services.Interfaces
 {
+    [UnityBootstrap.Unity(Type = UnityType.Interface)]
     public interface IUpdatesService
     {
         Task<List<UpdateFileViewModel>> GetList(ICoreSettings i_Settings);
