@@ -6,7 +6,7 @@ namespace Garrolor.Help.View.Helpers
 {
     public static class WpfHelpers
     {
-        public static FrameworkElement FindVisualParent(DependencyObject i_Sender, FrameworkElement i_FindTarget)
+        public static FrameworkElement FindVisualParent(this DependencyObject i_Sender, FrameworkElement i_FindTarget)
         {
             if (i_Sender == null)
             {
@@ -26,7 +26,7 @@ namespace Garrolor.Help.View.Helpers
             return FindVisualParent(VisualTreeHelper.GetParent(i_Sender), i_FindTarget);
         }
 
-        public static FrameworkElement FindChild(FrameworkElement i_Element, FrameworkElement i_Parent)
+        public static FrameworkElement FindChild(this FrameworkElement i_Element, FrameworkElement i_Parent)
         {
             if (i_Parent != null)
             {

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using Galvonia;
 using Galvonia.Base;
 
+using Garrolor.Help.View.Enums;
 using Garrolor.Help.View.Helpers;
 using Garrolor.Help.View.Interfaces;
 
@@ -149,6 +150,8 @@ namespace Garrolor.Help.View.Views.HelpView
 
         private static Action<bool> _OnVisibilityChanged;
         private static readonly Dictionary<string, object> TableContentOfTopics = new Dictionary<string, object>();
+        private static string _HelpProviderName;
+        private static IHelpProviderInfo _HelpProviderInfo;
 
         #endregion
 
@@ -194,6 +197,7 @@ namespace Garrolor.Help.View.Views.HelpView
                 HelpViewDataContext.DefaultHelpFileName = this.HelpFileName;
                 HelpViewDataContext.CanExecute = this.CanExecute;
                 HelpViewDataContext.TableContentOfTopics = HelpView.TableContentOfTopics;
+                if (_HelpProviderInfo != null) HelpViewDataContext.MakeHelpProvider(_HelpProviderName, _HelpProviderInfo);
             }
 
             HelpBrowser.Navigated += HelpBrowser_Navigated;
@@ -222,11 +226,30 @@ namespace Garrolor.Help.View.Views.HelpView
         }
 
         /// <summary>
-        /// Closes help
+        /// Adds a help topic that the given help file shows
         /// </summary>
-        public void CloseHelp()
+        public void AddContextHelpTopic(string i_HelpProvider, string i_HelpFileName, string i_TopicKey, string i_Topic)
         {
-            HelpViewDataContext?.CloseHelp();
+            HelpView.TableContentOfTopics.Add(i_TopicKey, i_HelpFileName + "#" + i_Topic);
+        }
+
+        /// <summary>
+        /// Makes the help provider that help is shown from
+        /// </summary>
+        public void MakeHelpProvider(string i_Name, IHelpProviderInfo i_Info)
+        {
+            _HelpProviderName = i_Name;
+            _HelpProviderInfo = i_Info;
+            HelpViewDataContext?.MakeHelpProvider(i_Name, i_Info);
+        }
+
+        /// <summary>
+        /// Closes help: the help tooltips, and the help content when i_CloseContent
+        /// </summary>
+        public void CloseHelp(bool i_CloseContent)
+        {
+            if (i_CloseContent || HelpViewDataContext?.HelpMode == HelpViewModel.ViewHelpModes.ViewHelpToolTips)
+                HelpViewDataContext?.CloseHelp();
         }
 
         private void HelpBrowser_Navigated(object sender, NavigationEventArgs e)

@@ -10,7 +10,10 @@ using Galvonia;
 using Galvonia.Base;
 using Galvonia.Commands;
 
+using Garrolor.Help.View.Enums;
+using Garrolor.Help.View.Errors;
 using Garrolor.Help.View.Helpers;
+using Garrolor.Help.View.Interfaces;
 using Garrolor.Help.View.Models;
 
 namespace Garrolor.Help.View.Views.HelpView
@@ -78,6 +81,16 @@ namespace Garrolor.Help.View.Views.HelpView
             get => Get(() => DefaultHelpFileName);
             set => Set(() => DefaultHelpFileName, value);
         }
+
+        /// <summary>
+        /// Gets or sets the name of the help provider, reported with help errors
+        /// </summary>
+        public string HelpProviderName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the help provider that help is shown from
+        /// </summary>
+        public IHelpProviderInfo HelpProviderInfo { get; set; }
 
         /// <summary>
         /// Gets or sets value of CloseHelpComnmand
@@ -161,6 +174,7 @@ namespace Garrolor.Help.View.Views.HelpView
 
             if (string.IsNullOrEmpty(DefaultHelpFileName))
             {
+                HelpErrorHandler.Report(HelpProviderName, new HelpFileError { ErrorType = FileErrorTypes.NullFileName });
                 return;
             }
 
@@ -200,7 +214,7 @@ namespace Garrolor.Help.View.Views.HelpView
                 if (!string.IsNullOrEmpty(HelpContext) && HelpContext.Contains("Adapter"))
                 {
                     var adapterHelpFileName = Path.Combine(projectDirectory.ToString(), "Adapters", HelpContext, culture, HelpContext);
-                    adapterHelpFileName += HelpType == ViewHelpType.HtmlHelp ? ".htm" : ".chm";
+                    adapterHelpFileName += HelpType == ViewHelpType.ChmHelp ? ".chm" : ".htm";
 
                     if (File.Exists(adapterHelpFileName))
                     {
@@ -208,7 +222,10 @@ namespace Garrolor.Help.View.Views.HelpView
                     }
                 }
 
-                if (!File.Exists(hepFileName))
+                var alternativeFileName = HelpType == ViewHelpType.LocalHtmlHostedHelp && HelpProviderInfo != null
+                    ? Path.Combine(projectDirectory.ToString(), culture, HelpProviderInfo.HtmlLocalFileAlternative) : null;
+                hepFileName = FindHelpFile(HelpProviderName, hepFileName, alternativeFileName);
+                if (hepFileName == null)
                 {
                     HelpMode = ViewHelpModes.None;
                     return;
@@ -245,6 +262,11 @@ namespace Garrolor.Help.View.Views.HelpView
                         HelpBodyText = helpMessage.Body;
                         HelpHtmlUrl = @"file:///" + hepFileName;
                         break;
+                    case ViewHelpType.LocalHtmlHostedHelp:
+                        HelpMode = ViewHelpModes.ViewHelpContent;
+                        HelpBodyText = helpMessage.Body;
+                        HelpHtmlUrl = @"file:///" + FindTopicPage(HelpProviderName, hepFileName, TableContentOfTopics, helpMessage.Topic);
+                        break;
                 }
             }
         }
@@ -254,6 +276,47 @@ namespace Garrolor.Help.View.Views.HelpView
         }
         public override void UnLoad()
         {
+        }
+
+        /// <summary>
+        /// Finds the help file: i_HelpFileName, else i_AlternativeFileName when given.
+        /// When neither is there, reports the file (the alternative when given) as not found and returns null.
+        /// </summary>
+        public static string FindHelpFile(string i_HelpProvider, string i_HelpFileName, string i_AlternativeFileName)
+        {
+            if (File.Exists(i_HelpFileName)) return i_HelpFileName;
+            if (i_AlternativeFileName != null && File.Exists(i_AlternativeFileName)) return i_AlternativeFileName;
+
+            HelpErrorHandler.Report(i_HelpProvider, new HelpFileError { ErrorType = FileErrorTypes.FileNotFound, HelpFileName = i_AlternativeFileName ?? i_HelpFileName });
+            return null;
+        }
+
+        /// <summary>
+        /// Finds the page of an HTML help topic: the page (with or without #anchor) that i_Topics gives for the topic key,
+        /// beside the help file; the help file itself when no topic is asked. A topic that cannot be shown is reported,
+        /// and the help file is shown instead.
+        /// </summary>
+        public static string FindTopicPage(string i_HelpProvider, string i_HelpFileName, Dictionary<string, object> i_Topics, string i_TopicKey)
+        {
+            if (string.IsNullOrEmpty(i_TopicKey)) return i_HelpFileName;
+
+            var topic = i_Topics.TryGetValue(i_TopicKey, out var value) ? value.ToString() : i_TopicKey;
+            var helpDirectory = Path.GetDirectoryName(i_HelpFileName) ?? string.Empty;
+            if (value != null && File.Exists(Path.Combine(helpDirectory, topic.Split('#')[0]))) return Path.Combine(helpDirectory, topic);
+
+            HelpErrorHandler.Report(i_HelpProvider, new HelpTopicError { HelpFileName = i_HelpFileName, Topic = topic });
+            return i_HelpFileName;
+        }
+
+        /// <summary>
+        /// Makes the help provider that help is shown from
+        /// </summary>
+        public void MakeHelpProvider(string i_Name, IHelpProviderInfo i_Info)
+        {
+            HelpProviderName = i_Name;
+            HelpProviderInfo = i_Info;
+            HelpType = i_Info.HelpType;
+            DefaultHelpFileName = i_Info.HelpFileName;
         }
 
         /// <summary>

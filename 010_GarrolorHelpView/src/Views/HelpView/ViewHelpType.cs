@@ -1,4 +1,4 @@
-namespace Garrolor.Help.View.Views.HelpView
+namespace Garrolor.Help.View.Enums
 {
-    public enum ViewHelpType { ChmHelp, HtmlHelp }
+    public enum ViewHelpType { ChmHelp, HtmlHelp, LocalHtmlHostedHelp }
 }
