@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Honeycomb.Core.UnityLazy;
 using Honeycomb.Sdk.v1_0;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Honeycomb.Core.Registration {
   internal static class Register {

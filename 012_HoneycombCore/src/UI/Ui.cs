@@ -66,8 +66,8 @@ namespace Honeycomb.Core.UI {
       });
     }
 
-    public static void ViewsSetState<T>(IEnumerable<IView> i_TabViews, System.Action<T> i_Action) {
-      i_TabViews.OfType<T>().ForEach(i_Action);
+    public static void ViewsSetState(IEnumerable<IView> i_TabViews, System.Action<Galvonia.Base.ViewBase> i_Action) {
+      i_TabViews.OfType<Galvonia.Base.ViewBase>().ForEach(i_Action);
     }
   }
 }
