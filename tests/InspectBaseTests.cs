@@ -34,7 +34,7 @@ namespace Inspect.Tests
         {
             Version version = typeof(LocalsetService).Assembly.GetName().Version;
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                $@"Northwind\Inspect\{version.Major}.{version.Minor}", "localset.xml");
+                $@"Garrolor\Inspect\{version.Major}.{version.Minor}", "localset.xml");
             try
             {
                 Assert.True(LocalsetService.UpdateSet(new List<string> { "AdapterA", "AdapterB" }));

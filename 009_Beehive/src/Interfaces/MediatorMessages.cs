@@ -6,6 +6,7 @@ namespace Beehive.Interfaces {
   ///   Contains the mediator messages to be used in the Beehive.
   /// </summary>
   public enum MediatorMessages {
-    MeasurementRoutineDeleted
+    MeasurementRoutineDeleted,
+    StopExecution
   }
 }

@@ -6,7 +6,7 @@ using Beehive.Services;
 using Beehive.Views.BackstageViews.BrowserView.Models;
 using Beehive.Views.BackstageViews.DetailsView;
 using Microsoft.Practices.ObjectBuilder2;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Beehive.Models
 {

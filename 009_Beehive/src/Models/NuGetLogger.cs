@@ -3,7 +3,7 @@ using NuGet;
 
 namespace Beehive.Models
 {
-    public class NuGetLogger : ILogger
+    public class NuGetLogger : NuGet.ILogger
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 

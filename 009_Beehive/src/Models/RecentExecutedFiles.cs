@@ -12,6 +12,7 @@ using Honeycomb.Sdk.v1_0.Adapter.Service;
 using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.VisualBasic.FileIO;
 using WpfWebUpdaterMVVM.Utility;
+using StringExtensions = Beehive.Extensions.StringExtensions;
 using System.Xml.Serialization;
 using Galvonia.UniversalSettings;
 using Honeycomb.Sdk.v1_0.Adapter.Security;
@@ -475,7 +476,7 @@ namespace Beehive.Models
                 var thumbnail = element as IHasThumbnail;
                 if (thumbnail != null)
                 {
-                    Thumbnail = thumbnail.Data;
+                    Thumbnail = thumbnail.Data as System.Windows.Media.Imaging.BitmapImage;
                 }
             }
             catch (Exception)

@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.ObjectBuilder2;
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ namespace Beehive.Services
                       });
             });
         }
-        public void Backup(string i_BackupFolder, bool i_BackupIncludeAddOnsSettings,bool i_UserPrompt = true)
+        public void Backup(string i_BackupFolder, bool i_BackupIncludeAddOnsSettings = false,bool i_UserPrompt = true)
         {
             Logger.Info("Backup");
             string backupContainer = Path.Combine(i_BackupFolder, "BackupSettings");
@@ -54,7 +54,7 @@ namespace Beehive.Services
             {
                 Directory.CreateDirectory(backupContainer);
             }
-            string sourceLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Northwind\Inspect");
+            string sourceLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Garrolor\Inspect");
             string systemPath = Settings.Get<string>("SystemPath");
             if (backupContainer.Equals(sourceLocation))
             {
@@ -111,7 +111,7 @@ namespace Beehive.Services
                                               {
                                                   if (lookupMap.ContainsKey(i_AddOn))
                                                   {
-                                                      string normalAddOnSettingsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Northwind\Inspect", lookupMap[i_AddOn]);
+                                                      string normalAddOnSettingsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Garrolor\Inspect", lookupMap[i_AddOn]);
                                                       string normalAddOnsBackupFolderLocation = Path.Combine(backupContainer, lookupMap[i_AddOn]);
                                                       if (Directory.Exists(normalAddOnSettingsLocation) && 
                                                           MigrateSettings.IsDirectoryEmpty(normalAddOnSettingsLocation) == false)
@@ -150,7 +150,7 @@ namespace Beehive.Services
             backupLog.Flush();
             backupLog.Close();
         }
-        public void Restore(string i_BackupFolder, bool i_BackupIncludeAddOnsSettings)
+        public void Restore(string i_BackupFolder, bool i_BackupIncludeAddOnsSettings = false)
         {
             Logger.Info("Restore");
             string backupContainer = Path.Combine(i_BackupFolder, "BackupSettings");
@@ -159,7 +159,7 @@ namespace Beehive.Services
                 Logger.Error("Directory not exists " + backupContainer);
                 return;
             }
-            string destinationLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Northwind\Inspect");
+            string destinationLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Garrolor\Inspect");
             string systemPath = Settings.Get<string>("SystemPath");
             if (backupContainer.Equals(destinationLocation))
             {
@@ -208,7 +208,7 @@ namespace Beehive.Services
                                               {
                                                   if (lookupMap.ContainsKey(i_AddOn))
                                                   {
-                                                      string normalAddOnsSettingsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Northwind\Inspect", lookupMap[i_AddOn]);
+                                                      string normalAddOnsSettingsLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Garrolor\Inspect", lookupMap[i_AddOn]);
                                                       string normalAddOnSettingsBackupFodler = Path.Combine(backupContainer, lookupMap[i_AddOn]);
                                                       if (Directory.Exists(normalAddOnSettingsBackupFodler) && MigrateSettings.IsDirectoryEmpty(normalAddOnSettingsBackupFodler)==false)
                                                       {

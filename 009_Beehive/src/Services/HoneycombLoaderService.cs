@@ -18,7 +18,7 @@ using Honeycomb.Core;
 using Honeycomb.Core.Registration;
 using Honeycomb.Sdk.v1_0.Adapter.Application.Progress;
 using Honeycomb.Sdk.v1_0.Adapter.Application.Progress.Extensions;
-using Microsoft.Practices.Unity;
+using Unity;
 using NLog;
 
 namespace Beehive.Services;
@@ -88,8 +88,8 @@ public class HoneycombLoaderService
         _logger.Trace("AdapterPreviousPath = " + _adapterPreviousPath);
 
         Galvonia.UniversalSettings.Settings.Set<string>("Adapters", "adapterPendingPath", _adapterPendingPath);
-        Galvonia.UniversalSettings.Settings.Set<string>("Adapters", "adapterActivePath", _adapterActivePath);
-        Galvonia.UniversalSettings.Settings.Set<string>("Adapters", "AdapterPreinstalledPath", _adapterPreinstalledPath);
+        Galvonia.UniversalSettings.Settings.Set<string>("adapterActivePath", _adapterActivePath);
+        Galvonia.UniversalSettings.Settings.Set<string>("AdapterPreinstalledPath", _adapterPreinstalledPath);
         Galvonia.UniversalSettings.Settings.Set<string>("Adapters", "AdapterFeedUrl", _adapterFeedPath);
         Galvonia.UniversalSettings.Settings.Set<string>("Adapters", "adapterPreviousPath", _adapterPreviousPath);
     }
@@ -306,7 +306,7 @@ public class HoneycombLoaderService
             if (adapterPath != null)
             {
                 AnalyticsReportAdapters(adapterPath);
-                Core.AutoRegister(i_Container, i_CompositionAction, adapterPath, "Adapter.*.dll", progress);
+                Honeycomb.Core.Core.AutoRegister(i_Container, i_CompositionAction, adapterPath, "Adapter.*.dll", progress);
             }
         }
         catch (Exception ex)

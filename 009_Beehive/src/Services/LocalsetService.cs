@@ -20,7 +20,7 @@ namespace Beehive.Services
         {
             Version v = Assembly.GetExecutingAssembly().GetName().Version;
             string systemPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                string.Format(@"Northwind\Inspect\{0}.{1}", v.Major, v.Minor));
+                string.Format(@"Garrolor\Inspect\{0}.{1}", v.Major, v.Minor));
             if (!Directory.Exists(systemPath))
                 Directory.CreateDirectory(systemPath);
             return systemPath;

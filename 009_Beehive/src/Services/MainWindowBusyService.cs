@@ -1,5 +1,6 @@
 using Beehive.Interfaces;
 using Beehive.Core;
+using Galvonia.Base;
 namespace Beehive.Services
 {
 	public class MainWindowBusyService : ViewModelBase, IMainWindowBusyService, IMainWindowPleaseWaitService

@@ -20,7 +20,7 @@ namespace Beehive.Views.BackstageViews.RoutineSetsWindow
     using Beehive.Models.Repos;
     using Beehive.Models.SortableCollectionComponent;
     using Beehive.Views.BackstageViews.BrowserView.Models;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Microsoft.Practices.ObjectBuilder2;
     using Honeycomb.Sdk.v1_0;
     using Honeycomb.Sdk.v1_0.Security;
@@ -41,7 +41,7 @@ namespace Beehive.Views.BackstageViews.RoutineSetsWindow
     using Beehive.Extensions;
     using Microsoft.VisualBasic.FileIO;
     using WpfWebUpdaterMVVM.Utility;
-    using static Galvonia.Services.Services;
+    using Galvonia.Services.Services;
     using File = System.IO.File;
     using Directory = System.IO.Directory;
 
@@ -320,7 +320,7 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
                     await WindowService.RunOnUi(async () =>
                     {
                         if (i_BrowserCollection.IsTreeNodesUnInitialized) 
-                            await _navigationService.InitilizeNode(i_BrowserCollection);
+                            await _navigationService.InitializeNode(i_BrowserCollection);
 
                         i_Routines.Add(new RoutineSet()
                         {
@@ -380,7 +380,7 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
                     await WindowService.RunOnUi(async () =>
                     {
                         if (treeNode.IsTreeNodesUnInitialized)
-                            await _navigationService.InitilizeNode(treeNode);
+                            await _navigationService.InitializeNode(treeNode);
 
                         if (treeNode.HasChildren && treeNode.Children.Any())
                         {
@@ -450,7 +450,7 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
             IsBusy = true;
             ExecutionCancellationSource = new CancellationTokenSource();
             if (browserCollection.IsTreeNodesUnInitialized)
-                await _navigationService.InitilizeNode(browserCollection);
+                await _navigationService.InitializeNode(browserCollection);
             var cancel = ExecutionCancellationSource.Token;
             await Task.Run(() => GetMeasurementRoutines(browserCollection, routines, cancel),cancel);
             if(!ExecutionCancellationSource.IsCancellationRequested)

@@ -1,0 +1,9 @@
+namespace Beehive.Views.BackstageViews.BrowserView.ViewModel
+{
+    /// <summary>
+    /// A view model whose selected nodes can be executed.
+    /// </summary>
+    public interface IExecuteViewModel
+    {
+    }
+}
