@@ -35,7 +35,15 @@ namespace Galvonia.Base
             {
                 if (!_isInDesignMode.HasValue)
                 {
-                    _isInDesignMode = IsDesignerRunning();
+                    try
+                    {
+                        _isInDesignMode = IsDesignerRunning();
+                    }
+                    catch (Exception)
+                    {
+                        // No designer runs where PresentationFramework cannot load.
+                        _isInDesignMode = false;
+                    }
                 }
 
                 return _isInDesignMode.Value;
