@@ -856,6 +856,7 @@ namespace Beehive.Services
             if (i_SelectedItem.GetParentService() == null)
                 return;
             SelectedDetails = new Detail();
+            SelectedDetails.Load(_container.SecurityTokens, i_SelectedItem.GetParentService(), i_SelectedItem.Current);
         }
 
         private void SetDetailsForNothingSelected(TreeNode i_ParentFolder)

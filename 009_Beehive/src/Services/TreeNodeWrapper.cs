@@ -10,6 +10,7 @@ using Honeycomb.Sdk.v1_1.Adapter.Service.Nodes;
 
 using System.Windows.Media.Imaging;
 using Beehive.Helpers;
+using File = System.IO.File;
 
 namespace Beehive.Services
 {

@@ -25,7 +25,7 @@ namespace Beehive.Views.DynamicSplashScreenWindow
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
             TitleBox.Text = "Inspect";
 
-            VersionBox.Text = string.Format(Resources.SplashScreenWindow_Version,version.Major, version.Minor );
+            VersionBox.Text = string.Format(Properties.Resources.SplashScreenWindow_Version,version.Major, version.Minor );
         }
 
 

@@ -16,7 +16,6 @@ using Galvonia.Commands.Interfaces;
 using Galvonia.Services.Services;
 using Galvonia.ThemeChanger;
 using Beehive.Services;
-using Beehive.Services.WebUpdater;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Beehive.Controls;
 

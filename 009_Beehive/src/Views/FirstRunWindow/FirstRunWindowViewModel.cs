@@ -16,6 +16,7 @@ using Galvonia.Commands;
 using Galvonia.Services.Services;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Beehive.Controls;
+using WindowService = Beehive.Services.WindowService;
 
 namespace Beehive.Views.FirstRunWindow
 {

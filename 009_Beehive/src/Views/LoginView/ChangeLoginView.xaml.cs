@@ -8,6 +8,7 @@ using Honeycomb.Shared;
 
 
 using Galvonia.Base;
+using ViewBase = Galvonia.Base.ViewBase;
 
 namespace Beehive.Views.LoginView
 {

@@ -38,7 +38,7 @@ namespace Beehive.Views.MainView
     public MainView() : base (false)
     {
       InitializeComponent();
-      this.Title = this.Title + (Utilities.Utilities.IsRunAsAdmin() ? Resources.MainView_MainView_Administrator : string.Empty);
+      this.Title = this.Title + (Utilities.Utilities.IsRunAsAdmin() ? Properties.Resources.MainView_MainView_Administrator : string.Empty);
 
       // If we're designing, then we need to know before we get to the main view model.
       if (ViewModelBase.IsInDesignModeStatic)

@@ -31,6 +31,8 @@ namespace Beehive.Views.MainView
   using Beehive.Services;
   using Honeycomb.Sdk.v1_0.Adapter.Messages;
   using Galvonia.Threading.Mediator;
+  using Types = Galvonia.Services.MessageBox.Types;
+  using WindowService = Beehive.Services.WindowService;
 
   public class MainViewModel : ViewModelBase
   {

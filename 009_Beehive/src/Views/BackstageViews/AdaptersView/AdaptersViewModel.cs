@@ -19,6 +19,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Galvonia.Threading;
 using Galvonia.UniversalSettings;
+using Settings = Galvonia.UniversalSettings.Settings;
 
 namespace Beehive.Views.BackstageViews.AdaptersView
 {

@@ -20,6 +20,7 @@ using System.Linq;
 using UserControl = System.Windows.Controls.UserControl;
 using ActionWithParameterAndResult = Honeycomb.Sdk.v1_0.ActionWithParameterAndResult;
 using ActionWithResult = Honeycomb.Sdk.v1_0.ActionWithResult;
+using States = Galvonia.Interfaces.Enums.States;
 
 #endregion
 
@@ -91,7 +92,7 @@ namespace Beehive.Views.BackstageViews.BackstageView
       _generalOptionsView = new GeneralOptionsView.GeneralOptionsView();
       _generalAboutView = new AboutView.AboutView();
 
-      Mediator.Register<MessageService>(MessageService.Execute, i_Status => IsExecuting = (bool)i_Status);
+      Mediator.Register<MessageService>(MessageService.Executing, i_Status => IsExecuting = (bool)i_Status);
       BuildButtons();
     }
     void BuildButtons()

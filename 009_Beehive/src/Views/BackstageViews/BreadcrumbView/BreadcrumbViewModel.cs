@@ -14,6 +14,7 @@ namespace Beehive.Views.BackstageViews.BreadcrumbView
     using Galvonia.Commands;
 
     using NLog;
+    using MediatorMessages = Beehive.Core.MediatorMessages;
 
     /// <summary>
     /// Represents the view model for the breadcrumb view.

@@ -29,6 +29,7 @@ using Honeycomb.Sdk.v1_1.Adapter.View.Embedded;
 using Honeycomb.Shared;
 using Microsoft.Practices.ObjectBuilder2;
 using NuGet;
+using Settings = Galvonia.UniversalSettings.Settings;
 
 namespace Beehive.Views.BackstageViews.BrowserView
 {

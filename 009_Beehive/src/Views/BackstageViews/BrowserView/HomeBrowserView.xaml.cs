@@ -93,5 +93,13 @@ namespace Beehive.Views.BackstageViews.BrowserView
         {
             return typeof(HomeElementContentBrowserViewModel);
         }
+
+        private void OnSelectionChanged(object i_Sender, System.Windows.Controls.SelectionChangedEventArgs i_E)
+        {
+            if (_viewModel?.NavigationService is Beehive.Services.NavigationService navigationService)
+            {
+                navigationService.SelectedItemsList = tileViewControl.SelectedItems;
+            }
+        }
     }
 }

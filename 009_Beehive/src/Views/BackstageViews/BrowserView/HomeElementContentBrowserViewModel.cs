@@ -25,6 +25,7 @@ using System.Linq;
 using System.Windows.Input;
 using System.Windows.Threading;
 using ViewStyle = Beehive.Enums.ViewStyle;
+using MediatorMessages = Beehive.Core.MediatorMessages;
 using System.Threading.Tasks;
 
 namespace Beehive.Views.BackstageViews.BrowserView
@@ -36,6 +37,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
         #region Public 
 
             private readonly IHoneycombContainer _container;
+            private readonly NLog.Logger _logger = NLog.LogManager.GetCurrentClassLogger();
 
             private readonly INavigationManager _navigationManager;
             private readonly IMediator _mediator;
@@ -258,9 +260,9 @@ namespace Beehive.Views.BackstageViews.BrowserView
                     CurrentViewStyle = viewStyle;
                 }
 
-                if (Dispatcher.CurrentDispatcher.CheckAccess())
+                if (System.Windows.Threading.Dispatcher.CurrentDispatcher.CheckAccess())
                 {
-                    await Dispatcher.CurrentDispatcher.BeginInvoke((Delegate)new Action(async () =>
+                    await System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke((Delegate)new Action(async () =>
                     {
                         FilterViewModelService.NavigationService = NavigationService;
 

@@ -79,6 +79,22 @@ namespace Beehive.Views.BackstageViews.DetailsView
 		public RelayCommand DeleteProductCommand { get; set; }
 
 		public RelayCommand<TreeNode> SetThumbnailCommand { get; set; }
+
+		public RelayCommand<object> CreateNewVersionCommand { get; set; }
+
+		public RelayCommand<object> DeleteItemCommand { get; set; }
+
+		public RelayCommand<IBranchable> DeleteRevisionCommand { get; set; }
+
+		public RelayCommand<object> DownloadCommand { get; set; }
+
+		public RelayCommand<object> DiscardChangesCommand { get; set; }
+
+		public RelayCommand AddRoutineCommand { get; set; }
+
+		public RelayCommand<IBranchable> AddCadCommand { get; set; }
+
+		public RelayCommand AddInspectionPlanCommand { get; set; }
 		#endregion
 		
 		public bool HasExecutionDetails => NavigationService?.SelectedItem?.HasExecutionDetails == true;
@@ -101,7 +117,15 @@ namespace Beehive.Views.BackstageViews.DetailsView
 		                        IEnterEditModeCommand i_EnterEditModeCommand, 
 		                        IUpdateNodeNameCommand i_UpdateNodeNameCommand, 
 		                        IDeleteProductCommand i_DeleteProductCommand, 
-		                        ISetThumbnailCommand i_SetThumbnailCommand)
+		                        ISetThumbnailCommand i_SetThumbnailCommand,
+		                        ICreateNewVersionCommand i_CreateNewVersionCommand,
+		                        IDeleteItemCommand i_DeleteItemCommand,
+		                        IDeleteRevisionCommand i_DeleteRevisionCommand,
+		                        IDownloadCommand i_DownloadCommand,
+		                        IDiscardChangesCommand i_DiscardChangesCommand,
+		                        IAddRoutineCommand<DetailsViewModel> i_AddRoutineCommand,
+		                        IAddCadCommand i_AddCadCommand,
+		                        IAddInspectionPlanCommand<DetailsViewModel> i_AddInspectionPlanCommand)
 		{
 			_container = i_Container;
 			_navigationManager = i_NavigationManager;
@@ -121,6 +145,24 @@ namespace Beehive.Views.BackstageViews.DetailsView
             UpdateNameCommand = i_UpdateNodeNameCommand.Wire(this);
             DeleteProductCommand = i_DeleteProductCommand.Wire(this);
             SetThumbnailCommand = i_SetThumbnailCommand.Wire(this);
+            CreateNewVersionCommand = i_CreateNewVersionCommand.Wire(this);
+            DeleteItemCommand = i_DeleteItemCommand.Wire(this);
+            DeleteRevisionCommand = i_DeleteRevisionCommand.Wire(this);
+            DownloadCommand = i_DownloadCommand.Wire(this);
+            DiscardChangesCommand = i_DiscardChangesCommand.Wire(this);
+            AddRoutineCommand = i_AddRoutineCommand.Wire(this);
+            AddCadCommand = i_AddCadCommand.Wire(this);
+            AddInspectionPlanCommand = i_AddInspectionPlanCommand.Wire(this);
+		}
+
+		/// <summary>
+		/// Asks the buttons of a file's version (new version, download, discard changes) whether they can run again.
+		/// </summary>
+		public void RaiseCanExecuteChangeOnVersionButtons()
+		{
+			CreateNewVersionCommand?.RaiseCanExecuteChanged();
+			DownloadCommand?.RaiseCanExecuteChanged();
+			DiscardChangesCommand?.RaiseCanExecuteChanged();
 		}
 		#endregion
 

@@ -26,7 +26,16 @@ namespace Beehive.Views.BackstageViews.DetailsView
 		                            IEnterEditModeCommand i_EnterEditModeCommand, 
 		                            IUpdateNodeNameCommand i_UpdateNodeNameCommand, 
 		                            IDeleteProductCommand i_DeleteProductCommand, 
-		                            ISetThumbnailCommand i_SetThumbnailCommand) : base(i_Container, i_NavigationManager, i_CopyIdToClipboardCommand, i_ExecuteItemCommand, i_EnterEditModeCommand, i_UpdateNodeNameCommand, i_DeleteProductCommand, i_SetThumbnailCommand)
+		                            ISetThumbnailCommand i_SetThumbnailCommand,
+		                            ICreateNewVersionCommand i_CreateNewVersionCommand,
+		                            IDeleteItemCommand i_DeleteItemCommand,
+		                            IDeleteRevisionCommand i_DeleteRevisionCommand,
+		                            IDownloadCommand i_DownloadCommand,
+		                            IDiscardChangesCommand i_DiscardChangesCommand,
+		                            IAddRoutineCommand<DetailsViewModel> i_AddRoutineCommand,
+		                            IAddCadCommand i_AddCadCommand,
+		                            IAddInspectionPlanCommand<DetailsViewModel> i_AddInspectionPlanCommand) : base(i_Container, i_NavigationManager, i_CopyIdToClipboardCommand, i_ExecuteItemCommand, i_EnterEditModeCommand, i_UpdateNodeNameCommand, i_DeleteProductCommand, i_SetThumbnailCommand,
+		                                i_CreateNewVersionCommand, i_DeleteItemCommand, i_DeleteRevisionCommand, i_DownloadCommand, i_DiscardChangesCommand, i_AddRoutineCommand, i_AddCadCommand, i_AddInspectionPlanCommand)
 		{
 		}
 		

@@ -21,13 +21,14 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView
     using static CommonUtility.CommonUtilities;
     using System.IO;
     using Microsoft.Practices.ObjectBuilder2;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using Beehive.Models;
     using Honeycomb.Sdk.v1_2.Adapter.Home.Start;
     using Honeycomb.Sdk.v1_0.Adapter.Service;
     using Beehive.Services.Telemetry;
     using Beehive.Utilities;
     using System.Windows.Controls;
+    using WindowService = Beehive.Services.WindowService;
 
     public class GeneralOptionsViewModel : DynamicStatusViewModelBase
     {

@@ -1,6 +1,7 @@
 using Beehive.Common.Contracts;
 using Beehive.Core;
 using Beehive.Models;
+using Galvonia.Base;
 using JetBrains.Annotations;
 
 namespace Beehive.Views.BackstageViews.HomeElementContentView

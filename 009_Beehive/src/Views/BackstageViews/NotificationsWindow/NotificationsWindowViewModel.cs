@@ -39,11 +39,13 @@ namespace Beehive.Views.BackstageViews.NotificationsWindow
         public override void Load()
         {
             this.Notifications = NotificationCollection.GetInstance();
+            this.Notifications.Load();
         }
 
         /// <inheritdoc />
         public override void UnLoad()
         {
+            this.Notifications.UnLoad();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
 using Galvonia.Base;
+using ViewBase = Galvonia.Base.ViewBase;
 
 namespace Beehive.Views.BackstageViews.ReportsView
 {
@@ -13,6 +14,16 @@ namespace Beehive.Views.BackstageViews.ReportsView
         protected override System.Type GetViewModelType()
         {
             return typeof(ReportsViewModel);
+        }
+
+        private void OnStartDateChanged(object i_Sender, SelectionChangedEventArgs i_E)
+        {
+            (DataContext as ReportsViewModel)?.RefreshCommand.Execute(null);
+        }
+
+        private void OnRangeChanged(object i_Sender, SelectionChangedEventArgs i_E)
+        {
+            (DataContext as ReportsViewModel)?.ChangeDateRangeCommand.Execute(null);
         }
     }
 }

@@ -30,6 +30,8 @@ using Honeycomb.Sdk.v1_3.Adapter.Service;
 using Honeycomb.Sdk.v1_3.Adapter.View.Embedded;
 using Microsoft.Practices.ObjectBuilder2;
 using NLog;
+using MediatorMessages = Beehive.Core.MediatorMessages;
+using States = Galvonia.Interfaces.Enums.States;
 
 namespace Beehive.Views.BackstageViews.StartView
 {

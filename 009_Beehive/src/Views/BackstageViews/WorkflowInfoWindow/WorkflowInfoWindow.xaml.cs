@@ -10,6 +10,7 @@ using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Honeycomb.Sdk.v1_0.Adapter.View;
 using Honeycomb.Sdk.v1_0.Adapter.View.Embedded;
 using Microsoft.Practices.ObjectBuilder2;
+using States = Galvonia.Interfaces.Enums.States;
 
 namespace Beehive.Views.BackstageViews.WorkflowInfoWindow
 {

@@ -17,9 +17,9 @@ using Microsoft.Practices.ObjectBuilder2;
 using NLog;
 using Honeycomb.Sdk.v1_0.Adapter.View;
 using Beehive.Interfaces;
-using Enums = Galvonia.Interfaces.Enums;
 namespace Beehive.Views.MainView.Services
 {
+    using Enums = Galvonia.Interfaces.Enums;
     public static class LoginService
     {
         #region constants
@@ -144,7 +144,7 @@ namespace Beehive.Views.MainView.Services
                 try
                 {
                     BackupRestoreService.Backup(DefaultTempBackupLocation);
-                    Directory.GetDirectories(Settings.Get<string>("AdapterPath")).ForEach(i_Dir => Directory.Delete(i_Dir, true));
+                    Directory.GetDirectories(Settings.Get<string>("adapterActivePath")).ForEach(i_Dir => Directory.Delete(i_Dir, true));
                     BackupRestoreService.Restore(DefaultTempBackupLocation);
                 }
                 catch (Exception ee)

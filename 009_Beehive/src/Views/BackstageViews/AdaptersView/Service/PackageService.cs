@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Beehive.Extensions;
 using Beehive.Views.BackstageViews.AdaptersView.Models;
 using Galvonia.UniversalSettings;
+using Settings = Galvonia.UniversalSettings.Settings;
 using NLog;
 using NuGet;
 

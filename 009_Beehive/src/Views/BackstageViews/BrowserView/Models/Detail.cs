@@ -1,4 +1,11 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
 using Galvonia.Base;
+using Honeycomb.Sdk.v1_0.Adapter.Security;
+using Honeycomb.Sdk.v1_0.Adapter.Service;
+using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 namespace Beehive.Views.BackstageViews.BrowserView.Models
 {
     public class Detail : SimpleModelBase
@@ -7,6 +14,60 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         {
             get => Get<string>();
             set => Set(value);
+        }
+
+        /// <summary>
+        /// The CAD files of the selected item.
+        /// </summary>
+        public ObservableCollection<File> FileCads { get; } = new ObservableCollection<File>();
+
+        /// <summary>
+        /// The inspection plans of the selected item.
+        /// </summary>
+        public ObservableCollection<File> FileInspectionPlans { get; } = new ObservableCollection<File>();
+
+        /// <summary>
+        /// The measurement routines of the selected item.
+        /// </summary>
+        public ObservableCollection<File> FileMeasurementRoutines { get; } = new ObservableCollection<File>();
+
+        /// <summary>
+        /// The other files of the selected item.
+        /// </summary>
+        public ObservableCollection<File> FileOthers { get; } = new ObservableCollection<File>();
+
+        /// <summary>
+        /// The revisions of the selected item.
+        /// </summary>
+        public ObservableCollection<IBranchable> Revisions { get; } = new ObservableCollection<IBranchable>();
+
+        /// <summary>
+        /// The revision that new files go to.
+        /// </summary>
+        public IBranchable SelectedRevision
+        {
+            get => Get<IBranchable>();
+            set => Set(value);
+        }
+
+        /// <summary>
+        /// Reads the revisions of the node and the files of a container node (of its first revision, if it has any).
+        /// </summary>
+        public async Task Load(IList<ISecurityToken> i_SecurityTokens, IServiceCRUDable i_Service, INode i_Node)
+        {
+            if (i_Service is IServiceBranchable branchable && i_Node is IBranchable node)
+            {
+                ((await branchable.ReadAll(i_SecurityTokens, node)).Item1 ?? new List<IBranchable>()).ToList().ForEach(Revisions.Add);
+                SelectedRevision = Revisions.FirstOrDefault();
+            }
+
+            if (i_Node is IContainer)
+            {
+                foreach (var file in ((await i_Service.Read<IFile>(i_SecurityTokens, SelectedRevision ?? i_Node)).Item1 ?? new List<INode>()).OfType<IFile>())
+                {
+                    (file is IFileCAD ? FileCads : file is IFileInspectionPlan ? FileInspectionPlans : file is IFileMeasurementRoutine ? FileMeasurementRoutines : FileOthers).Add(new File(file, i_Service));
+                }
+            }
         }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Honeycomb.Sdk.v1_0.Adapter.Application.Progress;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
@@ -14,5 +16,21 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         
         public bool IsChecked { get; set; }
         public string CheckedIconPathData { get; set; }
+
+        /// <summary>
+        /// The item applies to any selection.
+        /// </summary>
+        public bool ValidateSelected(IList<INode> i_Nodes = null)
+        {
+            return i_Nodes != null && i_Nodes.Any();
+        }
+
+        /// <summary>
+        /// The item applies to any node under the mouse.
+        /// </summary>
+        public bool ValidateMouseOver(INode i_Node)
+        {
+            return i_Node != null;
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Beehive.Interfaces;
 using Beehive.Views.BackstageViews.BrowserView.Models;
 using Galvonia.Base;
 using Galvonia.Commands;

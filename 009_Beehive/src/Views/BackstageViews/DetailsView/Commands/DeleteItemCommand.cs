@@ -85,7 +85,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 
           if ( result.Item1 )
           {
-            var fileMeasurementRoutine = workingDetails.FileMeasurementRoutines.FirstOrDefault( i_X => i_X.Current == node.Parent );
+            var fileMeasurementRoutine = workingDetails.FileMeasurementRoutines.FirstOrDefault( i_X => i_X.Current == node.Current );
             if ( fileMeasurementRoutine != null )
             {
               fileMeasurementRoutine.Branches.Remove( node );
@@ -118,7 +118,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                                        } ).ConfigureAwait( true );
           if ( result.Item1 )
           {
-            var fileInspectionPlan = workingDetails.FileInspectionPlans.FirstOrDefault( i_X => i_X.Current == node.Parent );
+            var fileInspectionPlan = workingDetails.FileInspectionPlans.FirstOrDefault( i_X => i_X.Current == node.Current );
             if ( fileInspectionPlan != null )
             {
               fileInspectionPlan.Branches.Remove( node );
@@ -189,7 +189,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                                        } ).ConfigureAwait( true );
           if ( result.Item1 )
           {
-            var fileOther = workingDetails.FileOthers.FirstOrDefault( i_X => i_X.Current == node.Parent );
+            var fileOther = workingDetails.FileOthers.FirstOrDefault( i_X => i_X.Current == node.Current );
             if ( fileOther != null )
             {
               fileOther.Branches.Remove( node );

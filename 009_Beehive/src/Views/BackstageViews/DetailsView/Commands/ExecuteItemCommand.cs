@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Beehive.Interfaces;
+using Beehive.Models;
 using Beehive.Properties;
 using Beehive.Views.BackstageViews.BrowserView.Models;
 using Galvonia.Base;
@@ -21,6 +22,7 @@ using Honeycomb.Shared;
 using Microsoft.Practices.ObjectBuilder2;
 using IServiceSecurity = Honeycomb.Sdk.v1_0.Adapter.Service.IServiceSecurity;
 using IServiceCRUDable = Honeycomb.Sdk.v1_0.Adapter.Service.IServiceCRUDable;
+using MediatorMessages = Beehive.Interfaces.MediatorMessages;
 
 namespace Beehive.Views.BackstageViews.DetailsView.Commands
 {
@@ -32,6 +34,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
         private readonly INavigationService _navigationService;
         private readonly MessageBoxService _messageBoxService;
         private readonly IMediator _mediator;
+        private readonly RecentExecutedFiles _recentExecutedFiles;
 
         #endregion
 
@@ -44,8 +47,9 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 
         private List<Action<bool>> BusyIndicators { get; set; }
 
-        public ExecuteItemCommand(IHoneycombContainer i_Container, INavigationService i_NavigationService, MessageBoxService i_MessageBoxService, IMediator i_Mediator)
+        public ExecuteItemCommand(IHoneycombContainer i_Container, INavigationService i_NavigationService, MessageBoxService i_MessageBoxService, IMediator i_Mediator, RecentExecutedFiles i_RecentExecutedFiles)
         {
+            _recentExecutedFiles = i_RecentExecutedFiles;
             _container = i_Container;
             _navigationService = i_NavigationService;
             _messageBoxService = i_MessageBoxService;
@@ -167,6 +171,13 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                 }
 
                 await this.ExecutePayloadNodes(executionPayloadNodes);
+
+                // The executed routines are the recent ones.
+                _recentExecutedFiles.LoadAll();
+                foreach (INode routine in executionPayloadNodes.OfType<IFileMeasurementRoutine>())
+                {
+                    await _recentExecutedFiles.AddRecentItem(GetParentServiceFromObject(i_Obj), RecentExecutedItem.RecentExecutedType.Routine, routine.Name, routine.UID);
+                }
             }
             finally
             {

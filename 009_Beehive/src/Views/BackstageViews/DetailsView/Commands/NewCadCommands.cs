@@ -5,7 +5,6 @@ using System.Xml.Serialization;
 using Beehive.Models;
 using Galvonia.Base;
 using Galvonia.Commands;
-using Galvonia.UnityBootstrap;
 using Honeycomb.Sdk.v1_0.Adapter.Service;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Honeycomb.Shared;
@@ -13,6 +12,7 @@ using Honeycomb.Shared.Store;
 using INode = Honeycomb.Sdk.v1_0.Adapter.Service.Nodes.INode;
 
 namespace Beehive.Views.BackstageViews.DetailsView.Commands {
+  using Galvonia.UnityBootstrap;
   /// <summary>
   ///   Contains the IAddCadCommand implementation. This command is responsible of adding a new Cad to the Tree.
   /// </summary>

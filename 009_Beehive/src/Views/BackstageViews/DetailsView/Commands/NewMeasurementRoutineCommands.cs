@@ -4,13 +4,13 @@ using System.Xml.Serialization;
 using Beehive.Models.SortableCollectionComponent;
 using Galvonia.Base;
 using Galvonia.Commands;
-using Galvonia.UnityBootstrap;
 using Honeycomb.Sdk.v1_0.Adapter.Service;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Honeycomb.Shared;
 using Microsoft.Practices.ObjectBuilder2;
 
 namespace Beehive.Views.BackstageViews.DetailsView.Commands {
+  using Galvonia.UnityBootstrap;
   /// <summary>
   ///   Contains the IAddInspectionPlanCommand implementation. This command is responsable of adding an Inspection Plan
   ///   to the Tree.

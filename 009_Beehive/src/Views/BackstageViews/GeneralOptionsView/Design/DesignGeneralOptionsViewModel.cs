@@ -1,4 +1,3 @@
-using WpfWebUpdaterMVVM.AppSettings.Models;
 
 namespace Beehive.Views.BackstageViews.GeneralOptionsView.Design
 {

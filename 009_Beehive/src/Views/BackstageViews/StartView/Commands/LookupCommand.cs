@@ -120,7 +120,7 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
 
         public bool CanExecuteCommand(string i_NodeId)
         {
-            return !XAttributeExtensions.IsNullOrEmpty(i_NodeId);
+            return !i_NodeId.IsNullOrEmpty();
         }
 
         public RelayCommand<string> Wire(DynamicViewModelBase i_Vm)

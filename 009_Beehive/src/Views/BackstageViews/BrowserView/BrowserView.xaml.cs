@@ -1,0 +1,39 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Beehive.Services;
+using Beehive.Views.BackstageViews.BrowserView.Models;
+using Galvonia.Base;
+using ViewBase = Galvonia.Base.ViewBase;
+
+namespace Beehive.Views.BackstageViews.BrowserView
+{
+    /// <summary>
+    /// The browser of a service's nodes: the tree, the tiles and the details of the selected nodes.
+    /// </summary>
+    public partial class BrowserView : ViewBase
+    {
+        public BrowserView()
+        {
+            InitializeComponent();
+        }
+
+        protected override Type GetViewModelType()
+        {
+            return typeof(BrowserViewModel);
+        }
+
+        private void OnItemExpanded(object i_Sender, RoutedEventArgs i_E)
+        {
+            (DataContext as BrowserViewModel)?.ItemExpanded.Execute((i_E.OriginalSource as FrameworkElement)?.DataContext as TreeNode);
+        }
+
+        private void OnSelectionChanged(object i_Sender, SelectionChangedEventArgs i_E)
+        {
+            if ((DataContext as BrowserViewModel)?.NavigationService is NavigationService navigationService)
+            {
+                navigationService.SelectedItemsList = Tiles.SelectedItems;
+            }
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Controls;
+using Beehive.Properties;
+using Beehive.Views.MainView.Services;
+using Galvonia.Base;
+using Galvonia.Commands;
+using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.View;
+
+namespace Beehive.Views.LoginView
+{
+    /// <summary>
+    /// Signs the user in through the adapters that require a login, letting go of the current login first.
+    /// </summary>
+    public class ChangeLoginViewModel : DynamicStatusViewModelBase
+    {
+        private readonly IHoneycombContainer _container;
+
+        /// <summary>
+        /// The user name to sign in with.
+        /// </summary>
+        public string UserName
+        {
+            get => Get<string>();
+            set => Set(value);
+        }
+
+        /// <summary>
+        /// Why the last sign-in failed; empty when it did not.
+        /// </summary>
+        public string ErrorMessage
+        {
+            get => Get<string>();
+            set => Set(value);
+        }
+
+        /// <summary>
+        /// The login options views of the adapters.
+        /// </summary>
+        public IEnumerable<ILoginOptionsView> LoginOptionsViews => LoginService.Logins.Where(i_X => i_X.Views != null).SelectMany(i_X => i_X.Views);
+
+        /// <summary>
+        /// Signs in with the password of the password box it is given.
+        /// </summary>
+        public RelayCommand<object> LoginCommand { get; }
+
+        public ChangeLoginViewModel()
+        {
+        }
+
+        public ChangeLoginViewModel(IHoneycombContainer i_Container)
+        {
+            _container = i_Container;
+            LoginCommand = new RelayCommand<object>(OnLogin, i_PasswordBox => !IsBusy);
+        }
+
+        private async void OnLogin(object i_PasswordBox)
+        {
+            IsBusy = true;
+            try
+            {
+                await LoginService.ChangeLogin(_container);
+                foreach (var login in LoginService.Logins)
+                {
+                    login.SecurityToken = await login.AdapterSecurity.Authenticate(UserName, (i_PasswordBox as PasswordBox)?.Password);
+                    if (login.SecurityToken != null)
+                    {
+                        _container.SecurityTokens.Add(login.SecurityToken);
+                    }
+                }
+
+                ErrorMessage = LoginService.IsLoggedIn ? string.Empty : Resources.LoginView_LoginError;
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+    }
+}

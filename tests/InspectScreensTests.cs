@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Beehive.Extensions;
+using Beehive.Models;
+using Beehive.Views.BackstageViews.NotificationsWindow;
+using Beehive.Views.BackstageViews.RoutineSetsWindow;
+using Galvonia;
+using Galvonia.Base;
+using Galvonia.Services.MessageBox;
+using Galvonia.Unity;
+using Galvonia.UniversalSettings;
+using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Application.EventPublishers;
+using Honeycomb.Sdk.v1_0.Adapter.Events;
+using Honeycomb.Sdk.v1_0.Adapter.Service;
+using Unity;
+using Xunit;
+
+namespace Inspect.Tests
+{
+    /// <summary>
+    /// The screens' jobs that run without WPF, through their view models over the stand-in adapter, in the program's
+    /// container (IoC). Under Mono the others stop where a method names a PresentationFramework/PresentationCore type:
+    /// NavigationService's constructor (CollectionViewSource), MessageBoxService.Show* (a Window parameter),
+    /// InputBox, OpenFileDialog, the lookup window, RecentExecutedItem.UpdateThumbnailFromService (BitmapImage).
+    /// </summary>
+    [Collection(nameof(HoneycombCoreCollection))]
+    public class InspectScreensTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly string _settingsPath = Settings.Get<string>("SettingsPath");
+        private readonly IHoneycombContainer _container;
+        private readonly IUnityContainer _ioc;
+
+        public InspectScreensTests()
+        {
+            var adapters = Path.Combine(_folder, "ActiveAdapters", "FolderExplorer");
+            Directory.CreateDirectory(adapters);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapter.FolderExplorer.dll"), Path.Combine(adapters, "Adapter.FolderExplorer.dll"));
+            var unity = new UnityContainer();
+            try
+            {
+                Honeycomb.Core.Core.AutoRegister(unity, null, Path.GetDirectoryName(adapters), "Adapter.*.dll", null);
+            }
+            finally
+            {
+                GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
+            }
+            _container = unity.Resolve<IHoneycombContainer>();
+
+            UnityCore.Initialize(new CoreSettings { DefaultPath = Path.GetDirectoryName(typeof(InspectScreensTests).Assembly.Location) });
+            _ioc = ((UnityIoC)IoC.Current).UnityContainer;
+            _ioc.RegisterInstance(_container);
+            Settings.Set("SettingsPath", _folder);
+        }
+
+        public void Dispose()
+        {
+            Settings.Set("SettingsPath", _settingsPath);
+            Settings.Remove("FolderExplorer", "NotificationsFile");
+            Directory.Delete(_folder, true);
+        }
+
+        private IAdapterService Service => (IAdapterService)_container.Services.Single();
+
+        /// <summary>
+        /// The routine sets window as the container gives it to the routine sets, with a part of three routines.
+        /// </summary>
+        private RoutineSetsWindowViewModel RoutineSetsWindow(out RoutineSet[] o_Routines)
+        {
+            var window = new RoutineSetsWindowViewModel(_container, null, new MessageBoxService());
+            _ioc.RegisterInstance(window);
+            window.Init();
+            var part = new RoutineSet { Name = "Bracket", Uid = "Bracket", IsRoot = true };
+            o_Routines = new[] { "A", "B", "C" }.Select(i_X => new RoutineSet { Name = i_X, Uid = i_X }).ToArray();
+            o_Routines.ToList().ForEach(part.Routines.Add);
+            window.RoutineSets.Routines.Add(part);
+            return window;
+        }
+
+        [Fact]
+        public async Task Notifications_ListTheAdaptersNotificationsNewestFirst_OnceLoggedIn()
+        {
+            var file = Path.Combine(_folder, "Notifications.txt");
+            File.WriteAllLines(file, new[] { "2026-12-01T08:00:00\tOld\tfirst", "2026-12-10T08:00:00\tNew\tsecond" });
+            Settings.Set("FolderExplorer", "NotificationsFile", file);
+            var window = new NotificationsWindowViewModel();
+
+            window.Load();
+            Assert.Empty(window.Notifications.Items);
+            window.UnLoad();
+
+            _container.SecurityTokens.Add(await _container.Securities.Single().Authenticate("user", ""));
+            window.Load();
+            Assert.True(SpinWait.SpinUntil(() => window.Notifications.Items.Count == 2, 5000));
+            Assert.Equal(new[] { "New", "Old" }, window.Notifications.Items.Select(i_X => i_X.Title));
+            window.UnLoad();
+            Assert.Empty(window.Notifications.Items);
+        }
+
+        [Fact]
+        public void RoutineSets_CheckedRoutinesRunInTheOrderChecked_AndMove()
+        {
+            var window = RoutineSetsWindow(out var routines);
+            var part = window.RoutineSets.Routines.Single();
+
+            routines[2].IsChecked = true;
+            Assert.Null(part.IsChecked);
+            routines[0].IsChecked = true;
+            routines[1].IsChecked = true;
+            Assert.True(part.IsChecked);
+            Assert.Equal("CAB", string.Concat(window.SelectedRoutines.Select(i_X => i_X.Name)));
+
+            Assert.False(routines[2].MoveUpCommand.CanExecute(null));
+            routines[0].MoveUpCommand.Execute(null);
+            Assert.Equal("ACB", string.Concat(window.SelectedRoutines.Select(i_X => i_X.Name)));
+
+            routines[2].IsChecked = false;
+            Assert.Equal("AB", string.Concat(window.SelectedRoutines.Select(i_X => i_X.Name)));
+            Assert.Equal(new[] { 0, 1 }, window.SelectedRoutines.Select(i_X => i_X.ExecutionIndex));
+            part.IsChecked = false;
+            Assert.Empty(window.SelectedRoutines);
+        }
+
+        [Fact]
+        public void RoutineSets_SavedAsThePlaylistsFolderHoldsThem_AreOfferedForTheSameRoutines()
+        {
+            var window = RoutineSetsWindow(out var routines);
+            routines[1].IsChecked = true;
+            var playlist = new RoutineSets(Service) { Name = "Line 1", RepeatCount = 3 };
+            playlist.Routines.Add(window.RoutineSets.Routines.Single());
+            var other = new RoutineSets(Service) { Name = "Other" };
+            other.Routines.Add(new RoutineSet { Name = "D", Uid = "D" });
+            Directory.CreateDirectory(Path.Combine(_folder, "Playlists"));
+            File.WriteAllText(Path.Combine(_folder, "Playlists", "Line 1.xml"), playlist.ObjectToXml());
+            File.WriteAllText(Path.Combine(_folder, "Playlists", "Other.xml"), other.ObjectToXml());
+
+            window.PopulateSavedPlayLists();
+
+            var saved = Assert.Single(window.SavedPlayLists);
+            Assert.Equal("Line 1", saved.Name);
+            Assert.Equal(3, saved.RepeatCount);
+            Assert.Same(Service, saved.ParentService);
+            Assert.Equal(new[] { "B" }, saved.FindAllCheckedRoutines().Select(i_X => i_X.Name));
+        }
+
+        [Fact]
+        public void RecentExecutedFiles_RemoveARoutine_SavesTheListWithoutIt()
+        {
+            var recent = new RecentExecutedFiles(_container);
+            recent.RecentExecutedItems.Add(new RecentExecutedItem(Service) { Type = RecentExecutedItem.RecentExecutedType.Routine, Name = "A", RoutineId = "a", LastExecutedTime = DateTime.Now.AddHours(-1) });
+            recent.RecentExecutedItems.Add(new RecentExecutedItem(Service) { Type = RecentExecutedItem.RecentExecutedType.Routine, Name = "B", RoutineId = "b", LastExecutedTime = DateTime.Now });
+
+            Assert.False(recent.Remove("x"));
+            Assert.True(recent.Remove("a"));
+
+            Assert.Equal(new[] { "B" }, recent.RecentExecutedItems.Select(i_X => i_X.Name));
+            var saved = File.ReadAllText(Path.Combine(_folder, "Playlists", "RecentExecutedFiles.xml")).XmlToObject<RecentExecutedFiles>();
+            var item = Assert.Single(saved.RecentExecutedItems);
+            Assert.Equal(new[] { "b", "FolderExplorer" }, new[] { item.RoutineId, item.ServiceId });
+        }
+    }
+}
