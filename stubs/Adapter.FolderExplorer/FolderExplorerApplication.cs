@@ -1,23 +1,31 @@
 // Stand-in for PC-DMIS, the program that runs measurement routines on a measuring machine, as an outside adapter
 // shows it to the host: no machine is run and nothing is measured; each routine the host sends gets a result
-// with its name and time and no measured values.
+// with its name and time and no measured values. The host's monitor watches it as the machine: online while
+// watched, busy while it runs a routine, idle after.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Honeycomb.Sdk.v1_0.Adapter.Application;
 using Honeycomb.Sdk.v1_0.Adapter.Application.EventPublishers;
+using Honeycomb.Sdk.v1_0.Adapter.Application.Progress;
 using Honeycomb.Sdk.v1_0.Adapter.Events;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Honeycomb.Sdk.v1_0.Adapter.View;
+using Honeycomb.Sdk.v1_1.Adapter.Watch;
+using Honeycomb.Sdk.v1_1.Adapter.Watch.EventArgs;
 
 namespace Adapter.FolderExplorer
 {
     /// <summary>
-    /// Runs the measurement routines that the host publishes and publishes a result for each.
+    /// Runs the measurement routines that the host publishes and publishes a result for each; reports its state to
+    /// the host's watch.
     /// </summary>
-    public class FolderExplorerApplication : IAdapterApplication, IAdapterExecutionView, IApplicationExecutionEventPublisher
+    public class FolderExplorerApplication : IAdapterApplication, IAdapterExecutionView, IApplicationExecutionEventPublisher, IAdapterTransmitWatchState
     {
+        private CancellationTokenSource _watch;
+
         public FolderExplorerApplication()
         {
             GlobalEventChannel.ChannelProvider.RegisterBeginBroadcast<IApplicationStatePublisher>((i_Source, i_Channel) =>
@@ -32,6 +40,38 @@ namespace Adapter.FolderExplorer
 
         public ChannelProvider ChannelProvider { get; } = new ChannelProvider();
 
+        public event EventHandler WatchActivated;
+
+        public event EventHandler WatchDeactivated;
+
+        public event EventHandler<EventArgsWatchState> WatchStateChanged;
+
+        /// <summary>
+        /// The watch: online until <see cref="Stop"/>, then offline.
+        /// </summary>
+        public Task Start(IProgress<IProgressProvider> i_Progress)
+        {
+            var watch = _watch = new CancellationTokenSource();
+            return new Task(() =>
+            {
+                WatchActivated?.Invoke(this, EventArgs.Empty);
+                Report(WatchState.Online, Name);
+                watch.Token.WaitHandle.WaitOne();
+                Report(WatchState.Offline, Name);
+                WatchDeactivated?.Invoke(this, EventArgs.Empty);
+            }, TaskCreationOptions.LongRunning);
+        }
+
+        public void Stop()
+        {
+            _watch?.Cancel();
+        }
+
+        private void Report(WatchState i_State, string i_Message)
+        {
+            WatchStateChanged?.Invoke(this, new EventArgsWatchState(i_State, i_Message, TimeSpan.Zero, false));
+        }
+
         /// <summary>
         /// Publishes a result for each measurement routine among the nodes, each on its own channel.
         /// </summary>
@@ -39,11 +79,13 @@ namespace Adapter.FolderExplorer
         {
             foreach (var routine in (await i_Nodes).OfType<IFileMeasurementRoutine>())
             {
+                Report(WatchState.Busy, routine.Name);
                 using (var channel = new EventChannel<IApplicationExecutionEventPublisher>(this))
                 {
                     var result = new ExecutionResult { File = routine, Name = routine.Name, DateTime = DateTime.Now };
                     await channel.PublishAsync(this, result.AsTask<IExecutionResult>());
                 }
+                Report(WatchState.Idle, routine.Name);
             }
         }
     }

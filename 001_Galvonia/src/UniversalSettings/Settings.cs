@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq.Expressions;
 using System.Reflection;
 
@@ -35,17 +34,6 @@ namespace Galvonia.UniversalSettings
             string product = entry?.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? string.Empty;
             var user = new LocalRepository(company, product, "Settings.xml", Scope.User);
             AddProvider(new XmlSettingsProvider { Name = DefaultSection, Repository = user });
-
-            // The user's and the machine's settings folders, where the program keeps its other files.
-            if (Get<string>("SettingsPath") == null)
-            {
-                Set("SettingsPath", Path.GetDirectoryName(user.FilePath));
-            }
-
-            if (Get<string>("SystemPath") == null)
-            {
-                Set("SystemPath", Path.GetDirectoryName(new LocalRepository(company, product, "Settings.xml", Scope.System).FilePath));
-            }
         }
 
         #endregion

@@ -1,3 +1,5 @@
+using WpfWebUpdaterMVVM.Model;
+
 namespace Beehive.Interfaces
 {
     /// <summary>
@@ -9,5 +11,15 @@ namespace Beehive.Interfaces
         /// Whether the update server has a newer version.
         /// </summary>
         bool IsUpdateAvailable();
+
+        /// <summary>
+        /// The settings that the updater opens with.
+        /// </summary>
+        SerializableSettings GetSerializableSettings();
+
+        /// <summary>
+        /// Opens the updater.
+        /// </summary>
+        void OpenUpdateWindow(SerializableSettings i_SerializableSettings);
     }
 }

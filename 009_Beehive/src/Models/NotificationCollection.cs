@@ -139,6 +139,7 @@ namespace Beehive.Models
             {
                 Items.Insert(0, new Notification(null, i_Notification));
             }));
+            Mediator.NotifyColleagues("OnNotificationAdded", new List<INotification> { i_Notification });
             return null;
         }
 

@@ -69,7 +69,7 @@ public class HoneycombLoaderService
     /// <summary>
     ///     Initializes a new instance of the <see cref="HoneycombLoaderService" /> class.
     /// </summary>
-    /// <param name="i_SplashScreen">The splash screen showing the load progress.</param>
+    /// <param name="i_SplashScreen">The splash screen showing the load progress; null for none.</param>
     public HoneycombLoaderService(ISplashScreen i_SplashScreen)
     {
         _splashScreen = i_SplashScreen;
@@ -77,7 +77,7 @@ public class HoneycombLoaderService
         _adapterPendingPath = Path.Combine(adapterPath, "PendingAdapters");
         _adapterActivePath = Path.Combine(adapterPath, "ActiveAdapters");
         _adapterPreinstalledPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdaptersRepository");
-        _adapterFeedPath = FilePathToFileUrl(_adapterPreinstalledPath) + ",http://nuget.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters";
+        _adapterFeedPath = Galvonia.UniversalSettings.Settings.Get("Adapters", "AdapterFeedUrl", FilePathToFileUrl(_adapterPreinstalledPath) + ",http://nuget.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters");
         _adapterPreviousPath = Path.Combine(adapterPath, "PreviousAdapters");
 
         _logger.Trace("AdapterPath = " + adapterPath);
@@ -173,7 +173,7 @@ public class HoneycombLoaderService
                 _logger.Error(e, e.Message + "\n" + e.Details);
 
                 _splashScreen.LoadComplete(false);
-                new MessageBoxService().ShowError(e.Message);
+                Show(e.Message, DialogIcons.Error);
 
                 successfulBuildup = true;
             }
@@ -183,9 +183,9 @@ public class HoneycombLoaderService
 
                 Console.WriteLine(exception);
                 _splashScreen.LoadComplete(false);
-                MessageBox.Show(exception.Message);
+                Show(exception.Message);
                 if (Directory.Exists(_adapterPreviousPath)
-                    && MessageBox.Show(Resources.App_OnStartup_Would_you_like_to_restore_to_your_last_running_state, Resources.ViewBackstage_AboutView_Inspect_Text, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+                    && AskYesNo(Resources.App_OnStartup_Would_you_like_to_restore_to_your_last_running_state, Resources.ViewBackstage_AboutView_Inspect_Text, DialogIcons.None))
                 {
                     Restore();
                 }
@@ -209,7 +209,7 @@ public class HoneycombLoaderService
         if (VerifyDirectories() == false)
         {
             _splashScreen.LoadComplete(false);
-            new MessageBoxService().ShowError(Resources.HoneycombLoaderService_Load_Administration_mode_required);
+            Show(Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Error);
             WindowService.CloseApplication();
             return;
         }
@@ -218,7 +218,7 @@ public class HoneycombLoaderService
         if (customAttributes.Length > 0)
         {
             var attribute = (AssemblyCopyrightAttribute)customAttributes[0];
-            _splashScreen.UpdateCopyright(attribute.Copyright);
+            _splashScreen?.UpdateCopyright(attribute.Copyright);
         }
 
         // Replace anything in the adapter path if necessary
@@ -227,7 +227,7 @@ public class HoneycombLoaderService
             if (Utilities.Utilities.IsRunAsAdmin() == false)
             {
                 _splashScreen.LoadComplete(false);
-                if (new MessageBoxService().ShowYesNo(Resources.HoneycombLoaderService_Load_Pending_Add_ons_can_only_be_installed_when_running_in_Administration_mode__Restart_in_Administration_mode_and_try_again_, Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Warning) == DialogResults.Yes)
+                if (AskYesNo(Resources.HoneycombLoaderService_Load_Pending_Add_ons_can_only_be_installed_when_running_in_Administration_mode__Restart_in_Administration_mode_and_try_again_, Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Warning))
                 {
                     WindowService.RestartApplication(true);
                     return;
@@ -266,7 +266,7 @@ public class HoneycombLoaderService
                         if (index >= 20)
                         {
                             _splashScreen.LoadComplete(false);
-                            MessageBox.Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
+                            Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
                         }
                     }
                 }
@@ -276,7 +276,7 @@ public class HoneycombLoaderService
                     if (index >= 50)
                     {
                         _splashScreen.LoadComplete(false);
-                        MessageBox.Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
+                        Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
                     }
                 }
 
@@ -346,8 +346,24 @@ public class HoneycombLoaderService
     {
         if (i_ProgressProvider is IProgressPercentage progressPercentage)
         {
-            _splashScreen.UpdatePercentage(progressPercentage.Percentage);
+            _splashScreen?.UpdatePercentage(progressPercentage.Percentage);
         }
+    }
+
+    /// <summary>
+    ///     Shows a message. The messages are shown by methods of their own: loading names no WPF type.
+    /// </summary>
+    private static void Show(string i_Message, DialogIcons i_Icon = DialogIcons.None)
+    {
+        new MessageBoxService().Show(i_Message, null, i_Icon);
+    }
+
+    /// <summary>
+    ///     Asks a question; true for Yes.
+    /// </summary>
+    private static bool AskYesNo(string i_Message, string i_Caption, DialogIcons i_Icon)
+    {
+        return new MessageBoxService().ShowYesNo(i_Message, i_Caption, i_Icon) == DialogResults.Yes;
     }
 
     /// <summary>

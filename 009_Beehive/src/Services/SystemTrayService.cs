@@ -157,6 +157,15 @@ namespace Beehive.Services
             }
         }
 
+        /// <summary>
+        /// Removes the icon from the system tray.
+        /// </summary>
+        public static void HideSystemTray()
+        {
+            _notifyIcon?.Dispose();
+            _notifyIcon = null;
+        }
+
         private static async void OnQuitCommand()
         {
             bool canQuit = true;

@@ -34,7 +34,7 @@ namespace Beehive.Services
 
             return new SerializableSettings
             {
-                Server = "http://www.corvale.example/WebUpdater",
+                Server = Settings.Get("UpdateServer", "http://www.corvale.example/WebUpdater"),
                 Username = "",
                 Password = "",
                 CutoffDate = DateTime.Today.AddMonths(1),

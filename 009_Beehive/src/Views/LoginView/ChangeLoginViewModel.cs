@@ -71,6 +71,10 @@ namespace Beehive.Views.LoginView
                 }
 
                 ErrorMessage = LoginService.IsLoggedIn ? string.Empty : Resources.LoginView_LoginError;
+                if (LoginService.IsLoggedIn)
+                {
+                    Mediator.TriggerColleagues(Core.MediatorMessages.LoggedIn, true);
+                }
             }
             finally
             {

@@ -198,6 +198,8 @@ namespace Beehive.Views.MainView
     public RelayCommand UserEchoCommand { get; set; }
     public RelayCommand ShowHelpCommand { get; set; }
     public RelayCommand ShowAboutCommand { get; set; }
+    public RelayCommand UpdateCommand { get; set; }
+    public RelayCommand<object> GoToTabCommand { get; set; }
 
     #endregion
 
@@ -241,6 +243,8 @@ namespace Beehive.Views.MainView
       ShowHelpCommand = new RelayCommand(OnShowHelpCommand);
       UserEchoCommand = new RelayCommand(OnUserEchoCommand);
       ShowAboutCommand = new RelayCommand(OnShowAboutCommand);
+      UpdateCommand = new RelayCommand(() => _updateService.OpenUpdateWindow(_updateService.GetSerializableSettings()));
+      GoToTabCommand = new RelayCommand<object>(OnGoToTab);
       Mediator.Register<Honeycomb.Shared.MediatorMessages>(Honeycomb.Shared.MediatorMessages.GoToTab, OnGoToTab);
       Mediator.Register<MessageService>(MessageService.PreventLogout, i_Status =>
       {

@@ -15,6 +15,7 @@ using Galvonia.Threading.Mediator;
 using Honeycomb.Sdk.v1_0;
 using Honeycomb.Sdk.v1_0.Adapter.Application.EventPublishers;
 using Honeycomb.Sdk.v1_0.Adapter.Events;
+using Honeycomb.Sdk.v1_0.Adapter.Messages;
 using Honeycomb.Sdk.v1_0.Adapter.Security;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Honeycomb.Sdk.v1_0.Adapter.View;
@@ -63,13 +64,19 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                 {
                     BusyIndicators?.ForEach(i_X => i_X(true));
                     IsExecuting = true;
+                    _mediator.NotifyColleagues(MessageService.Executing, true);
                 },
                 OnEndBroadcast = i_Nodes =>
                 {
                     BusyIndicators?.ForEach(i_X => i_X(false));
                     IsExecuting = false;
+                    _mediator.NotifyColleagues(MessageService.Executing, false);
                 },
             };
+
+            // The execution begins and ends with the channel it is published on.
+            ChannelProvider.RegisterBeginBroadcast<IApplicationStatePublisher>((i_Source, i_Channel) => stateHandler.OnBeginBroadcast(null));
+            ChannelProvider.RegisterEndBroadcast<IApplicationStatePublisher>((i_Source, i_Channel) => stateHandler.OnEndBroadcast(null));
         }
 
         public async void ExecuteCommand(object i_Obj)

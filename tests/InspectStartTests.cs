@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Beehive.Interfaces;
+using Beehive.Services;
+using Beehive.Views.MainView;
+using Galvonia.Threading.Mediator;
+using Galvonia.UniversalSettings;
+using Garrolor.Help.View.Errors;
+using Garrolor.Help.View.Interfaces;
+using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Application.EventPublishers;
+using Honeycomb.Sdk.v1_0.Adapter.Events;
+using Honeycomb.Sdk.v1_1.Adapter.Watch.EventArgs;
+using Unity;
+using Xunit;
+
+namespace Inspect.Tests
+{
+    /// <summary>
+    /// The start of the program up to its windows (App.OnStartup without WPF), in the program's folder: the loader
+    /// keeps the adapters beside the program.
+    /// </summary>
+    [Collection(nameof(HoneycombCoreCollection))]
+    public class InspectStartTests : IDisposable
+    {
+        private readonly string _folder = AppDomain.CurrentDomain.BaseDirectory;
+
+        public void Dispose()
+        {
+            foreach (var adapters in new[] { "PendingAdapters", "ActiveAdapters", "PreviousAdapters" }.Select(i_X => Path.Combine(_folder, i_X)).Where(Directory.Exists))
+            {
+                Directory.Delete(adapters, true);
+            }
+        }
+
+        [Fact]
+        public void Start_InstallsThePendingAdapter_AndTheContainerHoldsWhatTheMainViewNeeds()
+        {
+            var pending = Path.Combine(_folder, "PendingAdapters", "FolderExplorer");
+            Directory.CreateDirectory(pending);
+            Directory.CreateDirectory(Path.Combine(_folder, "ActiveAdapters", "Old"));
+            File.Copy(Path.Combine(_folder, "Adapter.FolderExplorer.dll"), Path.Combine(pending, "Adapter.FolderExplorer.dll"));
+
+            StartupService.InitializeSettings();
+            IUnityContainer container = StartupService.InitializeContainer();
+            var loader = new HoneycombLoaderService(null);
+            try
+            {
+                loader.Initialize(container, null);
+            }
+            finally
+            {
+                GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
+            }
+
+            Assert.NotNull(Settings.Get<string>("SettingsPath"));
+            Assert.True(loader.HasActiveAdapters);
+            Assert.False(Directory.Exists(Path.Combine(_folder, "PendingAdapters")));
+            Assert.True(Directory.Exists(Path.Combine(_folder, "PreviousAdapters", "Old")));
+            Assert.Equal("FolderExplorer", container.Resolve<IHoneycombContainer>().Services.Single().Identity);
+
+            // The interfaces need registering (a class is built unregistered); the help view and its errors come from
+            // the [Unity] scan of Garrolor.Help.View.dll, which Mono skips (WPF types).
+            var arguments = typeof(MainViewModel).GetConstructors().Single(i_X => i_X.GetParameters().Any()).GetParameters()
+                .Select(i_X => i_X.ParameterType).Where(i_X => i_X.IsInterface && i_X != typeof(IHelpView) && i_X != typeof(IHelpErrorHandler));
+            Assert.All(arguments, i_X => Assert.NotNull(container.Resolve(i_X)));
+            Assert.Same(container.Resolve<IMainWindowBusyService>(), container.Resolve<IMainWindowPleaseWaitService>());
+        }
+
+        [Fact]
+        public async Task Monitor_SeesTheMachineOnlineAsIdle_UntilItStops()
+        {
+            var adapters = Path.Combine(_folder, "ActiveAdapters");
+            Directory.CreateDirectory(Path.Combine(adapters, "FolderExplorer"));
+            File.Copy(Path.Combine(_folder, "Adapter.FolderExplorer.dll"), Path.Combine(adapters, "FolderExplorer", "Adapter.FolderExplorer.dll"));
+            var unity = new UnityContainer();
+            try
+            {
+                Honeycomb.Core.Core.AutoRegister(unity, null, adapters, "Adapter.*.dll", null);
+            }
+            finally
+            {
+                GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
+            }
+            var monitor = new MonitorService(unity.Resolve<IHoneycombContainer>(), new Mediator(null, null));
+
+            monitor.Start();
+
+            Assert.True(SpinWait.SpinUntil(() => monitor.State == WatchState.Idle, 5000));
+            Task stopped = monitor.Stop();
+            Assert.Same(stopped, await Task.WhenAny(stopped, Task.Delay(5000)));
+            Assert.False(monitor.IsRunning);
+        }
+    }
+}
