@@ -24,7 +24,7 @@ namespace Inspect.Tests
     /// <summary>
     /// The screens' jobs that run without WPF, through their view models over the stand-in adapter, in the program's
     /// container (IoC). Under Mono the others stop where a method names a PresentationFramework/PresentationCore type:
-    /// NavigationService's constructor (CollectionViewSource), MessageBoxService.Show* (a Window parameter),
+    /// NavigationService's constructor (CollectionViewSource), a message box shown (MessageBoxService.Show*),
     /// InputBox, OpenFileDialog, the lookup window, RecentExecutedItem.UpdateThumbnailFromService (BitmapImage).
     /// </summary>
     [Collection(nameof(HoneycombCoreCollection))]
@@ -126,12 +126,13 @@ namespace Inspect.Tests
         }
 
         [Fact]
-        public void RoutineSets_SavedAsThePlaylistsFolderHoldsThem_AreOfferedForTheSameRoutines()
+        public void RoutineSets_SavedAsThePlaylistsFolderHoldsThem_AreOfferedForTheSameRoutines_AndApplied()
         {
             var window = RoutineSetsWindow(out var routines);
-            routines[1].IsChecked = true;
             var playlist = new RoutineSets(Service) { Name = "Line 1", RepeatCount = 3 };
-            playlist.Routines.Add(window.RoutineSets.Routines.Single());
+            playlist.Routines.Add(new RoutineSet { Name = "Bracket", Uid = "Bracket", IsRoot = true });
+            playlist.Routines[0].Routines.Add(new RoutineSet { Name = "C", Uid = "C", IsChecked = true, ExecutionIndex = 0 });
+            playlist.Routines[0].Routines.Add(new RoutineSet { Name = "A", Uid = "A", IsChecked = true, ExecutionIndex = 1 });
             var other = new RoutineSets(Service) { Name = "Other" };
             other.Routines.Add(new RoutineSet { Name = "D", Uid = "D" });
             Directory.CreateDirectory(Path.Combine(_folder, "Playlists"));
@@ -144,7 +145,13 @@ namespace Inspect.Tests
             Assert.Equal("Line 1", saved.Name);
             Assert.Equal(3, saved.RepeatCount);
             Assert.Same(Service, saved.ParentService);
-            Assert.Equal(new[] { "B" }, saved.FindAllCheckedRoutines().Select(i_X => i_X.Name));
+            Assert.Equal(new[] { "C", "A" }, saved.FindAllCheckedRoutines().Select(i_X => i_X.Name));
+
+            // Its Apply button: none of the window's routines is checked, so nothing is asked.
+            saved.ApplyRoutineSetCommand.Execute(null);
+
+            Assert.Equal("CA", string.Concat(window.SelectedRoutines.Select(i_X => i_X.Name)));
+            Assert.Equal(3, window.RoutineSets.RepeatCount);
         }
 
         [Fact]

@@ -173,7 +173,7 @@ public class HoneycombLoaderService
                 _logger.Error(e, e.Message + "\n" + e.Details);
 
                 _splashScreen.LoadComplete(false);
-                Show(e.Message, DialogIcons.Error);
+                new MessageBoxService().ShowError(e.Message);
 
                 successfulBuildup = true;
             }
@@ -183,9 +183,9 @@ public class HoneycombLoaderService
 
                 Console.WriteLine(exception);
                 _splashScreen.LoadComplete(false);
-                Show(exception.Message);
+                new MessageBoxService().Show(exception.Message);
                 if (Directory.Exists(_adapterPreviousPath)
-                    && AskYesNo(Resources.App_OnStartup_Would_you_like_to_restore_to_your_last_running_state, Resources.ViewBackstage_AboutView_Inspect_Text, DialogIcons.None))
+                    && new MessageBoxService().ShowYesNo(Resources.App_OnStartup_Would_you_like_to_restore_to_your_last_running_state, Resources.ViewBackstage_AboutView_Inspect_Text, DialogIcons.None) == DialogResults.Yes)
                 {
                     Restore();
                 }
@@ -209,7 +209,7 @@ public class HoneycombLoaderService
         if (VerifyDirectories() == false)
         {
             _splashScreen.LoadComplete(false);
-            Show(Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Error);
+            new MessageBoxService().ShowError(Resources.HoneycombLoaderService_Load_Administration_mode_required);
             WindowService.CloseApplication();
             return;
         }
@@ -227,7 +227,7 @@ public class HoneycombLoaderService
             if (Utilities.Utilities.IsRunAsAdmin() == false)
             {
                 _splashScreen.LoadComplete(false);
-                if (AskYesNo(Resources.HoneycombLoaderService_Load_Pending_Add_ons_can_only_be_installed_when_running_in_Administration_mode__Restart_in_Administration_mode_and_try_again_, Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Warning))
+                if (new MessageBoxService().ShowYesNo(Resources.HoneycombLoaderService_Load_Pending_Add_ons_can_only_be_installed_when_running_in_Administration_mode__Restart_in_Administration_mode_and_try_again_, Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Warning) == DialogResults.Yes)
                 {
                     WindowService.RestartApplication(true);
                     return;
@@ -266,7 +266,7 @@ public class HoneycombLoaderService
                         if (index >= 20)
                         {
                             _splashScreen.LoadComplete(false);
-                            Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
+                            new MessageBoxService().Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
                         }
                     }
                 }
@@ -276,7 +276,7 @@ public class HoneycombLoaderService
                     if (index >= 50)
                     {
                         _splashScreen.LoadComplete(false);
-                        Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
+                        new MessageBoxService().Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
                     }
                 }
 
@@ -348,22 +348,6 @@ public class HoneycombLoaderService
         {
             _splashScreen?.UpdatePercentage(progressPercentage.Percentage);
         }
-    }
-
-    /// <summary>
-    ///     Shows a message. The messages are shown by methods of their own: loading names no WPF type.
-    /// </summary>
-    private static void Show(string i_Message, DialogIcons i_Icon = DialogIcons.None)
-    {
-        new MessageBoxService().Show(i_Message, null, i_Icon);
-    }
-
-    /// <summary>
-    ///     Asks a question; true for Yes.
-    /// </summary>
-    private static bool AskYesNo(string i_Message, string i_Caption, DialogIcons i_Icon)
-    {
-        return new MessageBoxService().ShowYesNo(i_Message, i_Caption, i_Icon) == DialogResults.Yes;
     }
 
     /// <summary>

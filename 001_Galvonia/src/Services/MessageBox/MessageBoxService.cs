@@ -9,6 +9,7 @@ namespace Galvonia.Services.MessageBox
 {
     /// <summary>
     /// Shows message boxes on the UI thread, over the given window or else the active one.
+    /// The owner window is taken as an object, so that a caller's method that shows no box runs where WPF does not load.
     /// </summary>
     public class MessageBoxService
     {
@@ -17,7 +18,7 @@ namespace Galvonia.Services.MessageBox
         /// <summary>
         /// Shows a message.
         /// </summary>
-        public void Show(string message, string caption = null, DialogIcons icon = DialogIcons.None, Window owner = null)
+        public void Show(string message, string caption = null, DialogIcons icon = DialogIcons.None, object owner = null)
         {
             Show(message, caption, MessageBoxButton.OK, icon, owner);
         }
@@ -25,7 +26,7 @@ namespace Galvonia.Services.MessageBox
         /// <summary>
         /// Shows an error.
         /// </summary>
-        public void ShowError(string message, string caption = null, DialogIcons icon = DialogIcons.Error, Window owner = null)
+        public void ShowError(string message, string caption = null, DialogIcons icon = DialogIcons.Error, object owner = null)
         {
             Show(message, caption, MessageBoxButton.OK, icon, owner);
         }
@@ -33,7 +34,7 @@ namespace Galvonia.Services.MessageBox
         /// <summary>
         /// Shows a warning.
         /// </summary>
-        public void ShowWarning(string message, string caption = null, DialogIcons icon = DialogIcons.Warning, Window owner = null)
+        public void ShowWarning(string message, string caption = null, DialogIcons icon = DialogIcons.Warning, object owner = null)
         {
             Show(message, caption, MessageBoxButton.OK, icon, owner);
         }
@@ -41,7 +42,7 @@ namespace Galvonia.Services.MessageBox
         /// <summary>
         /// Asks a question with Yes and No.
         /// </summary>
-        public DialogResults ShowYesNo(string message, string caption = null, DialogIcons icon = DialogIcons.Question, Window owner = null)
+        public DialogResults ShowYesNo(string message, string caption = null, DialogIcons icon = DialogIcons.Question, object owner = null)
         {
             return Show(message, caption, MessageBoxButton.YesNo, icon, owner);
         }
@@ -49,7 +50,7 @@ namespace Galvonia.Services.MessageBox
         /// <summary>
         /// Asks a question with OK and Cancel.
         /// </summary>
-        public DialogResults ShowOkCancel(string message, string caption = null, DialogIcons icon = DialogIcons.Question, Window owner = null)
+        public DialogResults ShowOkCancel(string message, string caption = null, DialogIcons icon = DialogIcons.Question, object owner = null)
         {
             return Show(message, caption, MessageBoxButton.OKCancel, icon, owner);
         }
@@ -58,7 +59,7 @@ namespace Galvonia.Services.MessageBox
         /// Asks a question with the given buttons; the box closes only through one of them.
         /// </summary>
         /// <returns>The <see cref="CustomMessageBoxButton.Result"/> of the chosen button.</returns>
-        public T ShowCustom<T>(string message, string caption, IEnumerable<CustomMessageBoxButton> buttons, Window owner = null)
+        public T ShowCustom<T>(string message, string caption, IEnumerable<CustomMessageBoxButton> buttons, object owner = null)
         {
             return WindowService.RunOnUi(() =>
             {
@@ -70,7 +71,7 @@ namespace Galvonia.Services.MessageBox
                     SizeToContent = SizeToContent.WidthAndHeight,
                     ResizeMode = ResizeMode.NoResize,
                     ShowInTaskbar = false,
-                    Owner = owner ?? WindowService.GetOwnerWindow(),
+                    Owner = (Window)owner ?? WindowService.GetOwnerWindow(),
                     WindowStartupLocation = WindowStartupLocation.CenterOwner,
                     Content = new StackPanel
                     {
@@ -107,14 +108,14 @@ namespace Galvonia.Services.MessageBox
 
         #region Private Methods
 
-        private static DialogResults Show(string message, string caption, MessageBoxButton buttons, DialogIcons icon, Window owner)
+        private static DialogResults Show(string message, string caption, MessageBoxButton buttons, DialogIcons icon, object owner)
         {
             return WindowService.RunOnUi(() =>
             {
                 owner = owner ?? WindowService.GetOwnerWindow();
                 MessageBoxResult result = owner == null
                     ? System.Windows.MessageBox.Show(message, caption ?? string.Empty, buttons, (MessageBoxImage)icon)
-                    : System.Windows.MessageBox.Show(owner, message, caption ?? string.Empty, buttons, (MessageBoxImage)icon);
+                    : System.Windows.MessageBox.Show((Window)owner, message, caption ?? string.Empty, buttons, (MessageBoxImage)icon);
                 return (DialogResults)result;
             });
         }
