@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -21,7 +20,6 @@ namespace Galvonia.Base
         private static IMediator _mediator;
         private static IDispatcherHelper _dispatcher;
         private static ILogger _logger;
-        private readonly ConcurrentDictionary<string, object> _values = new ConcurrentDictionary<string, object>();
 
         /// <summary>
         /// Holds the bindings that follow the complex [DependsUpon] paths.
@@ -101,22 +99,6 @@ namespace Galvonia.Base
         #region Protected methods
 
         /// <summary>
-        /// Returns the value of the property (the default of <typeparamref name="T"/> until it is set).
-        /// </summary>
-        protected T Get<T>([CallerMemberName] string i_propertyName = null)
-        {
-            return _values.TryGetValue(i_propertyName, out object value) ? (T)value : default(T);
-        }
-
-        /// <summary>
-        /// Returns the value of the property that the expression names.
-        /// </summary>
-        protected T Get<T>(Expression<Func<T>> i_expression)
-        {
-            return Get<T>(((MemberExpression)i_expression.Body).Member.Name);
-        }
-
-        /// <summary>
         /// Sets the value of the property and, when it changed, raises PropertyChanged for it and what depends upon it.
         /// </summary>
         /// <param name="i_value">The new value</param>
@@ -126,8 +108,7 @@ namespace Galvonia.Base
         /// <returns>Whether the value changed</returns>
         protected bool Set<T>(T i_value, [CallerMemberName] string i_propertyName = null, bool persistChange = true, bool sendChange = false)
         {
-            bool changed = !(_values.TryGetValue(i_propertyName, out object current) && Equals(current, i_value));
-            _values[i_propertyName] = i_value;
+            bool changed = Store(i_propertyName, i_value);
             if (changed || sendChange)
             {
                 RaisePropertyChanged(i_propertyName);

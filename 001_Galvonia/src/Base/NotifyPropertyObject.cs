@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
@@ -14,6 +15,7 @@ namespace Galvonia.Base
         #region Fields
 
         private static bool? _isInDesignMode;
+        private readonly ConcurrentDictionary<string, object> _values = new ConcurrentDictionary<string, object>();
 
         #endregion
 
@@ -68,6 +70,37 @@ namespace Galvonia.Base
         public void RaisePropertyChanged<T>(Expression<Func<T>> i_expression)
         {
             RaisePropertyChanged(((MemberExpression)i_expression.Body).Member.Name);
+        }
+
+        #endregion
+
+        #region Protected methods
+
+        /// <summary>
+        /// Returns the value of the property (the default of <typeparamref name="T"/> until it is set).
+        /// </summary>
+        protected T Get<T>([CallerMemberName] string i_propertyName = null)
+        {
+            return _values.TryGetValue(i_propertyName, out object value) ? (T)value : default(T);
+        }
+
+        /// <summary>
+        /// Returns the value of the property that the expression names.
+        /// </summary>
+        protected T Get<T>(Expression<Func<T>> i_expression)
+        {
+            return Get<T>(((MemberExpression)i_expression.Body).Member.Name);
+        }
+
+        /// <summary>
+        /// Keeps the value of the property in the property bag.
+        /// </summary>
+        /// <returns>Whether it differs from the value kept before</returns>
+        protected bool Store(string i_propertyName, object i_value)
+        {
+            bool changed = !(_values.TryGetValue(i_propertyName, out object current) && Equals(current, i_value));
+            _values[i_propertyName] = i_value;
+            return changed;
         }
 
         #endregion

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Galvonia.Infrastructure.Logger;
@@ -15,7 +14,6 @@ namespace Galvonia.Base
         #region Fields
 
         private static IDispatcherHelper _dispatcher;
-        private readonly ConcurrentDictionary<string, object> _values = new ConcurrentDictionary<string, object>();
 
         #endregion
 
@@ -49,33 +47,16 @@ namespace Galvonia.Base
         #region Protected methods
 
         /// <summary>
-        /// Returns the value of the property (the default of <typeparamref name="T"/> until it is set).
-        /// </summary>
-        protected T Get<T>([CallerMemberName] string i_propertyName = null)
-        {
-            return _values.TryGetValue(i_propertyName, out object value) ? (T)value : default(T);
-        }
-
-        /// <summary>
-        /// Returns the value of the property that the expression names.
-        /// </summary>
-        protected T Get<T>(Expression<Func<T>> i_expression)
-        {
-            return Get<T>(((MemberExpression)i_expression.Body).Member.Name);
-        }
-
-        /// <summary>
         /// Sets the value of the property and, when it changed and <paramref name="i_raisePropertyChanged"/> is set, raises PropertyChanged.
         /// </summary>
         /// <returns>Whether the value changed</returns>
         protected bool Set<T>(T i_value, bool i_raisePropertyChanged = true, [CallerMemberName] string i_propertyName = null)
         {
-            if (_values.TryGetValue(i_propertyName, out object current) && Equals(current, i_value))
+            if (!Store(i_propertyName, i_value))
             {
                 return false;
             }
 
-            _values[i_propertyName] = i_value;
             if (i_raisePropertyChanged)
             {
                 RaisePropertyChanged(i_propertyName);
