@@ -21,7 +21,7 @@ namespace Galvonia.Controls
         {
             PercentageProperty = DependencyProperty.Register("Percentage", typeof(int), typeof(ProgressGaugeControl), new UIPropertyMetadata(OnPercentageChange));
             DisableAnimationsProperty = DependencyProperty.Register("DisableAnimations", typeof(bool), typeof(ProgressGaugeControl), new UIPropertyMetadata(false));
-            PercentageEndAngleProperty = DependencyProperty.Register("PercentageEndAngle", typeof(double), typeof(ProgressGaugeControl), new UIPropertyMetadata(null));
+            PercentageEndAngleProperty = DependencyProperty.Register("PercentageEndAngle", typeof(double), typeof(ProgressGaugeControl), new UIPropertyMetadata(0.0));
             GaugeColorBrushProperty = DependencyProperty.Register("GaugeColorBrush", typeof(Brush), typeof(ProgressGaugeControl), new UIPropertyMetadata(null));
             ArcThicknessProperty = DependencyProperty.Register("ArcThickness", typeof(double), typeof(ProgressGaugeControl), new UIPropertyMetadata(5.0));
 

@@ -3,6 +3,9 @@ using System.IO;
 using System.Reflection;
 using Beehive.Interfaces;
 using Beehive.Models;
+using Beehive.Views.BackstageViews.BreadcrumbView;
+using Beehive.Views.BackstageViews.BrowserView;
+using Beehive.Views.BackstageViews.LookupDetailsView;
 using Beehive.Views.BackstageViews.RoutineSetsWindow;
 using Beehive.Views.MainView;
 using Galvonia;
@@ -82,6 +85,9 @@ namespace Beehive.Services
             // The view models that others are handed or look up.
             container.RegisterSingleton<MainViewModel>();
             container.RegisterSingleton<RoutineSetsWindowViewModel>();
+            container.RegisterSingleton<BrowserViewModel>();
+            container.RegisterSingleton<BreadcrumbViewModel>();
+            container.RegisterSingleton<LookupDetailsViewModel>();
 
             return container;
         }

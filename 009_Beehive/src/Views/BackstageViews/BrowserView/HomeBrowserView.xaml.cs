@@ -32,7 +32,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
             nameof(IsStartView),
             typeof(bool),
             typeof(HomeBrowserView),
-            new UIPropertyMetadata(null));
+            new UIPropertyMetadata(false));
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="HomeBrowserView" /> class.

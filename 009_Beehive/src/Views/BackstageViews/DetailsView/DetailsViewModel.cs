@@ -220,6 +220,10 @@ namespace Beehive.Views.BackstageViews.DetailsView
 				DeleteProductCommand?.RaiseCanExecuteChanged();
 				ExecuteRoutineCommand?.RaiseCanExecuteChanged();
 				SetThumbnailCommand?.RaiseCanExecuteChanged();
+				DeleteRevisionCommand?.RaiseCanExecuteChanged();
+				AddRoutineCommand?.RaiseCanExecuteChanged();
+				AddCadCommand?.RaiseCanExecuteChanged();
+				AddInspectionPlanCommand?.RaiseCanExecuteChanged();
 				DetailsViews?.Clear();
 				
 				if (i_NewDetail == null)

@@ -539,8 +539,9 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView
                     if (!IsLoading)
                     {
                         SaveHomePageItems();
-                        HomePageElementsChanged = false;
                     }
+
+                    HomePageElementsChanged = false;
                 }
             }
         }
@@ -785,6 +786,8 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView
             });
 
             RaisePropertyChanged(() => AllHomePageItems);
+            // The view takes the available items from the selection it is handed, so it is handed the filled one.
+            SelectedHomePageItems = new ObservableCollection<string>(SelectedHomePageItems);
 
             IsSearchBarVisible = Galvonia.UniversalSettings.Settings.Get<bool>("HomePageSearchBar", false);
 

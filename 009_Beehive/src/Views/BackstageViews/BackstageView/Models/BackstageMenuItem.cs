@@ -11,9 +11,9 @@ namespace Beehive.Views.BackstageViews.BackstageView.Models
   {
     public static readonly DependencyProperty MenuNameProperty = DependencyProperty.Register("MenuName", typeof(string), typeof(BackstageMenuItem), new UIPropertyMetadata(null));
     public static readonly DependencyProperty IconDataProperty = DependencyProperty.Register("IconData", typeof(string), typeof(BackstageMenuItem), new UIPropertyMetadata(null));
-    public static readonly DependencyProperty IsIndentedProperty = DependencyProperty.Register("IsIndented", typeof(bool), typeof(BackstageMenuItem), new UIPropertyMetadata(null));
+    public static readonly DependencyProperty IsIndentedProperty = DependencyProperty.Register("IsIndented", typeof(bool), typeof(BackstageMenuItem), new UIPropertyMetadata(false));
 
-    public static readonly DependencyProperty CompactStateProperty = DependencyProperty.Register("CompactState", typeof(CompactEnum), typeof(BackstageMenuItem), new UIPropertyMetadata(null));
+    public static readonly DependencyProperty CompactStateProperty = DependencyProperty.Register("CompactState", typeof(CompactEnum), typeof(BackstageMenuItem), new UIPropertyMetadata(CompactEnum.Text));
 
     public string MenuName { get { return (string)GetValue(MenuNameProperty); } set { SetValue(MenuNameProperty, value); } }
     public string IconData { get { return (string)GetValue(IconDataProperty); } set { SetValue(IconDataProperty, value); } }
