@@ -32,12 +32,12 @@ namespace Inspect.Tests
         private readonly IUnityContainer _unity = new UnityContainer();
 
         /// <summary>
-        /// Puts the stand-in adapter (and other files) into an adapters folder, one folder each, as the program has
-        /// them, and loads it the way the program does.
+        /// Puts the stand-in adapter (and other files) into &lt;folder&gt;\ActiveAdapters, one folder each, as the program
+        /// has them, and loads it into the container the way the program does.
         /// </summary>
-        private IHoneycombContainer Load(params string[] i_OtherFiles)
+        internal static IHoneycombContainer LoadStandIn(IUnityContainer i_Unity, string i_Folder, params string[] i_OtherFiles)
         {
-            var adapters = Path.Combine(_folder, "ActiveAdapters");
+            var adapters = Path.Combine(i_Folder, "ActiveAdapters");
             Directory.CreateDirectory(Path.Combine(adapters, "FolderExplorer"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapter.FolderExplorer.dll"), Path.Combine(adapters, "FolderExplorer", "Adapter.FolderExplorer.dll"));
             foreach (var file in i_OtherFiles)
@@ -47,13 +47,18 @@ namespace Inspect.Tests
 
             try
             {
-                Honeycomb.Core.Core.AutoRegister(_unity, null, adapters, "Adapter.*.dll", null);
+                Honeycomb.Core.Core.AutoRegister(i_Unity, null, adapters, "Adapter.*.dll", null);
             }
             finally
             {
                 GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
             }
-            return _unity.Resolve<IHoneycombContainer>();
+            return i_Unity.Resolve<IHoneycombContainer>();
+        }
+
+        private IHoneycombContainer Load(params string[] i_OtherFiles)
+        {
+            return LoadStandIn(_unity, _folder, i_OtherFiles);
         }
 
         public void Dispose()

@@ -37,19 +37,7 @@ namespace Inspect.Tests
 
         public InspectScreensTests()
         {
-            var adapters = Path.Combine(_folder, "ActiveAdapters", "FolderExplorer");
-            Directory.CreateDirectory(adapters);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapter.FolderExplorer.dll"), Path.Combine(adapters, "Adapter.FolderExplorer.dll"));
-            var unity = new UnityContainer();
-            try
-            {
-                Honeycomb.Core.Core.AutoRegister(unity, null, Path.GetDirectoryName(adapters), "Adapter.*.dll", null);
-            }
-            finally
-            {
-                GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
-            }
-            _container = unity.Resolve<IHoneycombContainer>();
+            _container = HoneycombCoreTests.LoadStandIn(new UnityContainer(), _folder);
 
             UnityCore.Initialize(new CoreSettings { DefaultPath = Path.GetDirectoryName(typeof(InspectScreensTests).Assembly.Location) });
             _ioc = ((UnityIoC)IoC.Current).UnityContainer;

@@ -73,19 +73,7 @@ namespace Inspect.Tests
         [Fact]
         public async Task Monitor_SeesTheMachineOnlineAsIdle_UntilItStops()
         {
-            var adapters = Path.Combine(_folder, "ActiveAdapters");
-            Directory.CreateDirectory(Path.Combine(adapters, "FolderExplorer"));
-            File.Copy(Path.Combine(_folder, "Adapter.FolderExplorer.dll"), Path.Combine(adapters, "FolderExplorer", "Adapter.FolderExplorer.dll"));
-            var unity = new UnityContainer();
-            try
-            {
-                Honeycomb.Core.Core.AutoRegister(unity, null, adapters, "Adapter.*.dll", null);
-            }
-            finally
-            {
-                GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
-            }
-            var monitor = new MonitorService(unity.Resolve<IHoneycombContainer>(), new Mediator(null, null));
+            var monitor = new MonitorService(HoneycombCoreTests.LoadStandIn(new UnityContainer(), _folder), new Mediator(null, null));
 
             monitor.Start();
 
