@@ -5,9 +5,7 @@ namespace Galvonia.Infrastructure
     /// </summary>
     public enum WaiMvvmIocBehavior
     {
-        AutoRegister,
-        NonIntializable,
-        Protected
+        AutoRegister
     }
 
     /// <summary>
@@ -15,9 +13,7 @@ namespace Galvonia.Infrastructure
     /// </summary>
     public enum WaiMvvmIocType
     {
-        Class,
-        Interface,
-        freshClassNotRegistered
+        Class
     }
 
     /// <summary>
