@@ -1,9 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Beehive.Properties;
+using Beehive.Services;
 using Galvonia.UnityBootstrap;
+using Garrolor.Help.View.Behaviors;
 using Garrolor.Help.View.Enums;
 using Garrolor.Help.View.Errors;
+using Garrolor.Help.View.Interfaces;
 using Garrolor.Help.View.Views.HelpView;
 using Unity;
 using Xunit;
@@ -85,6 +92,70 @@ namespace Inspect.Tests
             Assert.Equal(helpFile, HelpViewModel.FindTopicPage("Default", helpFile, topics, "Help_Unknown"));
             Assert.Equal(new[] { "The_About_Screen.htm", "Help_Unknown" }, _errors.ConvertAll(i_E => ((IHelpTopicError)i_E.Item2).Topic));
             Assert.All(_errors, i_E => Assert.Equal(helpFile, ((IHelpTopicError)i_E.Item2).HelpFileName));
+        }
+
+        /// <summary>
+        /// Help mode: the main window opens the help popups when the help view turns to its tooltips and closes them in
+        /// its other modes (the triggers on the help view in MainView.xaml; the behaviours and popups are WPF).
+        /// </summary>
+        [Fact]
+        public void HelpMode_TheMainWindowOpensThePopupsInTooltipMode_AndClosesThemInTheOthers()
+        {
+            var triggers = XDocument.Load(Path.Combine(ViewsFolder(), "MainView", "MainView.xaml")).Descendants()
+                .Where(i_E => i_E.Name.LocalName == "DataTrigger" && (string)i_E.Attribute("Binding") == "{Binding HelpMode}")
+                .ToDictionary(i_E => (string)i_E.Attribute("Value"), i_E => i_E.Elements().Single().Name.LocalName);
+
+            Assert.Equal(Enum.GetNames(typeof(HelpViewModel.ViewHelpModes)).OrderBy(i_X => i_X), triggers.Keys.OrderBy(i_X => i_X));
+            Assert.All(triggers, i_T => Assert.Equal(i_T.Key == nameof(HelpViewModel.ViewHelpModes.ViewHelpToolTips)
+                ? nameof(ToolTipShowAllBehavior) : nameof(ToolTipHideAllBehavior), i_T.Value));
+        }
+
+        /// <summary>
+        /// The screens' help popups (top menu, login, recent) show their Help_Title_* texts, and each title links to a topic
+        /// that HelpTopicAliases gives the help view; the shipped help has no page for it, so the topic is reported and the
+        /// help file is shown.
+        /// </summary>
+        [Fact]
+        public void HelpPopups_ShowTheScreensHelpTitles_AndTheirTopicLinksReachTheShippedHelp()
+        {
+            var topics = new HelpTopics();
+            new HelpTopicAliases(topics);
+            var helpFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "en", "HTML", "index.htm");
+            var popups = Directory.GetFiles(ViewsFolder(), "*.xaml", SearchOption.AllDirectories).SelectMany(i_F => XDocument.Load(i_F).Descendants())
+                .Where(i_E => i_E.Name.LocalName == "HelpPopupControl" && !((string)i_E.Attribute("Topic")).StartsWith("{"))
+                .ToDictionary(i_E => Regex.Match((string)i_E.Attribute("Title"), @"Resources\.(Help_Title_\w+)\}").Groups[1].Value, i_E => (string)i_E.Attribute("Topic"));
+
+            Assert.Equal(new[] { "Help_Title_Login", "Help_Title_RecentScreen", "Help_Title_TopMenu" }, popups.Keys.OrderBy(i_X => i_X));
+            Assert.All(popups.Keys, i_T => Assert.NotEmpty((string)typeof(Resources).GetProperty(i_T).GetValue(null)));
+            Assert.All(popups.Values, i_T => Assert.Equal(helpFile, HelpViewModel.FindTopicPage("Default", helpFile, topics, i_T)));
+            Assert.Equal(popups.Values.Select(i_T => (string)topics[i_T]), _errors.Select(i_E => ((IHelpTopicError)i_E.Item2).Topic));
+        }
+
+        private static string ViewsFolder()
+        {
+            var folder = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(folder, "Inspect.sln"))) folder = Path.GetDirectoryName(folder.TrimEnd(Path.DirectorySeparatorChar));
+            return Path.Combine(folder, "009_Beehive", "src", "Views");
+        }
+
+        /// <summary>
+        /// The help view's table of topics, as HelpTopicAliases fills it (HelpView itself is WPF).
+        /// </summary>
+        private class HelpTopics : Dictionary<string, object>, IHelpView
+        {
+            public Action<bool> OnVisibilityChanged { get; set; }
+
+            public void ShowMainPage() { }
+
+            public void ShowHelp(object i_Object = null) { }
+
+            public void AddHelpTopic(string i_TopicKey, object i_Topic) => Add(i_TopicKey, i_Topic);
+
+            public void AddContextHelpTopic(string i_HelpProvider, string i_HelpFileName, string i_TopicKey, string i_Topic) => Add(i_TopicKey, i_HelpFileName + "#" + i_Topic);
+
+            public void MakeHelpProvider(string i_Name, IHelpProviderInfo i_Info) { }
+
+            public void CloseHelp(bool i_CloseContent) { }
         }
     }
 }

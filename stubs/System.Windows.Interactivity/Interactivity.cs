@@ -1,6 +1,7 @@
 // Stand-in for System.Windows.Interactivity (Expression Blend SDK), which no package registry serves.
 // Only what this tree calls: behaviours, trigger actions, triggers and the Interaction.Triggers
 // attached collection that XAML fills.
+using System.Reflection;
 using System.Windows;
 using System.Windows.Markup;
 
@@ -155,6 +156,32 @@ namespace System.Windows.Interactivity
             {
                 action.Detach();
             }
+        }
+    }
+
+    /// <summary>
+    /// A trigger that invokes its actions when the object it is attached to raises the event EventName.
+    /// </summary>
+    public class EventTrigger : TriggerBase
+    {
+        public EventTrigger(string i_eventName)
+        {
+            EventName = i_eventName;
+        }
+
+        public string EventName { get; }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            EventInfo eventInfo = AssociatedObject.GetType().GetEvent(EventName);
+            eventInfo.AddEventHandler(AssociatedObject, Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
+                typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.Instance | BindingFlags.NonPublic)));
+        }
+
+        private void OnEvent(object i_sender, EventArgs i_args)
+        {
+            InvokeActions(i_args);
         }
     }
 
