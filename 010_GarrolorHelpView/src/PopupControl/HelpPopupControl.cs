@@ -11,8 +11,8 @@ using Garrolor.Help.View.Behaviors;
 namespace Garrolor.Help.PopupControl
 {
     /// <summary>
-    /// Help tooltip: a popup beside its placement target that shows a help title and body;
-    /// the title links to the help topic (ToolTipOpenHelpBehavior)
+    /// Help tooltip: a popup on its placement target (at its top-left corner, moved by the offsets) that shows
+    /// a help title and body; the title links to the help topic (ToolTipOpenHelpBehavior)
     /// </summary>
     public class HelpPopupControl : Popup
     {
@@ -60,6 +60,7 @@ namespace Garrolor.Help.PopupControl
 
             _border.Child = new StackPanel { Children = { new TextBlock(link) { FontWeight = FontWeights.Bold }, body } };
             Child = _border;
+            Placement = PlacementMode.Relative;
         }
 
         #endregion
