@@ -245,9 +245,9 @@ namespace Beehive.Services
                         SelectedItems.Add(node1);
                     }
                 }
+                IsMultiSelection = SelectedItems.Count > 1;
                 if (SelectedItems?.Count > 1)
                 {
-                    IsMultiSelection = true;
                     SelectedItem = null;
                 }
                 else if (SelectedItems.Any())
@@ -706,6 +706,8 @@ namespace Beehive.Services
 
                 NavigatedNode = i_TargetNode;
                 NavigatedNode.IsNodeSelected = true;
+                NavigatedNode.Children.CollectionChanged -= ChildrenOnCollectionChanged;
+                NavigatedNode.Children.CollectionChanged += ChildrenOnCollectionChanged;
 
                 ActiveCollection.Clear();
             });
