@@ -31,7 +31,8 @@ namespace Microsoft.Expression.Interactivity.Core
     }
 
     /// <summary>
-    /// Invokes its actions when the value of its Binding equals Value.
+    /// Invokes its actions when the value of its Binding equals Value: when either changes, and each time the element
+    /// it is attached to has loaded, so that the value already there when the element loads is applied.
     /// </summary>
     public class DataTrigger : PropertyChangedTrigger
     {
@@ -43,6 +44,15 @@ namespace Microsoft.Expression.Interactivity.Core
         {
             get { return GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
+        }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            if (AssociatedObject is FrameworkElement element)
+            {
+                element.Loaded += (i_sender, i_e) => EvaluateBindingChange();
+            }
         }
 
         protected override void EvaluateBindingChange()
