@@ -22,7 +22,7 @@ namespace Adapter.FolderExplorer
     /// Runs the measurement routines that the host publishes and publishes a result for each; reports its state to
     /// the host's watch.
     /// </summary>
-    public class FolderExplorerApplication : IAdapterApplication, IAdapterExecutionView, IApplicationExecutionEventPublisher, IAdapterTransmitWatchState
+    public class FolderExplorerApplication : IAdapterApplication, IApplicationMeasurementRoutine, IAdapterExecutionView, IApplicationExecutionEventPublisher, IAdapterTransmitWatchState
     {
         private CancellationTokenSource _watch;
 
@@ -66,6 +66,14 @@ namespace Adapter.FolderExplorer
         {
             _watch?.Cancel();
         }
+
+        // Routines are added as files (the host's Add routine); PC-DMIS does not create or edit them here.
+        public Task<Tuple<bool, string>> Create(IFileMeasurementRoutine i_File, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
+        public Task<Tuple<bool, string>> CreateFromMeasurmentRoutine(IFileMeasurementRoutine i_File, IFileMeasurementRoutine i_FileFrom, IFileCAD i_CADFile, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
+        public Task<Tuple<bool, string>> CreateFromCad(IFileMeasurementRoutine i_File, IFileCAD i_CADFile, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
+        public Task<Tuple<bool, string>> CreateFromInspectionPlan(IFileMeasurementRoutine i_File, IFileInspectionPlan i_From, IFileCAD i_CADFile, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
+        public Task<Tuple<bool, string>> Edit(IFileMeasurementRoutine i_File, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
+        public Task<Tuple<bool, string>> EditWithCad(IFileMeasurementRoutine i_File, IFileCAD i_CADFile, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null) => throw new NotSupportedException();
 
         private void Report(WatchState i_State, string i_Message)
         {

@@ -1,4 +1,5 @@
-// Stand-in for the nodes of an outside Honeycomb adapter (FolderExplorer): the folders and files on this machine's disk.
+// Stand-in for the nodes of an outside Honeycomb adapter (FolderExplorer): the folders and files on this machine's disk,
+// the root folder being the adapter's store; a file is downloaded to and purged from the work folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,9 +13,10 @@ using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 namespace Adapter.FolderExplorer
 {
     /// <summary>
-    /// A folder or file; <see cref="Save"/> gives it its name on disk.
+    /// A folder or file; <see cref="Save"/> gives it its name on disk. Names that start with a dot are the adapter's own
+    /// (revisions, thumbnails) and are not listed.
     /// </summary>
-    public abstract class FileSystemNode : IParentService
+    public abstract class FileSystemNode : IParentService, IHasThumbnail
     {
         private string _path;
 
@@ -26,6 +28,16 @@ namespace Adapter.FolderExplorer
         /// The path on disk.
         /// </summary>
         public string UID => _path ?? Target;
+
+        /// <summary>
+        /// The thumbnail image, once loaded.
+        /// </summary>
+        public object Data { get; set; }
+
+        /// <summary>
+        /// The thumbnail's image file: hidden beside the node.
+        /// </summary>
+        internal string ThumbnailFile => Path.Combine(Folder, "." + Name + Extension + ".thumbnail");
 
         /// <summary>
         /// The folder that holds the node.
@@ -69,20 +81,30 @@ namespace Adapter.FolderExplorer
         protected abstract void Write(string i_From);
 
         protected abstract void Remove(string i_Path);
+
+        internal static bool IsHidden(string i_Path)
+        {
+            return Path.GetFileName(i_Path).StartsWith(".");
+        }
     }
 
     /// <summary>
-    /// A folder.
+    /// A folder: a part, and one of its revisions.
     /// </summary>
-    public class FolderNode : FileSystemNode, IContainer, IProduct
+    public class FolderNode : FileSystemNode, IContainer, IProduct, IBranchable
     {
         public FolderNode(IServiceCRUDable i_Service, string i_Path, bool i_IsOnDisk = true)
         {
             Place(i_Service, Path.GetDirectoryName(i_Path), Path.GetFileName(i_Path), string.Empty, i_IsOnDisk);
-            HasChildren = i_IsOnDisk && Directory.EnumerateFileSystemEntries(i_Path).Any();
+            HasChildren = i_IsOnDisk && Directory.EnumerateFileSystemEntries(i_Path).Any(i_X => !IsHidden(i_X));
         }
 
         public bool HasChildren { get; set; }
+
+        /// <summary>
+        /// The revision this folder is, when it was read as one.
+        /// </summary>
+        public IBranch Branch { get; set; }
 
         protected override void Write(string i_From)
         {
@@ -105,31 +127,52 @@ namespace Adapter.FolderExplorer
     /// <summary>
     /// A file: a measurement routine, CAD model, inspection plan or other file by its extension.
     /// </summary>
-    public abstract class FileNode : FileSystemNode, IFileRemote
+    public abstract class FileNode : FileSystemNode, IFileRemoteCleanable
     {
-        private static readonly string[] CadExtensions = { ".igs", ".iges", ".stp", ".step", ".sat", ".x_t", ".dxf" };
+        internal static readonly string[] CadExtensions = { ".igs", ".iges", ".stp", ".step", ".sat", ".x_t", ".dxf" };
 
-        private string _source;
-
-        public IList<string> FileNames => new List<string> { Name + Extension };
-
-        public string FilePath => Folder;
+        private readonly List<string> _sources = new List<string>();
 
         /// <summary>
-        /// Takes the file that a new node is created from.
+        /// The file's local copy, in <see cref="FilePath"/>.
+        /// </summary>
+        public IList<string> FileNames => new List<string> { Path.Combine(FilePath, Name + Extension) };
+
+        /// <summary>
+        /// The folder of the local copy: the store's folder, drive and all, under the work folder.
+        /// </summary>
+        public string FilePath => Path.Combine(FolderExplorerService.WorkFolder, Folder.Replace(":", string.Empty).TrimStart('\\', '/'));
+
+        /// <summary>
+        /// Takes a file that a new node is created from: the first gives the node its extension, each is stored under the
+        /// node's name with its own extension.
         /// </summary>
         public void AddFile(string i_FilePath, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null)
         {
-            _source = i_FilePath;
-            Extension = Path.GetExtension(i_FilePath);
+            if (!_sources.Any())
+            {
+                Extension = Path.GetExtension(i_FilePath);
+            }
+            _sources.Add(i_FilePath);
         }
 
         /// <summary>
-        /// The file is on this machine already: whether it is there.
+        /// Copies the file from the store to its local copy.
         /// </summary>
         public Task<bool> Download(CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null)
         {
-            return Task.FromResult(File.Exists(UID));
+            Directory.CreateDirectory(FilePath);
+            File.Copy(UID, FileNames[0], true);
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// Deletes the local copy, with its changes.
+        /// </summary>
+        public Task<bool> Purge(CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null)
+        {
+            File.Delete(FileNames[0]);
+            return Task.FromResult(true);
         }
 
         /// <summary>
@@ -158,9 +201,14 @@ namespace Adapter.FolderExplorer
 
         protected override void Write(string i_From)
         {
-            if (i_From == null)
+            if (i_From == null && !_sources.Any())
             {
-                File.Copy(_source, Target);
+                File.Create(Target).Dispose();
+            }
+            else if (i_From == null)
+            {
+                // A file of the same name is replaced: its new version.
+                _sources.ForEach(i_X => File.Copy(i_X, Path.Combine(Folder, Name + Path.GetExtension(i_X)), true));
             }
             else if (i_From != Target)
             {
@@ -189,5 +237,21 @@ namespace Adapter.FolderExplorer
 
     public class OtherFile : FileNode, IFileOther
     {
+    }
+
+    /// <summary>
+    /// A revision of a part: its number.
+    /// </summary>
+    public class Revision : IBranch
+    {
+        public Revision(int i_Number, string i_Path)
+        {
+            Name = i_Number.ToString();
+            UID = i_Path;
+        }
+
+        public string Name { get; set; }
+
+        public string UID { get; }
     }
 }

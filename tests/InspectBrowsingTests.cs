@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Beehive.Views.BackstageViews.BrowserView.Models;
+using Galvonia.UniversalSettings;
+using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Service;
+using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
+using Unity;
+using Xunit;
+using File = System.IO.File;
+
+namespace Inspect.Tests
+{
+    /// <summary>
+    /// Browsing and the details pane over the stand-in adapter, on a folder tree made for the run. Under Mono only the
+    /// details (Detail) run: NavigationService, the details commands (message boxes, file dialogs), thumbnails
+    /// (BitmapImage) and the windows' visual states need WPF.
+    /// </summary>
+    [Collection(nameof(HoneycombCoreCollection))]
+    public class InspectBrowsingTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        private readonly IHoneycombContainer _container;
+
+        public InspectBrowsingTests()
+        {
+            _container = HoneycombCoreTests.LoadStandIn(new UnityContainer(), _folder);
+            Settings.Set("FolderExplorer", "RootFolder", Path.Combine(_folder, "Parts"));
+        }
+
+        public void Dispose()
+        {
+            Settings.Remove("FolderExplorer", "RootFolder");
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public async Task Details_ListTheRevisionsOfAFolder_AndTheFilesOfTheFirst()
+        {
+            Directory.CreateDirectory(Path.Combine(_folder, "Parts", "Bracket"));
+            File.WriteAllText(Path.Combine(_folder, "Parts", "Bracket", "Bracket.PRG"), "routine");
+            var service = (IServiceCRUDable)_container.Services.Single();
+            var part = (IBranchable)(await service.Read<IProduct>(_container.SecurityTokens)).Item1.Single();
+            await ((IServiceBranchable)service).CreateNext(_container.SecurityTokens, part);
+            var detail = new Detail();
+
+            await detail.Load(_container.SecurityTokens, service, part);
+
+            Assert.Equal(new[] { "1", "2" }, detail.Revisions.Select(i_X => i_X.Branch.Name));
+            Assert.Same(detail.Revisions[0], detail.SelectedRevision);
+            Assert.Equal("Bracket", detail.FileMeasurementRoutines.Single().Current.Name);
+            Assert.Empty(detail.FileCads.Concat(detail.FileInspectionPlans).Concat(detail.FileOthers));
+        }
+    }
+}
