@@ -34,7 +34,7 @@ namespace Inspect.Tests
     /// with Settings' default provider in a temporary folder. Where the program's start registers a class, the test does.
     /// </summary>
     [Collection(nameof(HoneycombCoreCollection))]
-    public class InspectJobsTests : IDisposable
+    public partial class InspectJobsTests : IDisposable
     {
         // Its finalizer empties the shared mediator: one for the whole run, as the program has.
         private static readonly MainViewModel _mainViewModel = new MainViewModel();

@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Threading.Tasks;
 using Beehive.Extensions;
 using Beehive.Models;
-using Beehive.Views.BackstageViews.NotificationsWindow;
 using Beehive.Views.BackstageViews.RoutineSetsWindow;
 using Galvonia;
 using Galvonia.Base;
@@ -48,7 +45,6 @@ namespace Inspect.Tests
         public void Dispose()
         {
             Settings.Set("SettingsPath", _settingsPath);
-            Settings.Remove("FolderExplorer", "NotificationsFile");
             Directory.Delete(_folder, true);
         }
 
@@ -67,26 +63,6 @@ namespace Inspect.Tests
             o_Routines.ToList().ForEach(part.Routines.Add);
             window.RoutineSets.Routines.Add(part);
             return window;
-        }
-
-        [Fact]
-        public async Task Notifications_ListTheAdaptersNotificationsNewestFirst_OnceLoggedIn()
-        {
-            var file = Path.Combine(_folder, "Notifications.txt");
-            File.WriteAllLines(file, new[] { "2026-12-01T08:00:00\tOld\tfirst", "2026-12-10T08:00:00\tNew\tsecond" });
-            Settings.Set("FolderExplorer", "NotificationsFile", file);
-            var window = new NotificationsWindowViewModel();
-
-            window.Load();
-            Assert.Empty(window.Notifications.Items);
-            window.UnLoad();
-
-            _container.SecurityTokens.Add(await _container.Securities.Single().Authenticate("user", ""));
-            window.Load();
-            Assert.True(SpinWait.SpinUntil(() => window.Notifications.Items.Count == 2, 5000));
-            Assert.Equal(new[] { "New", "Old" }, window.Notifications.Items.Select(i_X => i_X.Title));
-            window.UnLoad();
-            Assert.Empty(window.Notifications.Items);
         }
 
         [Fact]

@@ -1,9 +1,10 @@
 // Stand-in for PC-DMIS, the program that runs measurement routines on a measuring machine, as an outside adapter
 // shows it to the host: no machine is run and nothing is measured; each routine the host sends gets a result
-// with its name and time and no measured values. The host's monitor watches it as the machine: online while
-// watched, busy while it runs a routine, idle after.
+// with its name and time, no measured values, and a small report file. The host's monitor watches it as the machine:
+// online while watched, busy while it runs a routine (for RunDuration, the estimate it reports), idle after.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,6 +25,11 @@ namespace Adapter.FolderExplorer
     /// </summary>
     public class FolderExplorerApplication : IAdapterApplication, IAdapterExecutionView, IApplicationExecutionEventPublisher, IAdapterTransmitWatchState
     {
+        /// <summary>
+        /// The time the machine takes for a routine: the estimate it reports when it starts one.
+        /// </summary>
+        private static readonly TimeSpan RunDuration = TimeSpan.FromSeconds(1);
+
         private CancellationTokenSource _watch;
 
         public FolderExplorerApplication()
@@ -67,26 +73,39 @@ namespace Adapter.FolderExplorer
             _watch?.Cancel();
         }
 
-        private void Report(WatchState i_State, string i_Message)
+        private void Report(WatchState i_State, string i_Message, TimeSpan i_EstimatedDuration = default(TimeSpan))
         {
-            WatchStateChanged?.Invoke(this, new EventArgsWatchState(i_State, i_Message, TimeSpan.Zero, false));
+            WatchStateChanged?.Invoke(this, new EventArgsWatchState(i_State, i_Message, i_EstimatedDuration, false));
         }
 
         /// <summary>
-        /// Publishes a result for each measurement routine among the nodes, each on its own channel.
+        /// Runs each measurement routine among the nodes and publishes its result with its report, each on its own channel.
         /// </summary>
         private async Task Execute(Task<IList<INode>> i_Nodes)
         {
             foreach (var routine in (await i_Nodes).OfType<IFileMeasurementRoutine>())
             {
-                Report(WatchState.Busy, routine.Name);
+                Report(WatchState.Busy, routine.Name, RunDuration);
+                var result = new ExecutionResult { File = routine, Name = routine.Name, DateTime = DateTime.Now };
+                await Task.Delay(RunDuration);
+                result.ReportFilePaths.Add(WriteReport(result));
                 using (var channel = new EventChannel<IApplicationExecutionEventPublisher>(this))
                 {
-                    var result = new ExecutionResult { File = routine, Name = routine.Name, DateTime = DateTime.Now };
                     await channel.PublishAsync(this, result.AsTask<IExecutionResult>());
                 }
                 Report(WatchState.Idle, routine.Name);
             }
+        }
+
+        /// <summary>
+        /// Writes the report of a run (the routine's name, the time and the routine's path) in the temporary folder.
+        /// </summary>
+        private static string WriteReport(ExecutionResult i_Result)
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "FolderExplorerReports")).FullName;
+            string report = Path.Combine(folder, $"{i_Result.Name}_{i_Result.DateTime:yyyyMMddHHmmssfff}.txt");
+            File.WriteAllLines(report, new[] { $"Routine: {i_Result.Name}", $"Time: {i_Result.DateTime:s}", $"Path: {i_Result.File.UID}" });
+            return report;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the notification service of an outside Honeycomb adapter: serves the notifications kept in a text file
-// on this machine, one a line: "date<TAB>title<TAB>body" (date as yyyy-MM-ddTHH:mm:ss).
+// on this machine, one a line: "date<TAB>title<TAB>body" (date as yyyy-MM-ddTHH:mm:ss); a line appended to the file
+// while the host listens is a notification added.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,7 +21,32 @@ namespace Adapter.FolderExplorer
     /// </summary>
     public class FolderExplorerNotifications : INotificationsGet
     {
-        public event NotificationHandler NotificationAdded;
+        private readonly object _locker = new object();
+        private NotificationHandler _notificationAdded;
+        private FileSystemWatcher _watcher;
+        private int _lineCount;
+
+        /// <summary>
+        /// Raised for each line appended to the file from the first subscription on.
+        /// </summary>
+        public event NotificationHandler NotificationAdded
+        {
+            add
+            {
+                lock (_locker)
+                {
+                    _notificationAdded += value;
+                    _watcher = _watcher ?? Watch(NotificationsFile);
+                }
+            }
+            remove
+            {
+                lock (_locker)
+                {
+                    _notificationAdded -= value;
+                }
+            }
+        }
 
         public string Identity => "FolderExplorerNotifications";
 
@@ -39,19 +65,75 @@ namespace Adapter.FolderExplorer
         public Task<Tuple<IList<INotification>, string>> Get(IList<ISecurityToken> i_SecurityTokens, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null)
         {
             string file = NotificationsFile;
-            IList<INotification> notifications = !File.Exists(file) ? new List<INotification>()
-                : File.ReadAllLines(file).Select((i_Line, i_Index) => new { Fields = i_Line.Split('\t'), Id = (i_Index + 1).ToString() })
-                    .Where(i_X => i_X.Fields.Length == 3)
-                    .Select(i_X => (INotification)new Notification(i_X.Id)
-                    {
-                        DateTime = DateTime.Parse(i_X.Fields[0], CultureInfo.InvariantCulture),
-                        Title = i_X.Fields[1],
-                        Body = i_X.Fields[2],
-                        CreatedBy = Name,
-                        ExpirationTime = DateTime.MaxValue
-                    }).ToList();
+            IList<INotification> notifications = Read(File.Exists(file) ? File.ReadAllLines(file) : new string[0]).ToList();
             return Task.FromResult(Tuple.Create(notifications, (string)null));
         }
+
+        #region Private
+
+        /// <summary>
+        /// The notifications of the lines.
+        /// </summary>
+        private IEnumerable<INotification> Read(string[] i_Lines)
+        {
+            return i_Lines.Select((i_Line, i_Index) => new { Fields = i_Line.Split('\t'), Id = (i_Index + 1).ToString() })
+                .Where(i_X => i_X.Fields.Length == 3)
+                .Select(i_X => (INotification)new Notification(i_X.Id)
+                {
+                    DateTime = DateTime.Parse(i_X.Fields[0], CultureInfo.InvariantCulture),
+                    Title = i_X.Fields[1],
+                    Body = i_X.Fields[2],
+                    CreatedBy = Name,
+                    ExpirationTime = DateTime.MaxValue
+                });
+        }
+
+        /// <summary>
+        /// Watches the file from its present length; null when its folder does not exist.
+        /// </summary>
+        private FileSystemWatcher Watch(string i_File)
+        {
+            string folder = Path.GetDirectoryName(Path.GetFullPath(i_File));
+            if (!Directory.Exists(folder))
+            {
+                return null;
+            }
+
+            _lineCount = File.Exists(i_File) ? File.ReadAllLines(i_File).Length : 0;
+            var watcher = new FileSystemWatcher(folder, Path.GetFileName(i_File));
+            watcher.Created += (i_Sender, i_E) => OnFileChanged(i_E.FullPath);
+            watcher.Changed += (i_Sender, i_E) => OnFileChanged(i_E.FullPath);
+            watcher.EnableRaisingEvents = true;
+            return watcher;
+        }
+
+        /// <summary>
+        /// Raises <see cref="NotificationAdded"/> for each line after the lines read before; a file being written, or with a
+        /// line that is no notification yet, is read at its next change.
+        /// </summary>
+        private void OnFileChanged(string i_File)
+        {
+            List<INotification> added;
+            lock (_locker)
+            {
+                string[] lines;
+                try
+                {
+                    lines = File.ReadAllLines(i_File);
+                    added = Read(lines).Where(i_X => int.Parse(i_X.Id) > _lineCount).ToList();
+                }
+                catch (Exception e) when (e is IOException || e is FormatException)
+                {
+                    return;
+                }
+
+                _lineCount = lines.Length;
+            }
+
+            added.ForEach(i_X => _notificationAdded?.Invoke(i_X));
+        }
+
+        #endregion
     }
 
     /// <summary>

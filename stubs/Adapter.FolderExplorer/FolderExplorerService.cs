@@ -17,7 +17,7 @@ namespace Adapter.FolderExplorer
     /// <summary>
     /// The folders and files under <see cref="RootFolder"/>: folders are containers, files are nodes by extension.
     /// </summary>
-    public class FolderExplorerService : IServiceCRUDable, IServiceSecurity
+    public partial class FolderExplorerService : IServiceCRUDable, IServiceSecurity
     {
         /// <summary>
         /// The settings section of the adapter (Galvonia's Settings).

@@ -35,17 +35,17 @@ namespace Beehive.Views.BackstageViews.NotificationsWindow
             this.CloseCommand = new RelayCommand(this.CloseWindow);
         }
 
-        /// <inheritdoc />
+        /// <summary>
+        /// Shows the notifications, which are loaded from the log-in on.
+        /// </summary>
         public override void Load()
         {
             this.Notifications = NotificationCollection.GetInstance();
-            this.Notifications.Load();
         }
 
         /// <inheritdoc />
         public override void UnLoad()
         {
-            this.Notifications.UnLoad();
         }
 
         /// <summary>

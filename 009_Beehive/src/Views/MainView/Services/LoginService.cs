@@ -17,6 +17,7 @@ using Microsoft.Practices.ObjectBuilder2;
 using NLog;
 using Honeycomb.Sdk.v1_0.Adapter.View;
 using Beehive.Interfaces;
+using Beehive.Models;
 namespace Beehive.Views.MainView.Services
 {
     using Enums = Galvonia.Interfaces.Enums;
@@ -154,6 +155,11 @@ namespace Beehive.Views.MainView.Services
                 }
             }
             i_MainViewModel.CoreSettings.IsLazyViewModelLoading = false;
+
+            // The notifications are loaded from the first log-in on (the window only shows them): each new one shows in
+            // the tray. A later log-in reads them for its user.
+            NotificationCollection notifications = NotificationCollection.GetInstance();
+            await (notifications.Items == null ? notifications.Load() : notifications.Refresh());
         }
 
         private static string GetAdapterName(Exception i_Exception)

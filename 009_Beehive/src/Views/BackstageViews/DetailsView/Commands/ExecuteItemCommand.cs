@@ -122,6 +122,11 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                             file.IsFileDownloaded = true;
                         });
                 }
+                else if (i_Obj is RecentExecutedItem recent)
+                {
+                    // A recent routine is read back from its service.
+                    executionPayloadNodes.Add(await GetParentServiceFromObject(recent).ReadFromUniqueIdentifier(_container.SecurityTokens, recent.RoutineId));
+                }
                 else
                 {
                     if (_navigationService.IsMultiSelection)
@@ -232,6 +237,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             {
                 case TreeNode node: return node.GetParentService();
                 case File file: return file.ParentService;
+                case RecentExecutedItem recent when recent.Type == RecentExecutedItem.RecentExecutedType.Routine: return recent.ParentService as IServiceCRUDable;
                 case null when _navigationService?.SelectedItem is TreeNode selectedItem: return selectedItem.GetParentService();
             }
             
