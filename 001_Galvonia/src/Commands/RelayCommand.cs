@@ -12,6 +12,7 @@ namespace Galvonia.Commands
 
         private readonly Action _execute;
         private readonly Func<bool> _canExecute;
+        private EventHandler _canExecuteChanged;
 
         #endregion
 
@@ -30,8 +31,23 @@ namespace Galvonia.Commands
 
         #region ICommand
 
-        /// <inheritdoc />
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Raised when the can-execute may have changed: when <see cref="RaiseCanExecuteChanged"/> is called, and whenever
+        /// WPF suggests asking commands again (<see cref="CommandRequery"/>).
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                _canExecuteChanged += value;
+                CommandRequery.Hook(value, true);
+            }
+            remove
+            {
+                _canExecuteChanged -= value;
+                CommandRequery.Hook(value, false);
+            }
+        }
 
         /// <inheritdoc />
         public bool CanExecute(object i_parameter)
@@ -55,7 +71,7 @@ namespace Galvonia.Commands
         /// </summary>
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -68,6 +84,7 @@ namespace Galvonia.Commands
 
         private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;
+        private EventHandler _canExecuteChanged;
 
         #endregion
 
@@ -86,8 +103,23 @@ namespace Galvonia.Commands
 
         #region ICommand
 
-        /// <inheritdoc />
-        public event EventHandler CanExecuteChanged;
+        /// <summary>
+        /// Raised when the can-execute may have changed: when <see cref="RaiseCanExecuteChanged"/> is called, and whenever
+        /// WPF suggests asking commands again (<see cref="CommandRequery"/>).
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add
+            {
+                _canExecuteChanged += value;
+                CommandRequery.Hook(value, true);
+            }
+            remove
+            {
+                _canExecuteChanged -= value;
+                CommandRequery.Hook(value, false);
+            }
+        }
 
         /// <inheritdoc />
         public bool CanExecute(object i_parameter)
@@ -111,12 +143,60 @@ namespace Galvonia.Commands
         /// </summary>
         public void RaiseCanExecuteChanged()
         {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            _canExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private static T Cast(object i_parameter)
         {
             return i_parameter == null ? default(T) : (T)i_parameter;
+        }
+    }
+
+    /// <summary>
+    /// Hands the listeners of a command's can-execute on to WPF's CommandManager, which asks commands again after input,
+    /// focus changes and <c>CommandManager.InvalidateRequerySuggested</c>. Where PresentationCore does not load, a command
+    /// is asked again only when it raises its event.
+    /// </summary>
+    internal static class CommandRequery
+    {
+        private static bool _isUnavailable;
+
+        /// <summary>
+        /// Adds (or removes) a listener to the CommandManager's requery suggestions.
+        /// </summary>
+        internal static void Hook(EventHandler i_handler, bool i_add)
+        {
+            if (_isUnavailable)
+            {
+                return;
+            }
+
+            try
+            {
+                if (i_add)
+                {
+                    Add(i_handler);
+                }
+                else
+                {
+                    Remove(i_handler);
+                }
+            }
+            catch (Exception)
+            {
+                // PresentationCore does not load here.
+                _isUnavailable = true;
+            }
+        }
+
+        private static void Add(EventHandler i_handler)
+        {
+            CommandManager.RequerySuggested += i_handler;
+        }
+
+        private static void Remove(EventHandler i_handler)
+        {
+            CommandManager.RequerySuggested -= i_handler;
         }
     }
 }
