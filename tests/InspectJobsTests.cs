@@ -1,19 +1,23 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Beehive.Interfaces;
 using Beehive.Models;
 using Beehive.Services;
 using Beehive.Views.BackstageViews.AdaptersView;
 using Beehive.Views.BackstageViews.DetailsView.Commands;
+using Beehive.Views.BackstageViews.GeneralOptionsView;
 using Beehive.Views.BackstageViews.GeneralOptionsView.Commands;
+using Beehive.Views.BackstageViews.GeneralOptionsView.Log;
 using Beehive.Views.BackstageViews.ReportsView;
+using Beehive.Views.FirstRunWindow.Models;
+using Beehive.Views.LoginView;
 using Beehive.Views.MainView;
-using Galvonia;
+using Beehive.Views.MainView.Services;
+using CommonUtility;
 using Galvonia.Base;
-using Galvonia.Unity;
 using Galvonia.UniversalSettings;
 using Honeycomb.Sdk.v1_0;
 using Honeycomb.Sdk.v1_0.Adapter.Application;
@@ -22,7 +26,6 @@ using Honeycomb.Sdk.v1_0.Adapter.Events;
 using Honeycomb.Sdk.v1_0.Adapter.Service;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Unity;
-using Unity.Lifetime;
 using Unity.Resolution;
 using Xunit;
 using File = System.IO.File;
@@ -30,8 +33,9 @@ using File = System.IO.File;
 namespace Inspect.Tests
 {
     /// <summary>
-    /// Reports, execution and backup, through the program's classes in its container (IoC), over the stand-in adapter,
-    /// with Settings' default provider in a temporary folder. Where the program's start registers a class, the test does.
+    /// Reports, execution, backup and restore, the general options, the settings at start and the change of login, through
+    /// the program's classes in its container (IoC, built by StartupService), over the stand-in adapter, with Settings'
+    /// default provider in a temporary folder.
     /// </summary>
     [Collection(nameof(HoneycombCoreCollection))]
     public class InspectJobsTests : IDisposable
@@ -58,15 +62,16 @@ namespace Inspect.Tests
             Settings.Set("AllReportsFolder", Path.Combine(_folder, "Reports"));
             Settings.Set("BackupFolder", Path.Combine(_folder, "Backup"));
             Settings.Set("Adapters", "AdapterFeedUrl", Path.Combine(_folder, "Feed"));
+            Settings.Set("Adapters", "adapterPendingPath", Path.Combine(_folder, "PendingAdapters"));
+            Settings.Save();
+            Directory.CreateDirectory(Path.Combine(_folder, "Feed"));
 
-            UnityCore.Initialize(new CoreSettings { DefaultPath = Path.GetDirectoryName(typeof(InspectJobsTests).Assembly.Location) });
-            _ioc = ((UnityIoC)IoC.Current).UnityContainer;
+            // The program's start (StartupService), and the adapters the loader registers. In place of its registrations:
+            // the mediator of the view models (one per process), the [Unity] types of the EXE (the scan reads the test
+            // host), MainViewModel (its full constructor needs the WPF help view).
+            _ioc = StartupService.InitializeContainer();
             _ioc.RegisterInstance(_container);
-            // The program's start: its services; [Unity] types of the EXE; MainViewModel's full constructor needs the WPF help view.
-            _ioc.RegisterType<IMainWindowBusyService, MainWindowBusyService>(new ContainerControlledLifetimeManager());
-            _ioc.RegisterType<AdaptersViewModel>(new ContainerControlledLifetimeManager());
             _ioc.RegisterInstance(DynamicViewModelBase.Mediator);
-            _ioc.RegisterInstance(new RecentExecutedFiles(_container));
             _ioc.RegisterType<ISelectFolderCommand, SelectFolderCommand>();
             _ioc.RegisterType<ISelectBackupFolderCommand, SelectBackupFolderCommand>();
             _ioc.RegisterType<ICustomFolderCommand, CustomFolderCommand>();
@@ -76,6 +81,9 @@ namespace Inspect.Tests
 
         public void Dispose()
         {
+            // The view models stay registered on the mediator of the process; a start after this one reads no scope.
+            DynamicViewModelBase.Mediator.UnRegisterInstance(_ioc.Resolve<AdaptersViewModel>());
+            Settings.Remove("SettingsScope", "ScopeSettingsPath");
             GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
             Settings.AddProvider(_settings);
             Directory.Delete(_folder, true);
@@ -186,6 +194,128 @@ namespace Inspect.Tests
             {
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
             }
+        }
+
+        [Fact]
+        public async Task Restore_InstallsTheBackupsAddOns_ThroughTheAddOnsViewModelTheProgramResolves()
+        {
+            File.WriteAllText(Path.Combine(_folder, "readme.txt"), "Recent");
+            var builder = new NuGet.PackageBuilder { Id = "Adapter.Service.Recent", Version = new NuGet.SemanticVersion("1.0.0"), Description = "Recent" };
+            builder.Authors.Add("Garrolor");
+            builder.Files.Add(new NuGet.PhysicalPackageFile { SourcePath = Path.Combine(_folder, "readme.txt"), TargetPath = "content/readme.txt" });
+            using (var stream = File.Create(Path.Combine(_folder, "Feed", "Adapter.Service.Recent.1.0.0.nupkg")))
+            {
+                builder.Save(stream);
+            }
+
+            var backup = Path.Combine(_folder, "Backup", "BackupSettings");
+            Directory.CreateDirectory(backup);
+            MigrateSettings.BackupInstalledAddOns(backup, new List<string> { "Adapter.Service.Recent" });
+            // The service loads the installed add-ons of the add-ons view model (Resolve waits for them), not the page.
+            Resolve<BackupRestoreService>();
+            var adapters = _ioc.Resolve<AdaptersViewModel>();
+            try
+            {
+                // Restore asks first (a WPF box, which does not load here), copies the settings, then hands on the add-ons.
+                var installSet = new InstallSet { Packages = new List<string>() };
+                MigrateSettings.RestoreInstalledAddOns(backup, installSet);
+                DynamicViewModelBase.Mediator.TriggerColleagues("InstallPackages", installSet, false);
+
+                // Installed for the next start; the restart that follows names WPF's Application and fails here (async void:
+                // its failure goes to xunit's context, which a Task test does not report).
+                Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !adapters.IsBusy, 5000)));
+                Assert.True(Directory.Exists(Path.Combine(_folder, "PendingAdapters", "Adapter.Service.Recent.1.0.0")));
+            }
+            finally
+            {
+                LocalsetService.RemoveSet();
+            }
+        }
+
+        [Fact]
+        public void Options_LoadWithTheShippedLogging_AndTheirLogLevelSetsTheAsyncLogRule()
+        {
+            var options = Resolve<GeneralOptionsViewModel>();
+            options.Load();
+            var rule = NLog.LogManager.Configuration.LoggingRules.Single(i_X => i_X.Targets.Any(i_Y => i_Y.Name == "asyncLog"));
+            try
+            {
+                Assert.True(rule.IsLoggingEnabledForLevel(NLog.LogLevel.Debug));
+
+                options.LogLevel = LogLevel.Error;
+                Assert.False(rule.IsLoggingEnabledForLevel(NLog.LogLevel.Warn));
+                Assert.True(rule.IsLoggingEnabledForLevel(NLog.LogLevel.Error));
+                Assert.Equal(LogLevel.Error, Settings.Get("LogLevel", LogLevel.Debug));
+
+                options.LogLevel = LogLevel.Off;
+                Assert.False(rule.IsLoggingEnabledForLevel(NLog.LogLevel.Fatal));
+            }
+            finally
+            {
+                options.LogLevel = LogLevel.Debug;
+            }
+        }
+
+        [Fact]
+        public void SettingsScope_ChosenInTheOptions_IsWhereTheNextStartReadsTheSettings()
+        {
+            var system = Path.Combine(_folder, "System");
+            Directory.CreateDirectory(system);
+            File.WriteAllText(Path.Combine(system, "Settings.xml"), "<Settings><Section Name=\"Settings\"><Value Key=\"Language\">de</Value></Section></Settings>");
+            Settings.Set("SystemPath", system);
+            Settings.Save();
+            var options = Resolve<GeneralOptionsViewModel>();
+            options.Load();
+
+            // The choice is saved, then the question to restart now, a WPF window, fails here.
+            Record.Exception(() => options.SelectedSettingsScope = Beehive.Properties.Resources.GeneralOptionsViewModel_SettingScope_System);
+            StartupService.InitializeSettings();
+
+            Assert.Equal(Path.Combine(system, "Settings.xml"), Settings.GetProvider(Settings.DefaultSection).Repository.FilePath);
+            Assert.Equal("de", Settings.Get<string>("Language"));
+            Assert.Equal(_folder, Settings.Get<string>("SettingsPath"));
+            options = Resolve<GeneralOptionsViewModel>();
+            options.Load();
+            Assert.Equal(SettingScopesTypes.System, options.SettingsScopeType);
+        }
+
+        [Fact]
+        public void SettingsAccess_IsReadFromItsFile_FromTheStart()
+        {
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            try
+            {
+                // An administrator let users back up and restore (LocalApplicationData\Garrolor\Inspect\SettingsAccess.xml).
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
+                Directory.CreateDirectory(Path.Combine(_folder, "Garrolor", "Inspect"));
+                File.WriteAllText(Path.Combine(_folder, "Garrolor", "Inspect", "SettingsAccess.xml"), "<Settings><Section Name=\"SettingsAccess\"><Value Key=\"BackupRestore\">True</Value></Section></Settings>");
+
+                StartupService.InitializeSettings();
+
+                Assert.True(CommonUtilities.IsBackupRestoreAccessible);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            }
+        }
+
+        [Fact]
+        public async Task ChangeLogin_ThatFails_KeepsTheCurrentLogin()
+        {
+            LoginService.InializeLogins(_container);
+            var changeLogin = _ioc.Resolve<ChangeLoginViewModel>();
+            changeLogin.UserName = "alice";
+            changeLogin.LoginCommand.Execute(null);
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !changeLogin.IsBusy && _container.SecurityTokens.Any(), 5000)));
+            var token = _container.SecurityTokens.Single();
+
+            changeLogin.UserName = "";
+            changeLogin.LoginCommand.Execute(null);
+
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !changeLogin.IsBusy, 5000)));
+            Assert.Same(token, _container.SecurityTokens.Single());
+            Assert.Equal(Beehive.Properties.Resources.LoginView_LoginError, changeLogin.ErrorMessage);
         }
     }
 }

@@ -20,13 +20,14 @@ using Xunit;
 namespace Inspect.Tests
 {
     /// <summary>
-    /// The start of the program up to its windows (App.OnStartup without WPF), in the program's folder: the loader
-    /// keeps the adapters beside the program.
+    /// The start of the program up to its windows (App.OnStartup without WPF). The loader keeps the adapters in the
+    /// version's folder of the machine's program data, the folder that /resetaddons clears.
     /// </summary>
     [Collection(nameof(HoneycombCoreCollection))]
     public class InspectStartTests : IDisposable
     {
-        private readonly string _folder = AppDomain.CurrentDomain.BaseDirectory;
+        private static readonly Version Version = typeof(HoneycombLoaderService).Assembly.GetName().Version;
+        private readonly string _folder = HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}");
 
         public void Dispose()
         {
@@ -42,7 +43,7 @@ namespace Inspect.Tests
             var pending = Path.Combine(_folder, "PendingAdapters", "FolderExplorer");
             Directory.CreateDirectory(pending);
             Directory.CreateDirectory(Path.Combine(_folder, "ActiveAdapters", "Old"));
-            File.Copy(Path.Combine(_folder, "Adapter.FolderExplorer.dll"), Path.Combine(pending, "Adapter.FolderExplorer.dll"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Adapter.FolderExplorer.dll"), Path.Combine(pending, "Adapter.FolderExplorer.dll"));
 
             StartupService.InitializeSettings();
             IUnityContainer container = StartupService.InitializeContainer();
@@ -57,6 +58,7 @@ namespace Inspect.Tests
             }
 
             Assert.NotNull(Settings.Get<string>("SettingsPath"));
+            Assert.Equal(Path.Combine(_folder, "ActiveAdapters"), Settings.Get<string>("adapterActivePath"));
             Assert.True(loader.HasActiveAdapters);
             Assert.False(Directory.Exists(Path.Combine(_folder, "PendingAdapters")));
             Assert.True(Directory.Exists(Path.Combine(_folder, "PreviousAdapters", "Old")));

@@ -105,7 +105,7 @@ namespace Beehive
             if (Utilities.Utilities.IsRunAsAdmin())
             {
                 Version assemblyversion = Assembly.GetExecutingAssembly().GetName().Version;
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), string.Format("Garrolor\\Inspect\\{0}.{1}", assemblyversion.Major, assemblyversion.Minor));
+                string path = HoneycombLoaderService.GetAdaptersFolder(string.Format("{0}.{1}", assemblyversion.Major, assemblyversion.Minor));
 
                 foreach (string file in Directory.GetFiles(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garrolor\\Inspect\\"), "*", SearchOption.AllDirectories))
                 {

@@ -73,7 +73,8 @@ public class HoneycombLoaderService
     public HoneycombLoaderService(ISplashScreen i_SplashScreen)
     {
         _splashScreen = i_SplashScreen;
-        var adapterPath = AppDomain.CurrentDomain.BaseDirectory;
+        var version = Assembly.GetExecutingAssembly().GetName().Version;
+        var adapterPath = GetAdaptersFolder($"{version.Major}.{version.Minor}");
         _adapterPendingPath = Path.Combine(adapterPath, "PendingAdapters");
         _adapterActivePath = Path.Combine(adapterPath, "ActiveAdapters");
         _adapterPreinstalledPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdaptersRepository");
@@ -105,6 +106,16 @@ public class HoneycombLoaderService
     #endregion
 
     #region Public Methods
+
+    /// <summary>
+    ///     The folder of a version's adapter folders (PendingAdapters, ActiveAdapters, PreviousAdapters) in the machine's
+    ///     program data: the loader keeps them there, /resetaddons clears it, migration looks there for a previous version's.
+    /// </summary>
+    /// <param name="i_Version">The version, major.minor.</param>
+    public static string GetAdaptersFolder(string i_Version)
+    {
+        return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Garrolor\\Inspect\\" + i_Version);
+    }
 
     /// <summary>
     ///     Helper method which converts between a file path and a single URL string. Convenient for building a Uri that

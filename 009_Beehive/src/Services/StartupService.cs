@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using Beehive.Interfaces;
 using Beehive.Models;
+using Beehive.Views.BackstageViews.AdaptersView;
 using Beehive.Views.BackstageViews.BreadcrumbView;
 using Beehive.Views.BackstageViews.BrowserView;
 using Beehive.Views.BackstageViews.LookupDetailsView;
@@ -31,7 +32,8 @@ namespace Beehive.Services
 
         /// <summary>
         /// Sets the folders where the program keeps its other files, when they are not set yet: "SettingsPath", the
-        /// user's folder of Settings.xml, and "SystemPath", the machine's.
+        /// user's folder of Settings.xml, and "SystemPath", the machine's. Adds the settings access provider, and loads
+        /// the settings from the folder of the chosen settings scope.
         /// </summary>
         /// <returns>Whether this is the first start of these settings (the previous version's are to be migrated).</returns>
         public static bool InitializeSettings()
@@ -49,6 +51,23 @@ namespace Beehive.Services
             if (Settings.Get<string>("SystemPath") == null)
             {
                 Settings.Set("SystemPath", Path.GetDirectoryName(new LocalRepository(company, product, "Settings.xml", Scope.System).FilePath));
+            }
+
+            // What an administrator lets other users change (CommonUtilities), where the settings access view keeps it.
+            Settings.AddProvider(new XmlSettingsProvider { Name = "SettingsAccess", Repository = new LocalRepository(company, product, "SettingsAccess.xml", Scope.User), LoadSafety = XmlSettingsProvider.LoadSafeties.Save });
+
+            // The settings load from the folder of the scope chosen in the general options; the user's file keeps the
+            // choice, and the user's and the machine's folders stay this user's.
+            string scopePath = Settings.Get<string>("SettingsScope", "ScopeSettingsPath", null);
+            LocalRepository user = Settings.GetProvider(Settings.DefaultSection).Repository;
+            if (!string.IsNullOrEmpty(scopePath) && !string.Equals(Path.Combine(scopePath, "Settings.xml"), user.FilePath, StringComparison.OrdinalIgnoreCase))
+            {
+                string settingsPath = Settings.Get<string>("SettingsPath");
+                string systemPath = Settings.Get<string>("SystemPath");
+                Settings.AddProvider(new XmlSettingsProvider { Name = "SettingsScope", Repository = user });
+                Settings.AddProvider(new XmlSettingsProvider { Name = Settings.DefaultSection, Repository = new LocalRepository(scopePath, string.Empty, "Settings.xml", Scope.User) });
+                Settings.Set("SettingsPath", settingsPath);
+                Settings.Set("SystemPath", systemPath);
             }
 
             return isFirstStart;
@@ -88,6 +107,8 @@ namespace Beehive.Services
             container.RegisterSingleton<BrowserViewModel>();
             container.RegisterSingleton<BreadcrumbViewModel>();
             container.RegisterSingleton<LookupDetailsViewModel>();
+            // One add-ons view model installs for the page, the first-run window and the restore of a backup.
+            container.RegisterSingleton<AdaptersViewModel>();
 
             return container;
         }

@@ -243,7 +243,7 @@ namespace Beehive.Views.FirstRunWindow
                     else
                     {
                         backupLog.WriteLine("Container exists " + container);
-                        string defaultPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Contoso\\Inspect");
+                        string defaultPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garrolor\\Inspect");
                         if (!container.Equals(defaultPath))
                         {
                             bool forceCopy = true;
@@ -258,7 +258,7 @@ namespace Beehive.Views.FirstRunWindow
                             {
                                 if (lookupMap.ContainsKey(i_Package))
                                 {
-                                    string targetFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Contoso\\Inspect", lookupMap[i_Package]);
+                                    string targetFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garrolor\\Inspect", lookupMap[i_Package]);
                                     string sourceFolder = Path.Combine(container, lookupMap[i_Package]);
                                     if (Directory.Exists(sourceFolder) && !MigrateSettings.IsDirectoryEmpty(sourceFolder))
                                     {

@@ -6,12 +6,13 @@ using Beehive.Views.MainView.Services;
 using Galvonia.Base;
 using Galvonia.Commands;
 using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Security;
 using Honeycomb.Sdk.v1_0.Adapter.View;
 
 namespace Beehive.Views.LoginView
 {
     /// <summary>
-    /// Signs the user in through the adapters that require a login, letting go of the current login first.
+    /// Signs the user in through the adapters that require a login, letting go of the current login once the new one is in.
     /// </summary>
     public class ChangeLoginViewModel : DynamicStatusViewModelBase
     {
@@ -60,18 +61,31 @@ namespace Beehive.Views.LoginView
             IsBusy = true;
             try
             {
-                await LoginService.ChangeLogin(_container);
+                // The current login is let go only once the new one is in: a failed change keeps it. (Without a password
+                // box, WPF's PasswordBox is not named.)
+                string password = i_PasswordBox == null ? null : PasswordOf(i_PasswordBox);
+                var tokens = new List<ISecurityToken>();
                 foreach (var login in LoginService.Logins)
                 {
-                    login.SecurityToken = await login.AdapterSecurity.Authenticate(UserName, (i_PasswordBox as PasswordBox)?.Password);
-                    if (login.SecurityToken != null)
+                    tokens.Add(await login.AdapterSecurity.Authenticate(UserName, password));
+                }
+
+                bool isChanged = tokens.Any(i_X => i_X != null);
+                if (isChanged)
+                {
+                    await LoginService.ChangeLogin(_container);
+                    for (int i = 0; i < tokens.Count; i++)
                     {
-                        _container.SecurityTokens.Add(login.SecurityToken);
+                        LoginService.Logins[i].SecurityToken = tokens[i];
+                        if (tokens[i] != null)
+                        {
+                            _container.SecurityTokens.Add(tokens[i]);
+                        }
                     }
                 }
 
-                ErrorMessage = LoginService.IsLoggedIn ? string.Empty : Resources.LoginView_LoginError;
-                if (LoginService.IsLoggedIn)
+                ErrorMessage = isChanged ? string.Empty : Resources.LoginView_LoginError;
+                if (isChanged)
                 {
                     Mediator.TriggerColleagues(Core.MediatorMessages.LoggedIn, true);
                 }
@@ -80,6 +94,14 @@ namespace Beehive.Views.LoginView
             {
                 IsBusy = false;
             }
+        }
+
+        /// <summary>
+        /// The password of the password box (a WPF control, named only here).
+        /// </summary>
+        private static string PasswordOf(object i_PasswordBox)
+        {
+            return (i_PasswordBox as PasswordBox)?.Password;
         }
     }
 }

@@ -180,6 +180,10 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 				if (installSet == null)
 					return;
 
+				// A restore can come before the page loaded its collections: only the installed packages are read then.
+				if (Packages == null)
+					Packages = PackageService.LoadAvailablePackages(AllPackages, InstalledPackages);
+
 				foreach (var id in installSet.Packages)
 				{
 					var package = Packages.FirstOrDefault(i_X => i_X.Id == id);
