@@ -71,8 +71,6 @@ namespace Microsoft.Expression.Interactivity.Core
     {
         public string StateName { get; set; }
 
-        public bool UseTransitions { get; set; } = true;
-
         protected override void Invoke(object i_parameter)
         {
             FrameworkElement target = AssociatedObject;
@@ -83,7 +81,7 @@ namespace Microsoft.Expression.Interactivity.Core
 
             if (target != null)
             {
-                VisualStateManager.GoToElementState(target, StateName, UseTransitions);
+                VisualStateManager.GoToElementState(target, StateName, true);
             }
         }
     }

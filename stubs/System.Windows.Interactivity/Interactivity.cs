@@ -10,21 +10,9 @@ using System.Windows.Markup;
 namespace System.Windows.Interactivity
 {
     /// <summary>
-    /// An object that is attached to a dependency object.
-    /// </summary>
-    public interface IAttachedObject
-    {
-        DependencyObject AssociatedObject { get; }
-
-        void Attach(DependencyObject i_dependencyObject);
-
-        void Detach();
-    }
-
-    /// <summary>
     /// Holds the object a behaviour, trigger or action is attached to.
     /// </summary>
-    public abstract class AttachedObject : Freezable, IAttachedObject
+    public abstract class AttachedObject : Freezable
     {
         #region Properties
 
@@ -32,8 +20,6 @@ namespace System.Windows.Interactivity
         /// The object this is attached to.
         /// </summary>
         protected DependencyObject AssociatedObject { get; private set; }
-
-        DependencyObject IAttachedObject.AssociatedObject => AssociatedObject;
 
         #endregion
 
@@ -46,15 +32,6 @@ namespace System.Windows.Interactivity
         {
             AssociatedObject = i_dependencyObject;
             OnAttached();
-        }
-
-        /// <summary>
-        /// Detaches from the object it is attached to.
-        /// </summary>
-        public void Detach()
-        {
-            OnDetaching();
-            AssociatedObject = null;
         }
 
         protected virtual void OnAttached()
@@ -103,20 +80,11 @@ namespace System.Windows.Interactivity
     }
 
     /// <summary>
-    /// An action on a target: TargetObject when it is set, else the object the action is attached to.
+    /// An action on a target: the object the action is attached to.
     /// </summary>
     public abstract class TargetedTriggerAction<T> : TriggerAction where T : class
     {
-        public static readonly DependencyProperty TargetObjectProperty = DependencyProperty.Register(
-            "TargetObject", typeof(object), typeof(TargetedTriggerAction<T>), new PropertyMetadata(null));
-
-        public object TargetObject
-        {
-            get { return GetValue(TargetObjectProperty); }
-            set { SetValue(TargetObjectProperty, value); }
-        }
-
-        protected T Target => (TargetObject ?? AssociatedObject) as T;
+        protected T Target => AssociatedObject as T;
     }
 
     /// <summary>
@@ -147,14 +115,6 @@ namespace System.Windows.Interactivity
             foreach (TriggerAction action in Actions)
             {
                 action.Attach(AssociatedObject);
-            }
-        }
-
-        protected override void OnDetaching()
-        {
-            foreach (TriggerAction action in Actions)
-            {
-                action.Detach();
             }
         }
     }
