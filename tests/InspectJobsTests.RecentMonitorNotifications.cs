@@ -75,9 +75,11 @@ namespace Inspect.Tests
                 .ExecuteCommand(new Beehive.Views.BackstageViews.BrowserView.Models.File(node, (IServiceCRUDable)Service));
 
             var store = Path.Combine(_folder, "FolderExplorerAssetEvents");
-            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => states.SkipWhile(i_X => i_X != WatchState.Busy).Contains(WatchState.Idle)
+            // The mediator hands each change on in its own task, so the changes are heard in no set order.
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => states.Count == 4
                 && Directory.Exists(store) && Directory.GetFiles(store, "Bracket_*.txt").Any(), 5000)));
-            Assert.Equal(new[] { WatchState.Offline, WatchState.Idle, WatchState.Busy, WatchState.Idle }, states);
+            Assert.Equal(new[] { 1, 2, 1 }, new[] { WatchState.Offline, WatchState.Idle, WatchState.Busy }.Select(i_State => states.Count(i_X => i_X == i_State)));
+            Assert.Equal(WatchState.Idle, monitor.State);
             await monitor.Stop();
         }
 
