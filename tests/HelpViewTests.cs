@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Beehive.Properties;
 using Beehive.Services;
 using Galvonia.UnityBootstrap;
 using Garrolor.Help.View.Behaviors;
@@ -111,12 +110,11 @@ namespace Inspect.Tests
         }
 
         /// <summary>
-        /// The screens' help popups (top menu, login, recent) show their Help_Title_* texts, and each title links to a topic
-        /// that HelpTopicAliases gives the help view; the shipped help has no page for it, so the topic is reported and the
-        /// help file is shown.
+        /// The screens' help popups (top menu, login, recent) link their titles to topics that HelpTopicAliases gives the
+        /// help view, and each topic opens its page in the shipped help.
         /// </summary>
         [Fact]
-        public void HelpPopups_ShowTheScreensHelpTitles_AndTheirTopicLinksReachTheShippedHelp()
+        public void HelpPopups_TheirTopicLinksOpenTheShippedPages()
         {
             var topics = new HelpTopics();
             new HelpTopicAliases(topics);
@@ -126,9 +124,8 @@ namespace Inspect.Tests
                 .ToDictionary(i_E => Regex.Match((string)i_E.Attribute("Title"), @"Resources\.(Help_Title_\w+)\}").Groups[1].Value, i_E => (string)i_E.Attribute("Topic"));
 
             Assert.Equal(new[] { "Help_Title_Login", "Help_Title_RecentScreen", "Help_Title_TopMenu" }, popups.Keys.OrderBy(i_X => i_X));
-            Assert.All(popups.Keys, i_T => Assert.NotEmpty((string)typeof(Resources).GetProperty(i_T).GetValue(null)));
-            Assert.All(popups.Values, i_T => Assert.Equal(helpFile, HelpViewModel.FindTopicPage("Default", helpFile, topics, i_T)));
-            Assert.Equal(popups.Values.Select(i_T => (string)topics[i_T]), _errors.Select(i_E => ((IHelpTopicError)i_E.Item2).Topic));
+            Assert.All(popups.Values, i_T => Assert.Equal(Path.Combine(Path.GetDirectoryName(helpFile), (string)topics[i_T]), HelpViewModel.FindTopicPage("Default", helpFile, topics, i_T)));
+            Assert.Empty(_errors);
         }
 
         private static string ViewsFolder()

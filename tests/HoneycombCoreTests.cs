@@ -21,8 +21,28 @@ namespace Inspect.Tests
     /// The stand-in adapter registers on the global event channel and reads Galvonia's settings: its tests run alone.
     /// </summary>
     [CollectionDefinition(nameof(HoneycombCoreCollection), DisableParallelization = true)]
-    public class HoneycombCoreCollection
+    public class HoneycombCoreCollection : ICollectionFixture<HoneycombCoreCollection.ProgramDataFolder>
     {
+        /// <summary>
+        /// The tests that start Inspect work in its version's folder of the machine's program data (add-ons, localset):
+        /// an installed Inspect's folder is moved aside while they run, and back after them.
+        /// </summary>
+        public class ProgramDataFolder : IDisposable
+        {
+            private static readonly Version Version = typeof(Beehive.Services.HoneycombLoaderService).Assembly.GetName().Version;
+            private readonly string _folder = Beehive.Services.HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}");
+
+            public ProgramDataFolder()
+            {
+                if (Directory.Exists(_folder)) Directory.Move(_folder, _folder + ".test-aside");
+            }
+
+            public void Dispose()
+            {
+                if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
+                if (Directory.Exists(_folder + ".test-aside")) Directory.Move(_folder + ".test-aside", _folder);
+            }
+        }
     }
 
     [Collection(nameof(HoneycombCoreCollection))]

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Inspect.Tests
 {
+    [Collection(nameof(HoneycombCoreCollection))]
     public class InspectBaseTests
     {
         private class SingleApp : ISingleInstanceApp
