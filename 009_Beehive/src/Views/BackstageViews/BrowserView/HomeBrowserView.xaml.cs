@@ -94,6 +94,14 @@ namespace Beehive.Views.BackstageViews.BrowserView
             return typeof(HomeElementContentBrowserViewModel);
         }
 
+        /// <summary>
+        ///     Opens the double-clicked node. The item containers handle the mouse-down, so a MouseBinding never hears it.
+        /// </summary>
+        private void OnItemDoubleClick(object i_Sender, System.Windows.Input.MouseButtonEventArgs i_E)
+        {
+            _viewModel?.NavigateItemCommand.Execute((i_E.OriginalSource as FrameworkElement)?.DataContext as Models.TreeNode);
+        }
+
         private void OnSelectionChanged(object i_Sender, System.Windows.Controls.SelectionChangedEventArgs i_E)
         {
             if (_viewModel?.NavigationService is Beehive.Services.NavigationService navigationService)
