@@ -39,19 +39,68 @@ namespace Inspect.Tests
         [Fact]
         public async Task Details_ListTheRevisionsOfAFolder_AndTheFilesOfTheFirst()
         {
+            var detail = await LoadBracketWithTwoRevisions();
+
+            Assert.Equal(new[] { "1", "2" }, detail.Revisions.Select(i_X => i_X.Branch.Name));
+            Assert.Same(detail.Revisions[0], detail.SelectedRevision);
+            Assert.Equal("Bracket", detail.FileMeasurementRoutines.Single().Current.Name);
+            Assert.Empty(detail.FileCads.Concat(detail.FileInspectionPlans).Concat(detail.FileOthers));
+        }
+
+        [Fact]
+        public async Task Details_PickingARevision_ListItsFiles()
+        {
+            var detail = await LoadBracketWithTwoRevisions();
+
+            detail.SelectedRevision = detail.Revisions[1];
+            Assert.Empty(detail.FileMeasurementRoutines);
+            await AddRoutine(detail, "Cover");
+            detail.SelectedRevision = detail.Revisions[0];
+            detail.SelectedRevision = detail.Revisions[1];
+
+            Assert.Equal("Cover", detail.FileMeasurementRoutines.Single().Current.Name);
+        }
+
+        [Fact]
+        public async Task Details_DeletingTheSelectedRevision_SelectTheFirst()
+        {
+            var detail = await LoadBracketWithTwoRevisions();
+            detail.SelectedRevision = detail.Revisions[1];
+
+            // As DeleteRevisionCommand does.
+            await ((IServiceBranchable)_container.Services.Single()).DeleteAt(_container.SecurityTokens, detail.SelectedRevision);
+            detail.Revisions.Remove(detail.SelectedRevision);
+
+            Assert.Same(detail.Revisions.Single(), detail.SelectedRevision);
+            await AddRoutine(detail, "Cover");
+            Assert.True(File.Exists(Path.Combine(_folder, "Parts", "Bracket", "Cover.PRG")));
+        }
+
+        /// <summary>
+        /// The details of the part Bracket, with the routine Bracket in its first revision and an empty second.
+        /// </summary>
+        private async Task<Detail> LoadBracketWithTwoRevisions()
+        {
             Directory.CreateDirectory(Path.Combine(_folder, "Parts", "Bracket"));
             File.WriteAllText(Path.Combine(_folder, "Parts", "Bracket", "Bracket.PRG"), "routine");
             var service = (IServiceCRUDable)_container.Services.Single();
             var part = (IBranchable)(await service.Read<IProduct>(_container.SecurityTokens)).Item1.Single();
             await ((IServiceBranchable)service).CreateNext(_container.SecurityTokens, part);
             var detail = new Detail();
-
             await detail.Load(_container.SecurityTokens, service, part);
+            return detail;
+        }
 
-            Assert.Equal(new[] { "1", "2" }, detail.Revisions.Select(i_X => i_X.Branch.Name));
-            Assert.Same(detail.Revisions[0], detail.SelectedRevision);
-            Assert.Equal("Bracket", detail.FileMeasurementRoutines.Single().Current.Name);
-            Assert.Empty(detail.FileCads.Concat(detail.FileInspectionPlans).Concat(detail.FileOthers));
+        /// <summary>
+        /// Adds a routine to the selected revision as AddRoutineCommand does: created there, from a file, named, updated.
+        /// </summary>
+        private async Task AddRoutine(Detail i_Detail, string i_Name)
+        {
+            var service = (IServiceCRUDable)_container.Services.Single();
+            var routine = (IFileRemote)(await service.Create<IFileMeasurementRoutine>(_container.SecurityTokens, i_Detail.SelectedRevision)).Item1;
+            routine.AddFile(Path.Combine(_folder, "Parts", "Bracket", "Bracket.PRG"));
+            routine.Name = i_Name;
+            await service.Update(_container.SecurityTokens, routine);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -10,6 +11,25 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
 {
     public class Detail : SimpleModelBase
     {
+        /// <summary>
+        /// Reads a revision's files into the lists, once <see cref="Load"/> read a container node.
+        /// </summary>
+        private Func<INode, Task> _readFiles;
+
+        /// <summary>
+        /// Selects the first revision when the selected one is removed (deleted).
+        /// </summary>
+        public Detail()
+        {
+            Revisions.CollectionChanged += (i_Sender, i_E) =>
+            {
+                if (SelectedRevision != null && !Revisions.Contains(SelectedRevision))
+                {
+                    SelectedRevision = Revisions.FirstOrDefault();
+                }
+            };
+        }
+
         public string Message
         {
             get => Get<string>();
@@ -42,12 +62,18 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         public ObservableCollection<IBranchable> Revisions { get; } = new ObservableCollection<IBranchable>();
 
         /// <summary>
-        /// The revision that new files go to.
+        /// The revision that new files go to, and whose files the lists show.
         /// </summary>
         public IBranchable SelectedRevision
         {
             get => Get<IBranchable>();
-            set => Set(value);
+            set
+            {
+                if (Set(value) && value != null)
+                {
+                    _readFiles?.Invoke(value);
+                }
+            }
         }
 
         /// <summary>
@@ -63,10 +89,27 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
 
             if (i_Node is IContainer)
             {
-                foreach (var file in ((await i_Service.Read<IFile>(i_SecurityTokens, SelectedRevision ?? i_Node)).Item1 ?? new List<INode>()).OfType<IFile>())
-                {
-                    (file is IFileCAD ? FileCads : file is IFileInspectionPlan ? FileInspectionPlans : file is IFileMeasurementRoutine ? FileMeasurementRoutines : FileOthers).Add(new File(file, i_Service));
-                }
+                _readFiles = i_Revision => ReadFiles(i_SecurityTokens, i_Service, i_Revision);
+                await ReadFiles(i_SecurityTokens, i_Service, SelectedRevision ?? i_Node);
+            }
+        }
+
+        /// <summary>
+        /// Reads the files of the revision (or node) into the lists, in place of those listed; a read that ends after
+        /// another revision was picked lists nothing.
+        /// </summary>
+        private async Task ReadFiles(IList<ISecurityToken> i_SecurityTokens, IServiceCRUDable i_Service, INode i_Revision)
+        {
+            var files = ((await i_Service.Read<IFile>(i_SecurityTokens, i_Revision)).Item1 ?? new List<INode>()).OfType<IFile>();
+            if (SelectedRevision != null && SelectedRevision != i_Revision)
+            {
+                return;
+            }
+
+            new[] { FileCads, FileInspectionPlans, FileMeasurementRoutines, FileOthers }.ToList().ForEach(i_X => i_X.Clear());
+            foreach (var file in files)
+            {
+                (file is IFileCAD ? FileCads : file is IFileInspectionPlan ? FileInspectionPlans : file is IFileMeasurementRoutine ? FileMeasurementRoutines : FileOthers).Add(new File(file, i_Service));
             }
         }
     }
