@@ -66,6 +66,9 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
 
             LookupDetailsWindow.LookupDetailsWindow.ShowSingle();
 
+            // The window's view model hears SelectedDetailsChanged once the window has loaded.
+            await System.Windows.Threading.Dispatcher.Yield(System.Windows.Threading.DispatcherPriority.ContextIdle);
+
             _detailsViewModel.SelectedItems.Clear();
 
             await serviceCruDables.ForEachAsync(async i_ServiceCruDable =>
