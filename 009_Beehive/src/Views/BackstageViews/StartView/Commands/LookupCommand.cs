@@ -117,6 +117,11 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
             });
 
             _navigationService.SelectedDetails = list.Count == 0 ? null : list[0];
+            if (list.Count == 0)
+            {
+                // An unknown id looked up again leaves SelectedDetails null, which raises no change.
+                LookupDetailsWindow.LookupDetailsWindow.SetNotFound();
+            }
 
             i_NodeId = string.Empty;
         }
