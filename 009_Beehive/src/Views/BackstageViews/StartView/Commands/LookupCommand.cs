@@ -66,6 +66,9 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
 
             LookupDetailsWindow.LookupDetailsWindow.ShowSingle();
 
+            // The window's view model hears SelectedDetailsChanged once the window has loaded.
+            await System.Windows.Threading.Dispatcher.Yield(System.Windows.Threading.DispatcherPriority.ContextIdle);
+
             _detailsViewModel.SelectedItems.Clear();
 
             await serviceCruDables.ForEachAsync(async i_ServiceCruDable =>
@@ -114,6 +117,11 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
             });
 
             _navigationService.SelectedDetails = list.Count == 0 ? null : list[0];
+            if (list.Count == 0)
+            {
+                // An unknown id looked up again leaves SelectedDetails null, which raises no change.
+                LookupDetailsWindow.LookupDetailsWindow.SetNotFound();
+            }
 
             i_NodeId = string.Empty;
         }
