@@ -12,6 +12,7 @@ using Beehive.Views.BackstageViews.GeneralOptionsView;
 using Beehive.Views.BackstageViews.GeneralOptionsView.Commands;
 using Beehive.Views.BackstageViews.GeneralOptionsView.Log;
 using Beehive.Views.BackstageViews.ReportsView;
+using Beehive.Views.FirstRunWindow;
 using Beehive.Views.FirstRunWindow.Models;
 using Beehive.Views.LoginView;
 using Beehive.Views.MainView;
@@ -61,10 +62,9 @@ namespace Inspect.Tests
             Settings.Set("SettingsPath", _folder);
             Settings.Set("AllReportsFolder", Path.Combine(_folder, "Reports"));
             Settings.Set("BackupFolder", Path.Combine(_folder, "Backup"));
-            Settings.Set("Adapters", "AdapterFeedUrl", Path.Combine(_folder, "Feed"));
+            Settings.Set("Adapters", "AdapterFeedUrl", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdaptersRepository"));
             Settings.Set("Adapters", "adapterPendingPath", Path.Combine(_folder, "PendingAdapters"));
             Settings.Save();
-            Directory.CreateDirectory(Path.Combine(_folder, "Feed"));
 
             // The program's start (StartupService), and the adapters the loader registers. In place of its registrations:
             // the mediator of the view models (one per process), the [Unity] types of the EXE (the scan reads the test
@@ -117,6 +117,90 @@ namespace Inspect.Tests
                 }
             }, 5000);
         }
+
+        /// <summary>
+        /// Runs <paramref name="i_Test"/> with the machine's folder <paramref name="i_Folder"/> (an installed Inspect's)
+        /// moved aside, then deletes what the test made there and moves the folder back.
+        /// </summary>
+        private static async Task InMachineFolder(string i_Folder, Func<Task> i_Test)
+        {
+            string made = i_Folder, aside = i_Folder + ".aside";
+            while (!Directory.Exists(Path.GetDirectoryName(made)))
+            {
+                made = Path.GetDirectoryName(made);
+            }
+            if (Directory.Exists(i_Folder))
+            {
+                Directory.Move(i_Folder, aside);
+            }
+
+            try
+            {
+                await i_Test();
+            }
+            finally
+            {
+                if (Directory.Exists(made))
+                {
+                    Directory.Delete(made, true);
+                }
+                if (Directory.Exists(aside))
+                {
+                    Directory.Move(aside, i_Folder);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The add-on folders of this version (the loader's); the add-on list of the first-run window is kept there too.
+        /// </summary>
+        private static string AdaptersFolder
+        {
+            get
+            {
+                Version version = typeof(HoneycombLoaderService).Assembly.GetName().Version;
+                return HoneycombLoaderService.GetAdaptersFolder($"{version.Major}.{version.Minor}");
+            }
+        }
+
+        /// <summary>
+        /// Installs from the first-run window once it lists the add-ons to choose from, for the next start; the restart
+        /// that follows names WPF's Application and fails here (async void: its failure goes to xunit's context, which a
+        /// Task test does not report).
+        /// </summary>
+        private async Task InstallInTheFirstRunWindow()
+        {
+            var firstRun = _ioc.Resolve<FirstRunWindowViewModel>();
+            firstRun.Load();
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => firstRun.Versions != null, 5000)));
+            firstRun.Install.Execute(null);
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !_ioc.Resolve<AdaptersViewModel>().IsBusy, 5000)));
+        }
+
+        [Fact]
+        public Task FirstRun_InstallsTheStandInFromAdaptersRepository_TheNextStartLoadsIt_AndTheAddOnsPageListsIt() => InMachineFolder(AdaptersFolder, async () =>
+        {
+            // The first start as administrator: no active adapter, so the first-run window opens.
+            Directory.CreateDirectory(Path.Combine(AdaptersFolder, "ActiveAdapters"));
+            var loader = new HoneycombLoaderService(null);
+            loader.Initialize(_ioc, null);
+            Assert.False(loader.HasActiveAdapters);
+
+            await InstallInTheFirstRunWindow();
+            Assert.True(Directory.Exists(Path.Combine(AdaptersFolder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0")));
+
+            IUnityContainer container = StartupService.InitializeContainer();
+            loader = new HoneycombLoaderService(null);
+            loader.Initialize(container, null);
+            Assert.True(loader.HasActiveAdapters);
+            Assert.Equal(5, container.Resolve<IHoneycombContainer>().Adapters.Count);
+
+            var adapters = _ioc.Resolve<AdaptersViewModel>();
+            await adapters.LoadPackageCollections();
+            var installed = Assert.Single(adapters.InstalledPackages);
+            Assert.Equal("Adapter.Service.FolderExplorer", installed.Id);
+            Assert.Equal("1.0.0", installed.Version.ToString());
+        });
 
         [Fact]
         public void Reports_ListTheReportsOfTheDateRange_AndOfTheSearch()
@@ -197,40 +281,25 @@ namespace Inspect.Tests
         }
 
         [Fact]
-        public async Task Restore_InstallsTheBackupsAddOns_ThroughTheAddOnsViewModelTheProgramResolves()
+        public Task Restore_InstallsTheBackupsAddOns_ThroughTheAddOnsViewModelTheProgramResolves() => InMachineFolder(AdaptersFolder, async () =>
         {
-            File.WriteAllText(Path.Combine(_folder, "readme.txt"), "Recent");
-            var builder = new NuGet.PackageBuilder { Id = "Adapter.Service.Recent", Version = new NuGet.SemanticVersion("1.0.0"), Description = "Recent" };
-            builder.Authors.Add("Garrolor");
-            builder.Files.Add(new NuGet.PhysicalPackageFile { SourcePath = Path.Combine(_folder, "readme.txt"), TargetPath = "content/readme.txt" });
-            using (var stream = File.Create(Path.Combine(_folder, "Feed", "Adapter.Service.Recent.1.0.0.nupkg")))
-            {
-                builder.Save(stream);
-            }
-
             var backup = Path.Combine(_folder, "Backup", "BackupSettings");
             Directory.CreateDirectory(backup);
-            MigrateSettings.BackupInstalledAddOns(backup, new List<string> { "Adapter.Service.Recent" });
+            MigrateSettings.BackupInstalledAddOns(backup, new List<string> { "Adapter.Service.FolderExplorer" });
             // The service loads the installed add-ons of the add-ons view model (Resolve waits for them), not the page.
             Resolve<BackupRestoreService>();
             var adapters = _ioc.Resolve<AdaptersViewModel>();
-            try
-            {
-                // Restore asks first (a WPF box, which does not load here), copies the settings, then hands on the add-ons.
-                var installSet = new InstallSet { Packages = new List<string>() };
-                MigrateSettings.RestoreInstalledAddOns(backup, installSet);
-                DynamicViewModelBase.Mediator.TriggerColleagues("InstallPackages", installSet, false);
 
-                // Installed for the next start; the restart that follows names WPF's Application and fails here (async void:
-                // its failure goes to xunit's context, which a Task test does not report).
-                Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !adapters.IsBusy, 5000)));
-                Assert.True(Directory.Exists(Path.Combine(_folder, "PendingAdapters", "Adapter.Service.Recent.1.0.0")));
-            }
-            finally
-            {
-                LocalsetService.RemoveSet();
-            }
-        }
+            // Restore asks first (a WPF box, which does not load here), copies the settings, then hands on the add-ons.
+            var installSet = new InstallSet { Packages = new List<string>() };
+            MigrateSettings.RestoreInstalledAddOns(backup, installSet);
+            DynamicViewModelBase.Mediator.TriggerColleagues("InstallPackages", installSet, false);
+
+            // Installed for the next start; the restart that follows names WPF's Application and fails here (async void:
+            // its failure goes to xunit's context, which a Task test does not report).
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !adapters.IsBusy, 5000)));
+            Assert.True(File.Exists(Path.Combine(_folder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0", "lib", "net48", "FolderExplorer.Views.dll")));
+        });
 
         [Fact]
         public void Options_LoadWithTheShippedLogging_AndTheirLogLevelSetsTheAsyncLogRule()
