@@ -302,6 +302,34 @@ namespace Inspect.Tests
         });
 
         [Fact]
+        public Task Migration_FindsThePreviousVersionsAddOnsWithCorvale_AndTheFirstRunInstallsThemToo()
+        {
+            string previousVersion = MigrateSettings.PreviousValidVersion;
+            var previous = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Corvale\\Inspect\\0.9");
+            return InMachineFolder(previous, () => InMachineFolder(AdaptersFolder, async () =>
+            {
+                Directory.CreateDirectory(Path.Combine(previous, "ActiveAdapters", "Adapter.Service.Barcode.1.0.0.0"));
+                InstallSet installSet = null;
+                Action<object> installing = i_X => installSet = (InstallSet)i_X;
+                DynamicViewModelBase.Mediator.Register("InstallPackages", installing);
+                try
+                {
+                    // Migration looks for the previous version as the program first uses it (a start).
+                    typeof(MigrateSettings).TypeInitializer.Invoke(null, null);
+                    Assert.Equal("0.9", MigrateSettings.PreviousValidVersion);
+
+                    await InstallInTheFirstRunWindow();
+                    Assert.Contains("Adapter.Service.Barcode", installSet.Packages);
+                }
+                finally
+                {
+                    DynamicViewModelBase.Mediator.UnRegisterInstance(installing.Target);
+                    MigrateSettings.PreviousValidVersion = previousVersion;
+                }
+            }));
+        }
+
+        [Fact]
         public void Options_LoadWithTheShippedLogging_AndTheirLogLevelSetsTheAsyncLogRule()
         {
             var options = Resolve<GeneralOptionsViewModel>();

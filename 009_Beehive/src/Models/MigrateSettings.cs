@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Beehive.Extensions;
-using Beehive.Services;
 using Beehive.Views.FirstRunWindow.Models;
 using NLog;
 using Galvonia.UniversalSettings;
@@ -69,7 +68,7 @@ namespace Beehive.Models
                     minorVersion = 9;
                 }
 
-                string adaptersActivePath = Path.Combine(HoneycombLoaderService.GetAdaptersFolder(string.Format("{0}.{1}", majorVersion, minorVersion)), "ActiveAdapters");
+                string adaptersActivePath = Path.Combine(GetFolderPath(SpecialFolder.CommonApplicationData), string.Format("Corvale\\Inspect\\{0}.{1}", majorVersion, minorVersion), "ActiveAdapters");
 
                 if (Directory.Exists(adaptersActivePath))
                     isFound = Directory.GetDirectories(adaptersActivePath).Any();
@@ -125,7 +124,7 @@ namespace Beehive.Models
             if (!IsPreviousInstalledVersionValid)
                 return;
 
-            string oldPackagePath = Path.Combine(HoneycombLoaderService.GetAdaptersFolder(PreviousValidVersion), "ActiveAdapters");
+            string oldPackagePath = Path.Combine(GetFolderPath(SpecialFolder.CommonApplicationData), "Corvale\\Inspect\\" + PreviousValidVersion, "ActiveAdapters");
 
             if (!Directory.Exists(oldPackagePath))
                 return;

@@ -226,6 +226,7 @@ namespace Beehive.Views.FirstRunWindow
             }
 
             LocalSet.Packages.AddRange(DefaultAdapters);
+            MigrateSettings.AddPreviousInstalledPackages(LocalSet);
             var installSet = LocalSet;
 
             if (IsImportSettings)
