@@ -109,7 +109,7 @@ public class HoneycombLoaderService
 
     /// <summary>
     ///     The folder of a version's adapter folders (PendingAdapters, ActiveAdapters, PreviousAdapters) in the machine's
-    ///     program data: the loader keeps them there, /resetaddons clears it, migration looks there for a previous version's.
+    ///     program data: the loader keeps them there, /resetaddons clears it.
     /// </summary>
     /// <param name="i_Version">The version, major.minor.</param>
     public static string GetAdaptersFolder(string i_Version)
