@@ -21,27 +21,43 @@ namespace Inspect.Tests
     /// The stand-in adapter registers on the global event channel and reads Galvonia's settings: its tests run alone.
     /// </summary>
     [CollectionDefinition(nameof(HoneycombCoreCollection), DisableParallelization = true)]
-    public class HoneycombCoreCollection : ICollectionFixture<HoneycombCoreCollection.ProgramDataFolder>
+    public class HoneycombCoreCollection : ICollectionFixture<MachineFolders>
     {
-        /// <summary>
-        /// The tests that start Inspect work in its version's folder of the machine's program data (add-ons, localset):
-        /// an installed Inspect's folder is moved aside while they run, and back after them.
-        /// </summary>
-        public class ProgramDataFolder : IDisposable
+    }
+
+    /// <summary>
+    /// The tests that start Inspect work in its folders on the machine (the version's add-ons and localset in the program
+    /// data, a previous version's (Corvale's 0.9) add-ons, the user's settings access and log): an installed Inspect's
+    /// folders are moved aside while they run, and after them what the tests made there goes and the folders are moved back.
+    /// </summary>
+    public class MachineFolders : IDisposable
+    {
+        private static readonly Version Version = typeof(Beehive.Services.HoneycombLoaderService).Assembly.GetName().Version;
+        internal static readonly string PreviousVersionFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Corvale\\Inspect\\0.9");
+        private readonly string[] _folders =
         {
-            private static readonly Version Version = typeof(Beehive.Services.HoneycombLoaderService).Assembly.GetName().Version;
-            private readonly string _folder = Beehive.Services.HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}");
+            Beehive.Services.HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}"), PreviousVersionFolder,
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garrolor", "Inspect")
+        };
+        private readonly List<string> _made = new List<string>();
 
-            public ProgramDataFolder()
+        public MachineFolders()
+        {
+            foreach (var folder in _folders)
             {
-                if (Directory.Exists(_folder)) Directory.Move(_folder, _folder + ".test-aside");
+                if (Directory.Exists(folder)) Directory.Move(folder, folder + ".test-aside");
+                var made = folder;
+                while (!Directory.Exists(Path.GetDirectoryName(made))) made = Path.GetDirectoryName(made);
+                _made.Add(made);
             }
+        }
 
-            public void Dispose()
-            {
-                if (Directory.Exists(_folder)) Directory.Delete(_folder, true);
-                if (Directory.Exists(_folder + ".test-aside")) Directory.Move(_folder + ".test-aside", _folder);
-            }
+        public void Dispose()
+        {
+            // Inspect's log ends with its tests (the tests after them log through the logger they registered).
+            NLog.LogManager.Shutdown();
+            _made.Where(Directory.Exists).ToList().ForEach(i_X => Directory.Delete(i_X, true));
+            _folders.Where(i_X => Directory.Exists(i_X + ".test-aside")).ToList().ForEach(i_X => Directory.Move(i_X + ".test-aside", i_X));
         }
     }
 

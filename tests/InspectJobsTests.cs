@@ -87,6 +87,8 @@ namespace Inspect.Tests
             GlobalEventChannel.ChannelProvider.UnRegisterBeginBroadcast<IApplicationStatePublisher>();
             Settings.AddProvider(_settings);
             Directory.Delete(_folder, true);
+            // The collection's fixture moved an installed Inspect's add-on folder aside: what is there is the test's.
+            if (Directory.Exists(AdaptersFolder)) Directory.Delete(AdaptersFolder, true);
         }
 
         private IAdapterService Service => (IAdapterService)_container.Services.Single();
@@ -119,39 +121,6 @@ namespace Inspect.Tests
         }
 
         /// <summary>
-        /// Runs <paramref name="i_Test"/> with the machine's folder <paramref name="i_Folder"/> (an installed Inspect's)
-        /// moved aside, then deletes what the test made there and moves the folder back.
-        /// </summary>
-        private static async Task InMachineFolder(string i_Folder, Func<Task> i_Test)
-        {
-            string made = i_Folder, aside = i_Folder + ".aside";
-            while (!Directory.Exists(Path.GetDirectoryName(made)))
-            {
-                made = Path.GetDirectoryName(made);
-            }
-            if (Directory.Exists(i_Folder))
-            {
-                Directory.Move(i_Folder, aside);
-            }
-
-            try
-            {
-                await i_Test();
-            }
-            finally
-            {
-                if (Directory.Exists(made))
-                {
-                    Directory.Delete(made, true);
-                }
-                if (Directory.Exists(aside))
-                {
-                    Directory.Move(aside, i_Folder);
-                }
-            }
-        }
-
-        /// <summary>
         /// The add-on folders of this version (the loader's); the add-on list of the first-run window is kept there too.
         /// </summary>
         private static string AdaptersFolder
@@ -178,7 +147,7 @@ namespace Inspect.Tests
         }
 
         [Fact]
-        public Task FirstRun_InstallsTheStandInFromAdaptersRepository_TheNextStartLoadsIt_AndTheAddOnsPageListsIt() => InMachineFolder(AdaptersFolder, async () =>
+        public async Task FirstRun_InstallsTheStandInFromAdaptersRepository_TheNextStartLoadsIt_AndTheAddOnsPageListsIt()
         {
             // The first start as administrator: no active adapter, so the first-run window opens.
             Directory.CreateDirectory(Path.Combine(AdaptersFolder, "ActiveAdapters"));
@@ -200,7 +169,7 @@ namespace Inspect.Tests
             var installed = Assert.Single(adapters.InstalledPackages);
             Assert.Equal("Adapter.Service.FolderExplorer", installed.Id);
             Assert.Equal("1.0.0", installed.Version.ToString());
-        });
+        }
 
         [Fact]
         public void Reports_ListTheReportsOfTheDateRange_AndOfTheSearch()
@@ -281,7 +250,7 @@ namespace Inspect.Tests
         }
 
         [Fact]
-        public Task Restore_InstallsTheBackupsAddOns_ThroughTheAddOnsViewModelTheProgramResolves() => InMachineFolder(AdaptersFolder, async () =>
+        public async Task Restore_InstallsTheBackupsAddOns_ThroughTheAddOnsViewModelTheProgramResolves()
         {
             var backup = Path.Combine(_folder, "Backup", "BackupSettings");
             Directory.CreateDirectory(backup);
@@ -299,34 +268,31 @@ namespace Inspect.Tests
             // its failure goes to xunit's context, which a Task test does not report).
             Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !adapters.IsBusy, 5000)));
             Assert.True(File.Exists(Path.Combine(_folder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0", "lib", "net48", "FolderExplorer.Views.dll")));
-        });
+        }
 
         [Fact]
-        public Task Migration_FindsThePreviousVersionsAddOnsWithCorvale_AndTheFirstRunInstallsThemToo()
+        public async Task Migration_FindsThePreviousVersionsAddOnsWithCorvale_AndTheFirstRunInstallsThemToo()
         {
             string previousVersion = MigrateSettings.PreviousValidVersion;
-            var previous = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Corvale\\Inspect\\0.9");
-            return InMachineFolder(previous, () => InMachineFolder(AdaptersFolder, async () =>
+            Directory.CreateDirectory(Path.Combine(MachineFolders.PreviousVersionFolder, "ActiveAdapters", "Adapter.Service.Barcode.1.0.0.0"));
+            InstallSet installSet = null;
+            Action<object> installing = i_X => installSet = (InstallSet)i_X;
+            DynamicViewModelBase.Mediator.Register("InstallPackages", installing);
+            try
             {
-                Directory.CreateDirectory(Path.Combine(previous, "ActiveAdapters", "Adapter.Service.Barcode.1.0.0.0"));
-                InstallSet installSet = null;
-                Action<object> installing = i_X => installSet = (InstallSet)i_X;
-                DynamicViewModelBase.Mediator.Register("InstallPackages", installing);
-                try
-                {
-                    // Migration looks for the previous version as the program first uses it (a start).
-                    typeof(MigrateSettings).TypeInitializer.Invoke(null, null);
-                    Assert.Equal("0.9", MigrateSettings.PreviousValidVersion);
+                // Migration looks for the previous version as the program first uses it (a start).
+                typeof(MigrateSettings).TypeInitializer.Invoke(null, null);
+                Assert.Equal("0.9", MigrateSettings.PreviousValidVersion);
 
-                    await InstallInTheFirstRunWindow();
-                    Assert.Contains("Adapter.Service.Barcode", installSet.Packages);
-                }
-                finally
-                {
-                    DynamicViewModelBase.Mediator.UnRegisterInstance(installing.Target);
-                    MigrateSettings.PreviousValidVersion = previousVersion;
-                }
-            }));
+                await InstallInTheFirstRunWindow();
+                Assert.Contains("Adapter.Service.Barcode", installSet.Packages);
+            }
+            finally
+            {
+                DynamicViewModelBase.Mediator.UnRegisterInstance(installing.Target);
+                MigrateSettings.PreviousValidVersion = previousVersion;
+                Directory.Delete(MachineFolders.PreviousVersionFolder, true);
+            }
         }
 
         [Fact]
@@ -394,6 +360,8 @@ namespace Inspect.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                // Settings access from the user's file again, not from the test's folder.
+                StartupService.InitializeSettings();
             }
         }
 

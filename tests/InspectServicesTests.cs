@@ -8,8 +8,8 @@ using Xunit;
 
 namespace Inspect.Tests
 {
-    // One collection with GalvoniaServicesTests: both put Settings' default provider in a temporary folder.
-    [Collection("Test collection for Inspect.Tests.GalvoniaServicesTests")]
+    // Inspect's services log to the user's Inspect folder, which the collection's fixture keeps as it was.
+    [Collection(nameof(HoneycombCoreCollection))]
     public class InspectServicesTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "InspectServicesTests_" + Guid.NewGuid().ToString("N"));
