@@ -33,10 +33,15 @@ namespace Inspect.Tests
     public class MachineFolders : IDisposable
     {
         private static readonly Version Version = typeof(Beehive.Services.HoneycombLoaderService).Assembly.GetName().Version;
+
+        /// <summary>
+        /// This version's adapter folders (the loader's); the add-on list of the first-run window is kept there too.
+        /// </summary>
+        internal static readonly string AdaptersFolder = Beehive.Services.HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}");
         internal static readonly string PreviousVersionFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Corvale\\Inspect\\0.9");
         private readonly string[] _folders =
         {
-            Beehive.Services.HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}"), PreviousVersionFolder,
+            AdaptersFolder, PreviousVersionFolder,
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garrolor", "Inspect")
         };
         private readonly List<string> _made = new List<string>();

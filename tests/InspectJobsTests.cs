@@ -88,7 +88,7 @@ namespace Inspect.Tests
             Settings.AddProvider(_settings);
             Directory.Delete(_folder, true);
             // The collection's fixture moved an installed Inspect's add-on folder aside: what is there is the test's.
-            if (Directory.Exists(AdaptersFolder)) Directory.Delete(AdaptersFolder, true);
+            if (Directory.Exists(MachineFolders.AdaptersFolder)) Directory.Delete(MachineFolders.AdaptersFolder, true);
         }
 
         private IAdapterService Service => (IAdapterService)_container.Services.Single();
@@ -121,18 +121,6 @@ namespace Inspect.Tests
         }
 
         /// <summary>
-        /// The add-on folders of this version (the loader's); the add-on list of the first-run window is kept there too.
-        /// </summary>
-        private static string AdaptersFolder
-        {
-            get
-            {
-                Version version = typeof(HoneycombLoaderService).Assembly.GetName().Version;
-                return HoneycombLoaderService.GetAdaptersFolder($"{version.Major}.{version.Minor}");
-            }
-        }
-
-        /// <summary>
         /// Installs from the first-run window once it lists the add-ons to choose from, for the next start; the restart
         /// that follows names WPF's Application and fails here (async void: its failure goes to xunit's context, which a
         /// Task test does not report).
@@ -150,13 +138,13 @@ namespace Inspect.Tests
         public async Task FirstRun_InstallsTheStandInFromAdaptersRepository_TheNextStartLoadsIt_AndTheAddOnsPageListsIt()
         {
             // The first start as administrator: no active adapter, so the first-run window opens.
-            Directory.CreateDirectory(Path.Combine(AdaptersFolder, "ActiveAdapters"));
+            Directory.CreateDirectory(Path.Combine(MachineFolders.AdaptersFolder, "ActiveAdapters"));
             var loader = new HoneycombLoaderService(null);
             loader.Initialize(_ioc, null);
             Assert.False(loader.HasActiveAdapters);
 
             await InstallInTheFirstRunWindow();
-            Assert.True(Directory.Exists(Path.Combine(AdaptersFolder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0")));
+            Assert.True(Directory.Exists(Path.Combine(MachineFolders.AdaptersFolder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0")));
 
             IUnityContainer container = StartupService.InitializeContainer();
             loader = new HoneycombLoaderService(null);

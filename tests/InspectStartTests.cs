@@ -26,8 +26,7 @@ namespace Inspect.Tests
     [Collection(nameof(HoneycombCoreCollection))]
     public class InspectStartTests : IDisposable
     {
-        private static readonly Version Version = typeof(HoneycombLoaderService).Assembly.GetName().Version;
-        private readonly string _folder = HoneycombLoaderService.GetAdaptersFolder($"{Version.Major}.{Version.Minor}");
+        private readonly string _folder = MachineFolders.AdaptersFolder;
 
         public void Dispose()
         {
