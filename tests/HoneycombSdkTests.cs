@@ -75,6 +75,22 @@ namespace Inspect.Tests
         }
 
         [Fact]
+        public void AdapterChannel_AFailingHandler_StillEndsTheBroadcastOnDispose()
+        {
+            var adapter = new Publisher();
+            var ended = false;
+            adapter.ChannelProvider.RegisterEndBroadcast<IApplicationExecutionEventPublisher>((i_Source, i_Channel) => ended = true);
+
+            using (var channel = new EventChannel<IApplicationExecutionEventPublisher>(adapter))
+            {
+                channel.Subscribe<string>("broken", async i_Task => { await Task.Delay(50); throw new InvalidOperationException("broken"); });
+                channel.Publish(adapter, "event".AsTask());
+            }
+
+            Assert.True(ended);
+        }
+
+        [Fact]
         public async Task PublishAsync_WithoutOtherSubscribers_YieldsNull()
         {
             var host = new Publisher();

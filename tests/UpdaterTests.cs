@@ -105,6 +105,17 @@ namespace Inspect.Tests
         }
 
         [Fact]
+        public void GetLocalPathForFile_IsTheFileInItsFolderBelowTheAppData_AndTheSettingsKeepTheUpdateListThere()
+        {
+            var settings = new SerializableSettings { UpdateFolderName = "App", UpdateFolderCurrentVersion = "1.0.0.0" };
+            var updates = Path.Combine(LocalStorageService.AppDataPath, "App", UpdateObject.UpdatesFilename);
+
+            Assert.Equal(updates, LocalStorageService.GetLocalPathForFile(UpdateObject.UpdatesFilename, "App"));
+            Assert.Equal(Path.Combine(LocalStorageService.AppDataPath, UpdateObject.UpdatesFilename), LocalStorageService.GetLocalPathForFile(UpdateObject.UpdatesFilename));
+            Assert.Equal(updates, settings.ToCoreSettings().RemoteUpdateFolders.Single().LocalFullFilename);
+        }
+
+        [Fact]
         public async Task CustomAnalytics_AreAggregatedIntoOneEventPerId_ForTheConfiguredType()
         {
             var filename = Path.Combine(_root, "analytics.json");

@@ -20,7 +20,7 @@ namespace WindowHost.Core
         /// <summary>
         /// Variable to store caller handle ref.
         /// </summary>
-        public static HandleRef CurrentHanldleRef { get; set; } = new HandleRef();
+        public HandleRef CurrentHanldleRef { get; set; } = new HandleRef();
         #endregion
 
         #region Win32
@@ -87,17 +87,17 @@ namespace WindowHost.Core
         /// <summary>
         /// hosted hwnd on win32.
         /// </summary>
-        public static IntPtr HwndTobeHosted { get; set; } = IntPtr.Zero;
+        public IntPtr HwndTobeHosted { get; set; } = IntPtr.Zero;
 
         /// <summary>
         /// Store the style int that we furht need it.
         /// </summary>
-        public static int ActualStyle { get; set; } = 0;
+        public int ActualStyle { get; set; } = 0;
 
         /// <summary>
         /// Original parent's hwnd.
         /// </summary>
-        private static IntPtr _originalParentHandle = IntPtr.Zero;
+        private IntPtr _originalParentHandle = IntPtr.Zero;
 
         public Win32WindowHostControl()
         {
@@ -167,7 +167,7 @@ namespace WindowHost.Core
         /// <summary>
         /// Release call resource.
         /// </summary>
-        public static void ReleaseControl()
+        public void ReleaseControl()
         {
             if (_originalParentHandle != IntPtr.Zero)
             {

@@ -27,7 +27,7 @@ namespace Honeycomb.Core {
     /// <param name="i_Path">The adapters folder</param>
     /// <param name="i_Pattern">The file name pattern of adapter assemblies</param>
     /// <param name="i_Progress">Told the percentage of the assemblies loaded</param>
-    /// <exception cref="AdapterLoadException">Assemblies that could not be loaded; the others are registered.</exception>
+    /// <exception cref="AdapterLoadException">Assemblies that could not be loaded and adapters that could not be built; the others are registered.</exception>
     public static void AutoRegister(IUnityContainer i_Container, Action<string> i_CompositionAction, string i_Path, string i_Pattern, IProgress<IProgressProvider> i_Progress) {
       string[] files = Directory.GetFiles(i_Path, i_Pattern, SearchOption.AllDirectories);
       List<ExceptionContainer> failures = new List<ExceptionContainer>();
@@ -41,7 +41,7 @@ namespace Honeycomb.Core {
         i_Progress?.Report(new ProgressPercentage { Percentage = (x + 1) * 100 / files.Length });
       }
 
-      Register.InitializeContainer(i_Container);
+      Register.InitializeContainer(i_Container, failures);
       if (failures.Any()) {
         throw new AdapterLoadException("Some add-ons could not be loaded.") {
           Messages = failures.Select(i_X => i_X.Message).ToList(),

@@ -10,7 +10,7 @@ namespace Galvonia.Updater.Services
         public static string GetLocalPathForFile(string i_Filename, string i_LocalDestinationPath = null)
         {
             if (AppDataPath != i_LocalDestinationPath)
-                return MPath.PathCombine(AppDataPath, i_LocalDestinationPath);
+                return MPath.PathCombine(MPath.PathCombine(AppDataPath, i_LocalDestinationPath), i_Filename);
             return string.Format("{0}\\{1}",i_LocalDestinationPath,i_Filename);
 
         }

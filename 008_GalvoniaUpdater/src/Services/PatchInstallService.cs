@@ -91,10 +91,10 @@ namespace Galvonia.Updater.Services
                         Console.WriteLine(e);
                     }
                     terminationWindow.Close();
-
-                    AnalyticService.Client.TrackEvent("UpdateInstall Initiated", i_UpdateFileViewModel.ToApplicationInsightsProperties(), null);
-                    StartProcess(i_UpdateFileViewModel, p);
                 }
+
+                AnalyticService.Client.TrackEvent("UpdateInstall Initiated", i_UpdateFileViewModel.ToApplicationInsightsProperties(), null);
+                StartProcess(i_UpdateFileViewModel, p);
             }
         }
 

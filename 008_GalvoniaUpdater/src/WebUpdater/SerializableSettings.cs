@@ -63,7 +63,7 @@ namespace WpfWebUpdaterMVVM.Model
                            {
                                Name = UpdateFolderName,
                                CurrentVersion = new Version(UpdateFolderCurrentVersion),
-                               LocalDestinationPath = LocalStorageService.GetLocalPathForFile(UpdateObject.UpdatesFilename, UpdateFolderName)
+                               LocalDestinationPath = LocalStorageService.GetLocalPathForFile(null, UpdateFolderName)
                            }
                        }
                    };

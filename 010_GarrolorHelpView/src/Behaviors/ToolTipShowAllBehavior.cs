@@ -65,7 +65,7 @@ namespace Garrolor.Help.View.Behaviors
             if (!ClickTestPoint(i_Element, i_Container, i_Popup, pointRelativeToAncestor))
             {
                 pointRelativeToAncestor = i_Element.TransformToAncestor(i_Container).Transform(new Point(0, 0));
-                ClickTestPoint(i_Element, i_Container, i_Popup, pointRelativeToAncestor);
+                if (!ClickTestPoint(i_Element, i_Container, i_Popup, pointRelativeToAncestor)) return false;
             }
 
             Rect bounds = i_Element.TransformToAncestor(i_Container).TransformBounds(new Rect(0.0, 0.0, i_Element.ActualWidth, i_Element.ActualHeight));

@@ -27,7 +27,7 @@ namespace Honeycomb.Core.Registration {
       }
     }
 
-    public static IHoneycombContainer InitializeContainer(IUnityContainer i_UnityContainer) {
+    public static IHoneycombContainer InitializeContainer(IUnityContainer i_UnityContainer, List<ExceptionContainer> i_Failures) {
       HoneycombContainer honeycombContainer = new HoneycombContainer();
       i_UnityContainer.RegisterInstance(typeof(IHoneycombContainer), honeycombContainer);
       i_UnityContainer.AddNewExtension<LazySupportExtension>();
@@ -40,10 +40,12 @@ namespace Honeycomb.Core.Registration {
         try {
           list.Add(lazy.Value);
         }
-        catch (ResolutionFailedException) {
+        catch (ResolutionFailedException e) {
+          i_Failures.Add(new ExceptionContainer { Message = e.Message, Exception = e });
           continue; ;
         }
-        catch (Exception) {
+        catch (Exception e) {
+          i_Failures.Add(new ExceptionContainer { Message = e.Message, Exception = e });
           continue;
         }
       }

@@ -113,7 +113,11 @@ namespace Honeycomb.Sdk.v1_0.Adapter.Events {
         public void Publish<TEvent>
             (object i_Sender, Task<TEvent> i_EventDataTask)
         {
-            _backgroundTasks.Add(Task.Run(() => ProcessSynchronous(i_Sender, i_EventDataTask)));
+            lock (_backgroundTasks)
+            {
+                _backgroundTasks.RemoveAll(i_X => i_X.IsCompleted);
+                _backgroundTasks.Add(Task.Run(() => ProcessSynchronous(i_Sender, i_EventDataTask)));
+            }
         }
 
         private void ProcessSynchronous<TEvent>(object i_Sender, Task<TEvent> i_EventDataTask)
@@ -307,7 +311,8 @@ namespace Honeycomb.Sdk.v1_0.Adapter.Events {
                 }
                 else
                 {
-                    throw new Exception(FailedToAddSubscribersExceptionMessage);
+                    // Another thread has just added the event type: subscribe to it as it is now.
+                    Subscribe(i_Sender, i_EventHandlerTaskFactory);
                 }
             }
         }
@@ -332,11 +337,20 @@ namespace Honeycomb.Sdk.v1_0.Adapter.Events {
         public void Dispose()
         {
             Log(_adapter, "Disposing", GetChannelType());
-            var activeTasks = _backgroundTasks.Count(i_X => !i_X.IsCompleted);
+            Task[] backgroundTasks;
+            lock (_backgroundTasks) backgroundTasks = _backgroundTasks.ToArray();
+            var activeTasks = backgroundTasks.Count(i_X => !i_X.IsCompleted);
             if (activeTasks != 0)
             {
                 Log(_adapter, $"Waiting for {activeTasks} episodes to complete", GetChannelType());
-                Task.WaitAll(_backgroundTasks.ToArray());
+                try
+                {
+                    Task.WaitAll(backgroundTasks);
+                }
+                catch (AggregateException e)
+                {
+                    Log(_adapter, e.Message, GetChannelType());
+                }
                 Log(_adapter, "Episodes are complete", GetChannelType());
             }
 

@@ -60,7 +60,7 @@ namespace Galvonia.Updater.Services.Analytics
                     AnalyticService.IsRunning = true;
                     var start = DateTime.Now;
                     var log = await LoadEvents(i_Filename);
-                    _logger.Trace(string.Format("Analytics: {0} logs loaded from {1}",log.Logs.Count,i_Filename));
+                    _logger.Trace(string.Format("Analytics: {0} logs loaded from {1}",log.Logs?.Count ?? 0,i_Filename));
 
                     if (log.InstrumentationKeys == null || log.InstrumentationKeys.Count < 1)
                     {
@@ -73,7 +73,7 @@ namespace Galvonia.Updater.Services.Analytics
                     {
                         var aggregateList = await Task.Factory.StartNew(() => AggregateEvents(log, config.Type).ToArray());
                         _logger.Trace(string.Format("Analytics: Aggregated {0} ({1}) events to {2}",
-                            log.Logs.Count,config.Type, aggregateList.Length));
+                            log.Logs?.Count ?? 0,config.Type, aggregateList.Length));
 
                         var span = DateTime.Now - start;
                         var analytics = new TelemetryClient

@@ -246,13 +246,14 @@ namespace Garrolor.Help.View.Views.HelpView
                                     return;
                                 case string s:
                                     System.Windows.Forms.Help.ShowHelp(null, hepFileName, HelpNavigator.Topic, helpTopic);
-                                    break;
+                                    return;
                             }
                         }
 
                         if (!string.IsNullOrEmpty(helpMessage.Keyword))
                         {
                             System.Windows.Forms.Help.ShowHelp(null, hepFileName, helpMessage.Keyword);
+                            return;
                         }
 
                         System.Windows.Forms.Help.ShowHelp(null, hepFileName, HelpNavigator.TableOfContents, "");
