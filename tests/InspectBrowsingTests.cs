@@ -1,10 +1,13 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Beehive.Views.BackstageViews.BrowserView.Models;
 using Galvonia.UniversalSettings;
 using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Application.Progress;
 using Honeycomb.Sdk.v1_0.Adapter.Service;
 using Honeycomb.Sdk.v1_0.Adapter.Service.Nodes;
 using Unity;
@@ -74,6 +77,41 @@ namespace Inspect.Tests
             Assert.Same(detail.Revisions.Single(), detail.SelectedRevision);
             await AddRoutine(detail, "Cover");
             Assert.True(File.Exists(Path.Combine(_folder, "Parts", "Bracket", "Cover.PRG")));
+        }
+
+        [Fact]
+        public void AFileOfItems_IsModified_WhenAnItemWasWrittenAfterTheItemsCreation()
+        {
+            var folder = Path.Combine(_folder, "Parts", "Bracket");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Bracket.xml"), "plan");
+            var written = File.GetLastWriteTime(Path.Combine(folder, "Bracket.xml"));
+            // The item was created an hour before its copy here was written; the plan carries the copy's time.
+            var item = new Items { Name = "Bracket.xml", FilePath = folder, CreationDate = written.AddHours(-1) };
+            var plan = new Items { Name = "Bracket", FilePath = folder, CreationDate = written, FileItems = { item } };
+
+            Assert.True(new Beehive.Views.BackstageViews.BrowserView.Models.File(plan, null).IsFileModified);
+            item.CreationDate = written;
+            Assert.False(new Beehive.Views.BackstageViews.BrowserView.Models.File(plan, null).IsFileModified);
+        }
+
+        /// <summary>
+        /// A file node made of file items (as an inspection plan of several files), each with its creation date.
+        /// </summary>
+        private class Items : IFile, IFileItems, ICreationDetails
+        {
+            public string Name { get; set; }
+            public string UID => Path.Combine(FilePath, Name);
+            public IList<string> FileNames => new[] { Name };
+            public string FilePath { get; set; }
+            public IList<IFile> FileItems { get; } = new List<IFile>();
+            public DateTime CreationDate { get; set; }
+            public string CreationUser => "user";
+
+            public void AddFile(string i_FilePath, CancellationToken? i_CancellationToken = null, IProgress<IProgressProvider> i_Progress = null)
+            {
+                throw new NotSupportedException();
+            }
         }
 
         /// <summary>

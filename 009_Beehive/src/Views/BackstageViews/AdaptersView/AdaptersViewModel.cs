@@ -349,7 +349,7 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 			}
 		}
 
-		private async void CheckDependencies()
+		private async Task CheckDependencies()
 		{
 			try
 			{
@@ -382,18 +382,19 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 				Directory.CreateDirectory(adapterPendingPath);
 
 			var packageManager = new PackageManager(_packageRepository.Repositories.First(), adapterPendingPath);
-			PackageViewModel installedPackage = null;
-			var pendingPackageCopyContentToPublicDocs = string.Empty;
+			var pendingPackageCopyContentToPublicDocs = new List<string>();
+			Exception installError = null;
 			IsBusy = true;
 
-			await Task.Run(() =>
+			await Task.Run(async () =>
 			{
 				// we should install all dependencies first
-				CheckDependencies();
+				await CheckDependencies();
 
 				var adaptersToAdd = new List<string>();
 				foreach (var package in AllPackages.Where(i_X => (i_X.ChangeType == PackageViewModel.ChangeTypeEnum.Install || i_X.ChangeType == PackageViewModel.ChangeTypeEnum.Update || i_X.IsInstalled)).DistinctLastPackages())
 				{
+					PackageViewModel installedPackage = null;
 					try
 					{
 						
@@ -412,19 +413,22 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 
 						if (installedPackage != null && installedPackage.IsCopyContentToPublicDocs)
 						{
-							pendingPackageCopyContentToPublicDocs = installedPackage.Name.Replace(' ', '.');
-						}
+							pendingPackageCopyContentToPublicDocs.Add(installedPackage.Name.Replace(' ', '.'));
 
-						if (isFirstRun && string.IsNullOrEmpty(pendingPackageCopyContentToPublicDocs) == false)
-						{
-							CopyFilesRecursively(adapterPendingPath, pendingPackageCopyContentToPublicDocs);
+							if (isFirstRun)
+							{
+								CopyFilesRecursively(adapterPendingPath, pendingPackageCopyContentToPublicDocs.Last());
+							}
 						}
 					}
 					catch (Exception ex)
 					{
 						Console.WriteLine(ex);
+						installError = ex;
 					}
 				}
+				if (installError != null)
+					return;
 				if (adaptersToAdd.Any())
                 {
 					LocalsetService.UpdateSet(adaptersToAdd);
@@ -436,11 +440,16 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 				
 			});
 			IsBusy = false;
+			if (installError != null)
+			{
+				new MessageBoxService().ShowError(installError.Message);
+				return;
+			}
 			if (i_PromptForRestart)
 			{
-				if (string.IsNullOrEmpty(pendingPackageCopyContentToPublicDocs) == false)
+				foreach (var package in pendingPackageCopyContentToPublicDocs)
 				{
-					CopyFilesRecursively(adapterPendingPath, pendingPackageCopyContentToPublicDocs);
+					CopyFilesRecursively(adapterPendingPath, package);
 				}
 
 				MessageBoxService m = new MessageBoxService();

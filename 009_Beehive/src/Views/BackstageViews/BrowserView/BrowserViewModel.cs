@@ -555,6 +555,11 @@ namespace Beehive.Views.BackstageViews.BrowserView
                     i_Node.Parent.Children.Remove(i_Node);
                 }
             }
+            catch (Exception ex)
+            {
+                Logger.Error(ex.Message);
+                _messageBoxService.ShowError(ex.Message);
+            }
             finally
             {
                 IsPageBusy = false;

@@ -83,7 +83,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
                     if (changed && ActiveServiceCRUDable is IServiceCRUDableContextSwitcher activeOctopusElement)
                     {
                         activeOctopusElement.SelectedContext(value);//index
-                        SelectedContext = activeOctopusElement.Contexts[0];
+                        SelectedContext = activeOctopusElement.Contexts[value];
 
                         NavigationService.Initialize(ActiveServiceCRUDable);
                     }

@@ -27,7 +27,7 @@ namespace Beehive.Views.BackstageViews.LookupDetailsWindow
         /// </summary>
         public static void SetNotFound()
         {
-            if (_handle.DataContext is LookupDetailsWindowViewModel viewModel)
+            if (_handle?.DataContext is LookupDetailsWindowViewModel viewModel)
             {
                 viewModel.LookupState = LookupDetailsWindowViewModel.LookupStates.NotFound;
             }

@@ -293,8 +293,6 @@ namespace Beehive.Views.BackstageViews.ReportsView
             Watcher = new FileSystemWatcher
             {
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName,
-                Path = Options.AllReportsFolder,
-                EnableRaisingEvents = true,
             };
 
             Watcher.Renamed += OnDirectoryChanged;
@@ -304,7 +302,7 @@ namespace Beehive.Views.BackstageViews.ReportsView
 
         private void OnEndBroadcast(IEventChannel i_Channel)
         {
-            if (!_pendingExecutionResult.Any())
+            if (!_pendingExecutionResult.ContainsKey(i_Channel))
             {
                 return;
             }
@@ -482,6 +480,11 @@ namespace Beehive.Views.BackstageViews.ReportsView
         public override void Load()
         {
             ValidateAllReportFolder();
+            if (Directory.Exists(Options.AllReportsFolder))
+            {
+                Watcher.Path = Options.AllReportsFolder;
+                Watcher.EnableRaisingEvents = true;
+            }
             Refresh();
         }
 

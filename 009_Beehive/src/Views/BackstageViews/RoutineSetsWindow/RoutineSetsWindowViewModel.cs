@@ -449,10 +449,17 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
             RoutineSets.IsLoading = true;
             IsBusy = true;
             ExecutionCancellationSource = new CancellationTokenSource();
+            var cancel = ExecutionCancellationSource.Token;
             if (browserCollection.IsTreeNodesUnInitialized)
                 await _navigationService.InitializeNode(browserCollection);
-            var cancel = ExecutionCancellationSource.Token;
-            await Task.Run(() => GetMeasurementRoutines(browserCollection, routines, cancel),cancel);
+            try
+            {
+                await Task.Run(() => GetMeasurementRoutines(browserCollection, routines, cancel),cancel);
+            }
+            catch (OperationCanceledException)
+            {
+                // The window was closed (UnLoad cancels the collection).
+            }
             if(!ExecutionCancellationSource.IsCancellationRequested)
                 PopulateSavedPlayLists();
             

@@ -147,7 +147,7 @@ namespace Beehive.Views.BackstageViews.AdaptersView.Models
                 //     <dependency id='System.Memory' version='[4.5.4]' />
                 //   </group>
                 // </dependencies>
-                var dependencies = Package.DependencySets;
+                var dependencies = Package?.DependencySets;
                 if (dependencies != null && dependencies.Any())
                 {
                     foreach (var d in dependencies)

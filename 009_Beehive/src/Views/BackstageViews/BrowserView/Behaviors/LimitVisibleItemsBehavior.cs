@@ -13,7 +13,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Behaviors
             get { return (NavigationService)GetValue(NavigationServiceProperty); }
             set { SetValue(NavigationServiceProperty, value); }
         }
-        public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register(nameof(ItemWidth), typeof(double), typeof(LimitVisibleItemsBehavior), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register(nameof(ItemWidth), typeof(double), typeof(LimitVisibleItemsBehavior), new UIPropertyMetadata(0d));
         public double ItemWidth
         {
             get { return (double)GetValue(ItemWidthProperty); }

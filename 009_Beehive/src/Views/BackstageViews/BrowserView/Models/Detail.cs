@@ -95,11 +95,17 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         }
 
         /// <summary>
-        /// Reads the files of the revision (or node) into the lists, in place of those listed.
+        /// Reads the files of the revision (or node) into the lists, in place of those listed, unless another revision
+        /// was selected meanwhile.
         /// </summary>
         private async Task ReadFiles(IList<ISecurityToken> i_SecurityTokens, IServiceCRUDable i_Service, INode i_Revision)
         {
             var files = ((await i_Service.Read<IFile>(i_SecurityTokens, i_Revision)).Item1 ?? new List<INode>()).OfType<IFile>();
+            // Another revision was selected while this one was read: its files are listed by its own read.
+            if (SelectedRevision != null && SelectedRevision != i_Revision)
+            {
+                return;
+            }
             new[] { FileCads, FileInspectionPlans, FileMeasurementRoutines, FileOthers }.ToList().ForEach(i_X => i_X.Clear());
             foreach (var file in files)
             {

@@ -73,7 +73,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
                                 }
 
                                 var localFileInfo = new FileInfo(Path.Combine(Current.FilePath, fileName));
-                                if ((x as ICreationDetails).CreationDate != localFileInfo.LastWriteTime)
+                                if ((fileItem as ICreationDetails).CreationDate != localFileInfo.LastWriteTime)
                                 {
                                     return true;
                                 }

@@ -102,9 +102,9 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
                 if (changed)
                 {
                     if (Dispatcher.CheckAccess())
-                        Dispatcher.Invoke(() => RaisePropertyChanged(nameof(IsBusy)));
-                    else
                         RaisePropertyChanged(nameof(IsBusy));
+                    else
+                        Dispatcher.Invoke(() => RaisePropertyChanged(nameof(IsBusy)));
                 }
             }
         }

@@ -249,6 +249,10 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
             if (addItem)
             {
                 var itemToAdd = AvailableItems.FirstOrDefault(i_Item => i_Item.Equals(SelectedItem));
+                if (itemToAdd == null)
+                {
+                    return;
+                }
                 SelectedItems.Add(itemToAdd);
                 SelectedItemsChangedAction();
             }
