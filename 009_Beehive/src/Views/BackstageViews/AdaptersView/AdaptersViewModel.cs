@@ -200,7 +200,7 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 
 		public async Task LoadInstalledPackages()
 		{
-			string adapterFeedUrl = Settings.Get<string>("Adapters", "AdapterFeedUrl", "http://packages.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters");
+			string adapterFeedUrl = Settings.Get<string>("Adapters", "AdapterFeedUrl", "https://packages.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters");
 			_packageRepository = AdapterService.CreateComplexRepository(adapterFeedUrl);
 			AllPackages = await PackageService.LoadAllPackages(_packageRepository);
 			InstalledPackages = PackageService.LoadInstalledPackages(AllPackages);
