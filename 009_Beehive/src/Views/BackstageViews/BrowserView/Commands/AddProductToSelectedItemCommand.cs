@@ -1,3 +1,4 @@
+using System;
 using Beehive.Interfaces;
 using Honeycomb.Sdk.v1_0;
 using Galvonia.Services.MessageBox;
@@ -60,7 +61,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Commands
                                                                                      , parentNode));
 
                 // quote: USD50596 - it is ok for a tile to not return an instance but explain why
-                if (val.Item1 != null)
+                if (val?.Item1 != null)
                 {
                     if (alreadyHadChildren)
                     {
@@ -74,11 +75,15 @@ namespace Beehive.Views.BackstageViews.BrowserView.Commands
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(val.Item2))
+                    if (!string.IsNullOrEmpty(val?.Item2))
                     {
                         _messageBoxService.Show(val.Item2);
                     }
                 }
+            }
+            catch (Exception e)
+            {
+                _messageBoxService.ShowError(e.GetInnermostException().Message);
             }
             finally
             {

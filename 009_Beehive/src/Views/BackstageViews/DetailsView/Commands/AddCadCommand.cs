@@ -49,6 +49,11 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             }
 
             Detail workingDetails = this._navigationService?.SelectedDetails;
+            if (workingDetails == null)
+            {
+                return;
+            }
+
             IServiceCRUDable workingParentService = this._navigationService?.SelectedItem?.GetParentService();
             if (workingParentService == null)
             {
@@ -71,6 +76,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                     this._messageBoxService.ShowWarning(cad.Item2);
                 }
             }
+            catch (Exception e)
+            {
+                this._messageBoxService.ShowError(e.GetInnermostException().Message);
+            }
             finally
             {
                 workingNode.IsBusy = false;
@@ -82,7 +91,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             bool result = this._navigationService?.SelectedItem != null;
             if (this._navigationService?.SelectedItem?.GetParentService() is IServiceSecurity security)
             {
-                result = security.IsAllowableActivity(_container.SecurityTokens, PermissionFactory<Create, IFileMeasurementRoutine>.Get());
+                result = security.IsAllowableActivity(_container.SecurityTokens, PermissionFactory<Create, IFileCAD>.Get());
             }
 
             return result;

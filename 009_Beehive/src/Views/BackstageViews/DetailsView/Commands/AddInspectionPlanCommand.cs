@@ -155,6 +155,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                         }
                     }
                 }
+                catch (Exception e)
+                {
+                    this._messageBoxService.ShowError(e.GetInnermostException().Message);
+                }
                 finally
                 {
                     workingNode.IsBusy = false;
@@ -167,7 +171,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             bool result = this._navigationService?.SelectedItem != null;
             if (this._navigationService?.SelectedItem?.GetParentService() is IServiceSecurity security)
             {
-                result = security.IsAllowableActivity(_container.SecurityTokens, PermissionFactory<Create, IFileMeasurementRoutine>.Get());
+                result = security.IsAllowableActivity(_container.SecurityTokens, PermissionFactory<Create, IFileInspectionPlan>.Get());
             }
             return result;
         }

@@ -170,6 +170,9 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands {
             }
           }
         }
+        catch (Exception e) {
+          _messageBoxService.ShowError(e.GetInnermostException().Message);
+        }
         finally {
           workingItem.IsBusy = false;
         }

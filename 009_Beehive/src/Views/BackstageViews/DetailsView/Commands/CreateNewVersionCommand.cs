@@ -110,7 +110,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands {
               workingDetails.FileMeasurementRoutines.Add(new File(remoteFile, workingService));
             }
 
-            DiscardChanges(measurementRoutine);
+            await DiscardChanges(measurementRoutine);
           } else {
             if (!string.IsNullOrEmpty(op.Item2)) {
               _messageBoxService.ShowWarning(op.Item2);
@@ -127,7 +127,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands {
       }
     }
 
-    private async void DiscardChanges(File i_File) {
+    private async Task DiscardChanges(File i_File) {
       if (i_File.Current is IFileRemoteCleanable deletable) {
         await Task.Run(() => deletable.Purge());
         i_File.IsFileModified = false;

@@ -81,10 +81,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                                        } ).ConfigureAwait( true );
 
 
-          await _mediator.NotifyColleagues( MediatorMessages.MeasurementRoutineDeleted, node.Current?.UID );
-
           if ( result.Item1 )
           {
+            await _mediator.NotifyColleagues( MediatorMessages.MeasurementRoutineDeleted, node.Current?.UID );
+
             var fileMeasurementRoutine = workingDetails.FileMeasurementRoutines.FirstOrDefault( i_X => i_X.Current == node.Current );
             if ( fileMeasurementRoutine != null )
             {
@@ -95,6 +95,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
               }
             }
           }
+        }
+        catch ( Exception e )
+        {
+          _messageBoxService.ShowError( e.GetInnermostException().Message );
         }
         finally
         {
@@ -128,6 +132,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
               }
             }
           }
+        }
+        catch ( Exception e )
+        {
+          _messageBoxService.ShowError( e.GetInnermostException().Message );
         }
         finally
         {
@@ -167,6 +175,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             _messageBoxService.ShowWarning( result.Item2 );
           }
         }
+        catch ( Exception e )
+        {
+          _messageBoxService.ShowError( e.GetInnermostException().Message );
+        }
         finally
         {
           workingNode.IsBusy = false;
@@ -199,6 +211,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
               }
             }
           }
+        }
+        catch ( Exception e )
+        {
+          _messageBoxService.ShowError( e.GetInnermostException().Message );
         }
         finally
         {

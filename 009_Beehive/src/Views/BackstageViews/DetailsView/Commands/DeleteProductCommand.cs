@@ -103,7 +103,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             if (security != null)
             {
                 canExecute = security.IsAllowableActivity(_container.SecurityTokens,
-                    PermissionFactory<Create, IFileMeasurementRoutine>.Get());
+                    PermissionFactory<Delete, IProduct>.Get());
             }
 
             return canExecute;

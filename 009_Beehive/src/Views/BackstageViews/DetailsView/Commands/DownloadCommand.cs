@@ -86,6 +86,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 					if (!success)
 					{
 						_messageBoxService.ShowError(Resources.ViewBackstage_ServiceAdapter_UnknownError);
+						return;
 					}
 				}
 

@@ -191,6 +191,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                     await _recentExecutedFiles.AddRecentItem(GetParentServiceFromObject(i_Obj), RecentExecutedItem.RecentExecutedType.Routine, routine.Name, routine.UID);
                 }
             }
+            catch (Exception e)
+            {
+                _messageBoxService.ShowError(e.GetInnermostException().Message);
+            }
             finally
             {
                 IsExecuting = false;

@@ -92,6 +92,10 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
                     _messageBoxService.Show(wasUpdated.Item2);
                 }
             }
+            catch (Exception e)
+            {
+                _messageBoxService.ShowError(e.GetInnermostException().Message);
+            }
             finally
             {
                 workingItem.IsBusy = false;
