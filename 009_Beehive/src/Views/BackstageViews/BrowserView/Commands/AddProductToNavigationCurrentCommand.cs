@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Beehive.Interfaces;
 using Beehive.Views.BackstageViews.BrowserView.Models;
@@ -77,6 +78,10 @@ namespace Beehive.Views.BackstageViews.BrowserView.Commands
                         _messageBoxService.Show(val.Item2);
                     }
                 }
+            }
+            catch (Exception e)
+            {
+                _messageBoxService.ShowError(e.GetInnermostException().Message);
             }
             finally
             {
