@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using Beehive.Extensions;
+using Beehive.Models;
 using Beehive.Models.Microsoft.Shell;
 using Beehive.Services;
 using Xunit;
@@ -45,6 +47,11 @@ namespace Inspect.Tests
 
                 Assert.Equal(new[] { "AdapterB", "AdapterC" }, File.ReadAllText(file).XmlToObject<List<string>>());
                 Assert.Null("no list".XmlToObject<List<string>>());
+
+                // Removing the last ones leaves none to come back.
+                Assert.True(LocalsetService.RemoveItem("AdapterB"));
+                Assert.True(LocalsetService.RemoveItem("AdapterC"));
+                Assert.Empty(File.ReadAllText(file).XmlToObject<List<string>>());
             }
             finally
             {
@@ -52,6 +59,33 @@ namespace Inspect.Tests
             }
 
             Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void Logger_ForACallingType_IsNamedAfterIt()
+        {
+            Assert.Equal(typeof(InspectBaseTests).FullName, ((NLoggerAdapter)NLoggerAdapter.GetLogger(null, typeof(InspectBaseTests))).Name);
+            Assert.Equal("Jobs", ((NLoggerAdapter)NLoggerAdapter.GetLogger("Jobs", typeof(InspectBaseTests))).Name);
+        }
+
+        [Fact]
+        public void NavigationManager_SelectingAnIdentityNoServiceHas_AddsNothing()
+        {
+            var manager = new NavigationManager();
+
+            Assert.Null(manager.SelectNavigationService("Browser"));
+            manager.ClearAllSelections();
+        }
+
+        [Fact]
+        public void ObservableStack_Pop_TellsTheTopRowWasRemoved()
+        {
+            var stack = new ObservableStack<string>(new[] { "a", "b" });
+            NotifyCollectionChangedEventArgs change = null;
+            stack.CollectionChanged += (i_Sender, i_E) => change = i_E;
+
+            Assert.Equal("b", stack.Pop());
+            Assert.Equal(0, change.OldStartingIndex);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Beehive.Extensions;
 using Beehive.Models;
 using Beehive.Views.BackstageViews.RoutineSetsWindow;
@@ -132,6 +133,18 @@ namespace Inspect.Tests
             var saved = File.ReadAllText(Path.Combine(_folder, "Playlists", "RecentExecutedFiles.xml")).XmlToObject<RecentExecutedFiles>();
             var item = Assert.Single(saved.RecentExecutedItems);
             Assert.Equal(new[] { "b", "FolderExplorer" }, new[] { item.RoutineId, item.ServiceId });
+        }
+
+        [Fact]
+        public async Task RecentExecutedFiles_ARoutineNamedAsAPlaylist_IsARecentRoutineOfItsOwn()
+        {
+            var recent = new RecentExecutedFiles(_container);
+            recent.RecentExecutedItems.Add(new RecentExecutedItem(Service) { Type = RecentExecutedItem.RecentExecutedType.PlayList, Name = "Line 1", LastExecutedTime = DateTime.Now.AddHours(-1) });
+
+            // Under Mono its thumbnail (BitmapImage) stops it once the list holds it.
+            await Record.ExceptionAsync(() => recent.AddRecentItem(Service, RecentExecutedItem.RecentExecutedType.Routine, "Line 1", "line1"));
+
+            Assert.Equal(new[] { "line1", null }, recent.RecentExecutedItems.Select(i_X => i_X.RoutineId));
         }
     }
 }

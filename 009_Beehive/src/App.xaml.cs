@@ -159,7 +159,15 @@ namespace Beehive
                 p.StartInfo.Arguments = "/resetaddons";
             }
 
-            p.Start();
+            try
+            {
+                p.Start();
+            }
+            catch (Win32Exception)
+            {
+                // The user declined to run it as administrator: nothing is reset.
+                return;
+            }
 
             var proc = Process.GetProcesses().Where( i_Process => i_Process.ProcessName.Contains( "Inspect" ) ).ToList().FirstOrDefault( i_Proc => !string.IsNullOrEmpty( i_Proc.MainWindowTitle ) );
 
@@ -324,7 +332,7 @@ namespace Beehive
                             continue;
                         }
                         Logger.Info($"Loading: {fileFound}");
-                        Assembly assembly = Assembly.LoadFile(files.First());
+                        Assembly assembly = Assembly.LoadFile(fileFound);
                         Logger.Info($"Loaded: {i_AssemblyName}");
                         return assembly;
                     }

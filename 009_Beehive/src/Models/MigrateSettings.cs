@@ -253,9 +253,9 @@ namespace Beehive.Models
             }
             catch(System.Exception ex)
             {
+                Logger.Error(ex);
                 if(i_Logger != null)
                 {
-                    Logger.Error(ex);
                     i_Logger.WriteLine(ex.Message);
                 }
             }

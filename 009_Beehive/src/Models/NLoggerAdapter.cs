@@ -40,7 +40,7 @@ namespace Beehive.Models
         {
             _currentLogger = i_CallingType == null
                 ? NLog.LogManager.GetLogger(i_LoggerName ?? "Generic")
-                : NLog.LogManager.GetLogger(i_LoggerName ?? "Generic", i_CallingType);
+                : NLog.LogManager.GetLogger(i_LoggerName ?? i_CallingType.FullName);
         }
         public event EventHandler<EventArgs> LoggerReconfigured
         {

@@ -72,7 +72,7 @@ namespace Beehive.Models
         public INavigationService SelectNavigationService(string i_Identity)
         {
             var serviceTobeSelected = NavigationServices.FirstOrDefault(i_Service => i_Service.Identity.Equals(i_Identity));
-            return SelectNavigationService(serviceTobeSelected);
+            return serviceTobeSelected == null ? null : SelectNavigationService(serviceTobeSelected);
         }
 
         public INavigationService NavigationService { get; set; }

@@ -14,7 +14,7 @@ namespace Beehive.Models
 
         public void Log(MessageLevel i_Level, string i_Message, params object[] i_Args)
         {
-            var message = $"{i_Level}:{i_Message} - {i_Args}";
+            var message = $"{i_Level}:{string.Format(i_Message, i_Args)}";
             switch (i_Level)
             {
                 case MessageLevel.Debug:

@@ -73,7 +73,7 @@ namespace Beehive.Models
                 {
                     break;
                 }
-                switch (item.Type)
+                switch (i_RecentExecutedItemExecutedItem.Type)
                 {
                     case RecentExecutedItem.RecentExecutedType.Routine:
                         itemFound = RecentExecutedItems.Where(i_Item => i_Item.Type == RecentExecutedItem.RecentExecutedType.Routine).FirstOrDefault(i_Item => i_Item.RoutineId.Equals(i_RecentExecutedItemExecutedItem.RoutineId));
@@ -459,7 +459,7 @@ namespace Beehive.Models
 
             try
             {
-                IList<ISecurityToken> securityTokens = null;
+                IList<ISecurityToken> securityTokens = i_HoneycombContainer.SecurityTokens;
                 var crudableService = ParentService as IServiceCRUDable;
                 if (crudableService == null)
                 {

@@ -141,7 +141,7 @@ namespace Beehive.Models {
         return;
       foreach(var item in foundItems) {
         if(!item.IsRoot)
-          return;
+          continue;
         bool? isChecked = null;
         if(item.Routines.All(i_Routine => i_Routine != null && i_Routine.IsChecked.HasValue && i_Routine.IsChecked.Value))
           isChecked = true;

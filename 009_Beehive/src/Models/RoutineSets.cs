@@ -132,7 +132,7 @@ namespace Beehive.Models {
           if(i_Routine.HasChildren) {
             i_Routine.FindRoutineSets(i_Condition).ForEach(i_Rt => retList.Add(i_Rt));
           } else {
-            if(i_Routine.IsChecked.GetValueOrDefault())
+            if(i_Condition(i_Routine))
               retList.Add(i_Routine);
           }
         });

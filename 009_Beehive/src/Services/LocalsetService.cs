@@ -50,7 +50,7 @@ namespace Beehive.Services
 
         private static bool SaveLoacalSet()
         {
-            if (LocalSet == null || !LocalSet.Any())
+            if (LocalSet == null)
                 return false;
             try
             {

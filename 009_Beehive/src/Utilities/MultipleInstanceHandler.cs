@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace Beehive.Utilities
 {
@@ -128,7 +129,8 @@ namespace Beehive.Utilities
 
             _runningInstance.WaitForExit();
 
-            string[] args = Environment.GetCommandLineArgs().Skip(1).Select(i_Arg => $"\"{i_Arg}\"").ToArray();
+            // Quoted as the started process splits its command line: backslashes before a quote and at the end are doubled, a quote is escaped.
+            string[] args = Environment.GetCommandLineArgs().Skip(1).Select(i_Arg => "\"" + Regex.Replace(Regex.Replace(i_Arg, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"").ToArray();
             Process.Start(Assembly.GetEntryAssembly().Location, string.Join(" ", args));
         }
 

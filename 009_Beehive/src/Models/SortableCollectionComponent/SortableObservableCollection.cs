@@ -86,14 +86,16 @@ namespace Beehive.Models.SortableCollectionComponent
                 throw new ArgumentNullException("i_List");
             }
 
+            List<T> items = i_List.ToList();
             ExecuteNotifyCollectionChanged = false;
-            foreach (T item in i_List)
+            foreach (T item in items)
             {
                 base.Add(item);
             }
 
             ExecuteNotifyCollectionChanged = true;
-            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (System.Collections.IList)this));
+            OnCollectionChangedMultiItem(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, items));
+            RefreshSort();
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
+using System.Security.Principal;
 using System.Threading;
 using System.Windows;
 using NLog;
@@ -44,7 +45,7 @@ namespace Beehive.Models.Microsoft.Shell
             if (firstInstance)
             {
                 _mutex = mutex;
-                _channel = new IpcServerChannel(channelName);
+                _channel = new IpcServerChannel(new Dictionary<string, string> { ["portName"] = channelName, ["secure"] = "true", ["authorizedGroup"] = WindowsIdentity.GetCurrent().Name }, null);
                 ChannelServices.RegisterChannel(_channel, false);
                 _service = new RemoteService();
                 RemotingServices.Marshal(_service, RemoteServiceName);
@@ -86,7 +87,7 @@ namespace Beehive.Models.Microsoft.Shell
             {
                 if (ChannelServices.GetChannel("ipc client") == null)
                 {
-                    ChannelServices.RegisterChannel(new IpcClientChannel(), false);
+                    ChannelServices.RegisterChannel(new IpcClientChannel(new Dictionary<string, string> { ["secure"] = "true" }, null), false);
                 }
 
                 var service = (RemoteService)RemotingServices.Connect(typeof(RemoteService), $"ipc://{i_ChannelName}/{RemoteServiceName}");
