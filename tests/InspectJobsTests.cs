@@ -208,7 +208,7 @@ namespace Inspect.Tests
         }
 
         [Fact]
-        public void Backup_CopiesTheUsersAndTheMachinesSettings()
+        public void Backup_CopiesTheUsersAndTheMachinesSettings_AndListsTheAddOns()
         {
             string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             try
@@ -222,14 +222,22 @@ namespace Inspect.Tests
                 Directory.CreateDirectory(Path.Combine(_folder, "System"));
                 File.WriteAllText(Path.Combine(_folder, "System", "Settings.xml"), "<Settings Scope=\"System\" />");
                 Settings.Set("SystemPath", Path.Combine(_folder, "System"));
+                // The installed add-on, as the loader's active folder holds it.
+                var active = Directory.CreateDirectory(Path.Combine(_folder, "Active", "Adapter.Service.FolderExplorer.1.0.0")).FullName;
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdaptersRepository", "Adapter.Service.FolderExplorer.1.0.0.nupkg"), Path.Combine(active, "Adapter.Service.FolderExplorer.1.0.0.nupkg"));
+                Settings.Set("adapterActivePath", Path.GetDirectoryName(active));
 
-                Resolve<BackupRestoreService>().Backup(Path.Combine(_folder, "Backup"));
+                // At once, while the service still reads the installed add-ons.
+                _ioc.Resolve<BackupRestoreService>().Backup(Path.Combine(_folder, "Backup"));
 
                 var backup = Path.Combine(_folder, "Backup", "BackupSettings");
                 Assert.Equal("<Settings />", File.ReadAllText(Path.Combine(backup, "Settings.xml")));
                 Assert.True(File.Exists(Path.Combine(backup, "Playlists", "Line 1.xml")));
                 Assert.Equal("<Settings Scope=\"System\" />", File.ReadAllText(Path.Combine(backup, "System", "Settings.xml")));
                 Assert.True(File.Exists(Path.Combine(_folder, "Backup", "Backup.log")));
+                var addOns = new InstallSet { Packages = new List<string>() };
+                MigrateSettings.RestoreInstalledAddOns(backup, addOns);
+                Assert.Equal(new[] { "Adapter.Service.FolderExplorer" }, addOns.Packages);
             }
             finally
             {
@@ -256,6 +264,17 @@ namespace Inspect.Tests
             // its failure goes to xunit's context, which a Task test does not report).
             Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => !adapters.IsBusy, 5000)));
             Assert.True(File.Exists(Path.Combine(_folder, "PendingAdapters", "Adapter.Service.FolderExplorer.1.0.0", "lib", "net48", "FolderExplorer.Views.dll")));
+        }
+
+        [Fact]
+        public async Task FirstRun_InstallWaitsUntilTheAddOnsAreListed()
+        {
+            var firstRun = _ioc.Resolve<FirstRunWindowViewModel>();
+            firstRun.Load();
+
+            Assert.Null(Record.Exception(() => firstRun.Install.Execute(null)));
+            Assert.True(await Task.Run(() => SpinWait.SpinUntil(() => firstRun.Versions != null, 5000)));
+            Assert.True(firstRun.Install.CanExecute(null));
         }
 
         [Fact]

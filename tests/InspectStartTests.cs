@@ -11,6 +11,7 @@ using Galvonia.UniversalSettings;
 using Garrolor.Help.View.Errors;
 using Garrolor.Help.View.Interfaces;
 using Honeycomb.Sdk.v1_0;
+using Honeycomb.Sdk.v1_0.Adapter.Application;
 using Honeycomb.Sdk.v1_0.Adapter.Application.EventPublishers;
 using Honeycomb.Sdk.v1_0.Adapter.Events;
 using Honeycomb.Sdk.v1_1.Adapter.Watch.EventArgs;
@@ -82,6 +83,30 @@ namespace Inspect.Tests
             Task stopped = monitor.Stop();
             Assert.Same(stopped, await Task.WhenAny(stopped, Task.Delay(5000)));
             Assert.False(monitor.IsRunning);
+        }
+
+        [Fact]
+        public async Task Monitor_HearsEachExecutionResultOnce_WhileItRuns()
+        {
+            IHoneycombContainer container = HoneycombCoreTests.LoadStandIn(new UnityContainer(), _folder);
+            var monitor = new MonitorService(container, new Mediator(null, null));
+            var application = (IApplicationExecutionEventPublisher)container.Applications.Single();
+            // The handlers that a result published as the application does reaches (none: null).
+            Func<Task<int>> handlers = async () =>
+            {
+                using (var channel = new EventChannel<IApplicationExecutionEventPublisher>(application))
+                {
+                    return (await channel.PublishAsync(application, new ExecutionResult().AsTask<IExecutionResult>()))?.Length ?? 0;
+                }
+            };
+
+            monitor.Start();
+            await monitor.Stop();
+            Assert.Equal(0, await handlers());
+
+            monitor.Start();
+            Assert.Equal(1, await handlers());
+            await monitor.Stop();
         }
     }
 }

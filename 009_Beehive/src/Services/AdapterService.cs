@@ -17,7 +17,8 @@ namespace Beehive.Services
     public static class AdapterService
     {
         /// <summary>
-        /// Grants complete access to the specified path.
+        /// Grants the machine's users read and execute access to the specified path (the add-ons they load); only
+        /// administrators change it.
         /// </summary>
         /// <param name="i_FullPath">Complete directory Path.</param>
         public static void GrantAccess(string i_FullPath)
@@ -27,8 +28,8 @@ namespace Beehive.Services
 
             directorySecurity.AddAccessRule(
                 new FileSystemAccessRule(
-                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                    FileSystemRights.FullControl,
+                    new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
+                    FileSystemRights.ReadAndExecute,
                     InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
                     PropagationFlags.NoPropagateInherit,
                     AccessControlType.Allow));

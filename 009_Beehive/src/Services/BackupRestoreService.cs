@@ -25,24 +25,23 @@ namespace Beehive.Services
         private readonly AdaptersViewModel _adaptersViewModel;
         private const string BackupSystemFolderName = "System";
         private List<string> InstalledPackages { get; set; }
+        private readonly Task _installedPackagesLoad;
         private InstallSet LocalSet { get; }
         public BackupRestoreService(AdaptersViewModel i_AdaptersViewModel)
         {
             Logger.Info("BackupRestoreService Initialized");
             _adaptersViewModel = i_AdaptersViewModel;
             LocalSet = new InstallSet {Packages = new List<string>()};
-            Task.Run(async () =>
+            // Read on the worker: a backup on the UI thread waits for it.
+            _installedPackagesLoad = Task.Run(async () =>
             {
                 await _adaptersViewModel.LoadInstalledPackages();
-                Dispatcher.Invoke(() =>
-                      {
-                          ObservableCollection<PackageViewModel> packages = _adaptersViewModel.InstalledPackages;
-                          InstalledPackages = new List<string>();
-                          packages.ForEach(delegate(PackageViewModel i_Package)
-                          {
-                              InstalledPackages.Add(i_Package.Id);
-                          });
-                      });
+                ObservableCollection<PackageViewModel> packages = _adaptersViewModel.InstalledPackages;
+                InstalledPackages = new List<string>();
+                packages.ForEach(delegate(PackageViewModel i_Package)
+                {
+                    InstalledPackages.Add(i_Package.Id);
+                });
             });
         }
         public void Backup(string i_BackupFolder, bool i_BackupIncludeAddOnsSettings = false,bool i_UserPrompt = true)
@@ -56,7 +55,7 @@ namespace Beehive.Services
             }
             string sourceLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Garrolor\Inspect");
             string systemPath = Settings.Get<string>("SystemPath");
-            if (backupContainer.Equals(sourceLocation))
+            if (i_BackupFolder.Equals(sourceLocation))
             {
                 Logger.Info("Backup path is the same of settings, cannot perform this operation");
                 return;
@@ -92,6 +91,7 @@ namespace Beehive.Services
                 MigrateSettings.CopySettings(systemPath, backupSystemFolderLocation, forceCopy, overwrite, backupLog);
                 Logger.Info("Installed Packages:");
                 backupLog.WriteLine("Installed Packages:");
+                _installedPackagesLoad.Wait();
                 if (InstalledPackages.Any())
                 {
                     InstalledPackages.ForEach(delegate(string i_Pckg)

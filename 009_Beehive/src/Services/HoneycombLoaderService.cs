@@ -183,7 +183,7 @@ public class HoneycombLoaderService
             {
                 _logger.Error(e, e.Message + "\n" + e.Details);
 
-                _splashScreen.LoadComplete(false);
+                _splashScreen?.LoadComplete(false);
                 new MessageBoxService().ShowError(e.Message);
 
                 successfulBuildup = true;
@@ -193,7 +193,7 @@ public class HoneycombLoaderService
                 _logger.Fatal(exception);
 
                 Console.WriteLine(exception);
-                _splashScreen.LoadComplete(false);
+                _splashScreen?.LoadComplete(false);
                 new MessageBoxService().Show(exception.Message);
                 if (Directory.Exists(_adapterPreviousPath)
                     && new MessageBoxService().ShowYesNo(Resources.App_OnStartup_Would_you_like_to_restore_to_your_last_running_state, Resources.ViewBackstage_AboutView_Inspect_Text, DialogIcons.None) == DialogResults.Yes)
@@ -219,7 +219,7 @@ public class HoneycombLoaderService
         // Verify directories
         if (VerifyDirectories() == false)
         {
-            _splashScreen.LoadComplete(false);
+            _splashScreen?.LoadComplete(false);
             new MessageBoxService().ShowError(Resources.HoneycombLoaderService_Load_Administration_mode_required);
             WindowService.CloseApplication();
             return;
@@ -237,7 +237,7 @@ public class HoneycombLoaderService
         {
             if (Utilities.Utilities.IsRunAsAdmin() == false)
             {
-                _splashScreen.LoadComplete(false);
+                _splashScreen?.LoadComplete(false);
                 if (new MessageBoxService().ShowYesNo(Resources.HoneycombLoaderService_Load_Pending_Add_ons_can_only_be_installed_when_running_in_Administration_mode__Restart_in_Administration_mode_and_try_again_, Resources.HoneycombLoaderService_Load_Administration_mode_required, DialogIcons.Warning) == DialogResults.Yes)
                 {
                     WindowService.RestartApplication(true);
@@ -276,8 +276,10 @@ public class HoneycombLoaderService
                         _logger.Error(exception, Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
                         if (index >= 20)
                         {
-                            _splashScreen.LoadComplete(false);
+                            _splashScreen?.LoadComplete(false);
                             new MessageBoxService().Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_update_adapters_);
+                            WindowService.CloseApplication();
+                            return;
                         }
                     }
                 }
@@ -286,8 +288,10 @@ public class HoneycombLoaderService
                     _logger.Error(exception, Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
                     if (index >= 50)
                     {
-                        _splashScreen.LoadComplete(false);
+                        _splashScreen?.LoadComplete(false);
                         new MessageBoxService().Show(Resources.HoneycombLoaderService_Initialize_The_system_could_not_properly_backup_previous_adapters_);
+                        WindowService.CloseApplication();
+                        return;
                     }
                 }
 
@@ -323,6 +327,7 @@ public class HoneycombLoaderService
         catch (Exception ex)
         {
             _logger.Error(ex);
+            throw;
         }
 
         progress.ProgressChanged -= Progress_ProgressChanged;

@@ -178,7 +178,7 @@ namespace Beehive.Services
 				if (executionEventPublisher != null)
 				{
 					executionEventPublisher.ChannelProvider
-						.RegisterBeginBroadcast<IApplicationStatePublisher>((i_EventSource, i_Channel) =>
+						.RegisterBeginBroadcast<IApplicationExecutionEventPublisher>((i_EventSource, i_Channel) =>
 						{
 							i_Channel.Unsubscribe<IExecutionResult>(this);
 						});

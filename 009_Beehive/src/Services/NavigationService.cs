@@ -124,7 +124,7 @@ namespace Beehive.Services
                     }
                     if (value == ExecutionStates.ExecutionCompleted)
                     {
-                        if (TemporarySelected.Any())
+                        if (TemporarySelected?.Any() == true)
                         {
                             SelectedItemsList = TemporarySelected;
                         }
@@ -182,7 +182,7 @@ namespace Beehive.Services
                     _isBusyStack.Pop();
                 }
 
-                if (Dispatcher.CheckAccess())
+                if (!Dispatcher.CheckAccess())
                 {
                     Dispatcher.Invoke(() => RaisePropertyChanged(nameof(IsBusy)));
                 }
@@ -342,7 +342,7 @@ namespace Beehive.Services
 
             _navigationManager.SelectNavigationService(this);
             ActiveCollectionChanged?.Invoke(NavigatedNode, EventArgs.Empty);
-            ReinitializeService(i_ActiveServiceUpdated);
+            await ReinitializeService(i_ActiveServiceUpdated);
             ActiveCollectionChanged?.Invoke(null, EventArgs.Empty);
             await Navigate(serviceNode);
             RaisePropertyChanged(nameof(LimitedActiveCollection));
@@ -387,17 +387,17 @@ namespace Beehive.Services
                 }
             });
 
-            // Reinitialize Services
+            // Reinitialize Services (their nodes are new, none loaded: it ends at once)
             ActiveCollectionChanged?.Invoke(NavigatedNode, EventArgs.Empty);
             foreach (var service in services)
             {
-                ReinitializeService(service);
+                _ = ReinitializeService(service);
             }
             ActiveCollectionChanged?.Invoke(null, EventArgs.Empty);
             UpdateSortedCollection();
         }
 
-        private void ReinitializeService(IAdapter i_ParentService)
+        private async Task ReinitializeService(IAdapter i_ParentService)
         {
             if (i_ParentService == null)
             {
@@ -410,7 +410,7 @@ namespace Beehive.Services
             {
                 foundServices.Add(i_TreeNode);
             });
-            Parallel.ForEach(foundServices, async i_TreeNode =>
+            await Task.WhenAll(foundServices.Select(async i_TreeNode =>
             {
                 if (!i_TreeNode.IsLoaded)
                 {
@@ -429,7 +429,7 @@ namespace Beehive.Services
                     SelectedItem = SelectedItems.LastOrDefault();
                     RaisePropertyChanged(nameof(SelectedItems));
                 }
-            });
+            }));
         }
 
         public async Task ReinitializeNode(INode i_Node)
@@ -459,7 +459,7 @@ namespace Beehive.Services
             }
             else if (item == null)
             {
-                UninitializeServiceForNode(i_Node);
+                await UninitializeServiceForNode(i_Node);
             }
             else
             {
@@ -468,7 +468,7 @@ namespace Beehive.Services
                 {
                     if (item.Parent?.GetParentService() != parentService.ParentService)
                     {
-                        UninitializeServiceForNode(i_Node);
+                        await UninitializeServiceForNode(i_Node);
                         item.UpdateTileIndicatorItems();
                         return;
                     }
@@ -528,7 +528,7 @@ namespace Beehive.Services
             }
         }
         
-        private void UninitializeServiceForNode(INode i_Node)
+        private async Task UninitializeServiceForNode(INode i_Node)
         {
             if (i_Node == null)
             {
@@ -544,11 +544,11 @@ namespace Beehive.Services
                     foundServices.Add(i_TreeNode);
                 });
 
-                Parallel.ForEach(foundServices, async i_TreeNode =>
+                await Task.WhenAll(foundServices.Select(async i_TreeNode =>
                 {
                     i_TreeNode.IsLoaded = false;
                     await InitializeNode(i_TreeNode);
-                });
+                }));
             }
         }
 

@@ -22,7 +22,7 @@ namespace Beehive.Services
             if (i_Node is IInnerNode innerNode)
             {
                 node = innerNode.InnerNode;
-                GetInner(node);
+                node = GetInner(node);
             }
             return node;
         }

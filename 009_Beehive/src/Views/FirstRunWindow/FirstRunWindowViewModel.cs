@@ -153,6 +153,7 @@ namespace Beehive.Views.FirstRunWindow
                     }
 
                     RaisePropertyChanged(nameof(CurrentPcDmis));
+                    Install?.RaiseCanExecuteChanged();
                 }));
             });
 
@@ -167,12 +168,12 @@ namespace Beehive.Views.FirstRunWindow
         /// <summary>
         /// Used to determine if the install button can be clicked.
         /// </summary>
-        /// <returns>True if there is a backup folder to do so, false otherwise.</returns>
+        /// <returns>True once the add-ons are listed and there is a backup folder to do so, false otherwise.</returns>
         private bool CanInstall()
         {
             bool canInstall = false;
 
-            if (IsRunASAdministrator)
+            if (IsRunASAdministrator && Versions != null)
             {
                 canInstall = true;
                 if (IsImportSettings)
@@ -233,7 +234,7 @@ namespace Beehive.Views.FirstRunWindow
             {
                 if (!string.IsNullOrEmpty(BackupFolder))
                 {
-                    var backupLog = new StreamWriter(Path.Combine(BackupFolder, "FirstRunRestore.log"));
+                    using var backupLog = new StreamWriter(Path.Combine(BackupFolder, "FirstRunRestore.log"));
                     backupLog.WriteLine("Installing packages");
                     string container = string.Empty;
                     container = BackupFolder.Contains("BackupSettings") ? BackupFolder : Path.Combine(BackupFolder, "BackupSettings");

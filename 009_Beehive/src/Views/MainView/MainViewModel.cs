@@ -396,7 +396,7 @@ namespace Beehive.Views.MainView
 
     public async Task TerminateApplicationAdapters()
     {
-      await Task.Run(() => Container.Applications.OfType<IAdapterTerminate>().ForEach(async i_Adapter => await i_Adapter.Terminate()));
+      await Task.Run(() => Task.WhenAll(Container.Applications.OfType<IAdapterTerminate>().Select(i_Adapter => i_Adapter.Terminate())));
     }
 
     private void OnShowHelpCommand()

@@ -158,8 +158,15 @@ namespace Beehive.Views.MainView.Services
 
             // The notifications are loaded from the first log-in on (the window only shows them): each new one shows in
             // the tray. A later log-in reads them for its user.
-            NotificationCollection notifications = NotificationCollection.GetInstance();
-            await (notifications.Items == null ? notifications.Load() : notifications.Refresh());
+            try
+            {
+                NotificationCollection notifications = NotificationCollection.GetInstance();
+                await (notifications.Items == null ? notifications.Load() : notifications.Refresh());
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+            }
         }
 
         private static string GetAdapterName(Exception i_Exception)
