@@ -78,7 +78,7 @@ public class HoneycombLoaderService
         _adapterPendingPath = Path.Combine(adapterPath, "PendingAdapters");
         _adapterActivePath = Path.Combine(adapterPath, "ActiveAdapters");
         _adapterPreinstalledPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AdaptersRepository");
-        _adapterFeedPath = Galvonia.UniversalSettings.Settings.Get("Adapters", "AdapterFeedUrl", FilePathToFileUrl(_adapterPreinstalledPath) + ",http://nuget.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters");
+        _adapterFeedPath = Galvonia.UniversalSettings.Settings.Get("Adapters", "AdapterFeedUrl", FilePathToFileUrl(_adapterPreinstalledPath) + ",https://nuget.example/NugetGallery/api/v2/curated-feeds/HoneycombAdapters");
         _adapterPreviousPath = Path.Combine(adapterPath, "PreviousAdapters");
 
         _logger.Trace("AdapterPath = " + adapterPath);
