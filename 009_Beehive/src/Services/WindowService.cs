@@ -30,7 +30,15 @@ namespace Beehive.Services
                 myProcess.StartInfo.Verb = "runas";
             }
 
-            myProcess.Start();
+            try
+            {
+                myProcess.Start();
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // The user declined to run it as administrator: this instance goes on.
+                return;
+            }
 
             App.IsRestarting = true;
             CloseApplication();

@@ -396,7 +396,15 @@ namespace Beehive.Views.MainView
 
     public async Task TerminateApplicationAdapters()
     {
-      await Task.Run(() => Task.WhenAll(Container.Applications.OfType<IAdapterTerminate>().Select(i_Adapter => i_Adapter.Terminate())));
+      try
+      {
+        await Task.Run(() => Task.WhenAll(Container.Applications.OfType<IAdapterTerminate>().Select(i_Adapter => i_Adapter.Terminate())));
+      }
+      catch (Exception e)
+      {
+        // The window closes or the program quits all the same.
+        NLog.LogManager.GetCurrentClassLogger().Error(e);
+      }
     }
 
     private void OnShowHelpCommand()
