@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Galvonia.Infrastructure;
 using Xunit;
 
@@ -33,6 +36,29 @@ namespace Inspect.Tests
             Assert.True(lookup.RemoveValue("k", 2));
             Assert.True(lookup.RemoveValue("k", 1));
             Assert.Empty(lookup["k"]);
+        }
+
+        [Fact]
+        public async Task ConcurrentListAndLookup_KeepEveryItemOnce_WhenThreadsAddAtOnce()
+        {
+            var list = new ConcurrentList<int>();
+            var lookup = new ConcurrentLookup<int, int>();
+            int arrived = 0;
+
+            await Task.WhenAll(Enumerable.Range(0, 2).Select(i_thread => Task.Factory.StartNew(() =>
+            {
+                for (int value = 0; value < 1000; value++)
+                {
+                    // both threads take each value at once
+                    Interlocked.Increment(ref arrived);
+                    while (Volatile.Read(ref arrived) < 2 * (value + 1)) { }
+                    lookup.AddValue(value, i_thread, false, "dup");
+                    list.Add(value);
+                }
+            }, TaskCreationOptions.LongRunning)));
+
+            Assert.All(lookup.Values, i_values => Assert.Equal(2, i_values.Count));
+            Assert.Equal(Enumerable.Range(0, 1000), list.OrderBy(i_value => i_value));
         }
     }
 }

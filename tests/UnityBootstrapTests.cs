@@ -40,6 +40,28 @@ namespace Inspect.Tests
         public interface ISingle { }
         public class Single : ISingle { }
 
+        [UnityAttribute(i_Lifetime: UnityLifetime.PerResolve)]
+        public class PerResolveClass { }
+
+        [UnityAttribute(i_Lifetime: UnityLifetime.Transient)]
+        public class TwoPerResolve
+        {
+            public TwoPerResolve(PerResolveClass i_First, PerResolveClass i_Second)
+            {
+                First = i_First;
+                Second = i_Second;
+            }
+
+            public PerResolveClass First { get; }
+            public PerResolveClass Second { get; }
+        }
+
+        [UnityAttribute(Type = UnityType.Interface)]
+        public interface IShape { }
+        public class Square : ShapeBase { }
+        public abstract class ShapeBase : IShape { }
+        public interface IRoundShape : IShape { }
+
         #endregion
 
         private static IUnityContainer Register()
@@ -58,6 +80,9 @@ namespace Inspect.Tests
             Assert.Same(container.Resolve<SingletonClass>(), container.Resolve<SingletonClass>());
             Assert.NotSame(container.Resolve<TransientClass>(), container.Resolve<TransientClass>());
             Assert.False(container.IsRegistered(typeof(IgnoredClass)));
+            var twice = container.Resolve<TwoPerResolve>();
+            Assert.Same(twice.First, twice.Second);
+            Assert.NotSame(twice.First, container.Resolve<TwoPerResolve>().First);
         }
 
         [Fact]
@@ -68,6 +93,7 @@ namespace Inspect.Tests
             Assert.IsType<Plain>(container.Resolve<IPlain>());
             Assert.NotSame(container.Resolve<IPlain>(), container.Resolve<IPlain>());
             Assert.IsType<Generic<int>>(container.Resolve<IGeneric<int>>());
+            Assert.IsType<Square>(container.Resolve<IShape>());
         }
 
         [Fact]

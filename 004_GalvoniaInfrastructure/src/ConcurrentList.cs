@@ -33,9 +33,9 @@ namespace Galvonia.Infrastructure
       /// </summary>
       public new bool Add(T i_item)
       {
-         if (!Contains(i_item))
+         lock (_locker)
          {
-            lock (_locker)
+            if (!Contains(i_item))
             {
                base.Add(i_item);
                return true;
@@ -45,15 +45,24 @@ namespace Galvonia.Infrastructure
       }
 
       /// <summary>
+      /// Whether the list holds the item
+      /// </summary>
+      public new bool Contains(T i_item)
+      {
+         lock (_locker)
+            return base.Contains(i_item);
+      }
+
+      /// <summary>
       /// Remove a particular item from the list
       /// </summary>
       public new bool Remove(T i_item)
       {
-         if(!Contains(i_item))
-            return false;
-         else
+         lock (_locker)
          {
-            lock (_locker)
+            if(!Contains(i_item))
+               return false;
+            else
             {
                base.Remove(i_item);
                return true;

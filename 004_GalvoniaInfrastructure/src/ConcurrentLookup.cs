@@ -12,9 +12,9 @@ namespace Galvonia.Infrastructure
       private void SetupKey(TKey i_key)
       {
          if (!ContainsKey(i_key))
-            this[i_key] = new ConcurrentList<TValue>();
+            TryAdd(i_key, new ConcurrentList<TValue>());
          else if (this[i_key] == null)
-            this[i_key] = new ConcurrentList<TValue>();
+            TryUpdate(i_key, new ConcurrentList<TValue>(), null);
       }
 
       /// <summary>

@@ -58,7 +58,7 @@ namespace Galvonia
                 var filename = Path.GetFileName(i_file);
                 try
                 {
-                    var assembly = Assembly.LoadFile(i_file);
+                    var assembly = Assembly.LoadFrom(i_file);
                     Trace.WriteLine($"MvvmIocInitialize Scanning DLL: {filename}");
                     types.AddRange(assembly.GetTypes());
                 }
@@ -76,22 +76,22 @@ namespace Galvonia
                 }
             }
 
-            RegisterWaiMvvmIocTypes((IoC.Current as UnityIoC).UnityContainer, types);
-
             if (Application.ResourceAssembly != null)
             {
                 var location = Application.ResourceAssembly.Location;
                 try
                 {
-                    var rsrcAssembly = Assembly.LoadFile(location);
+                    var rsrcAssembly = Application.ResourceAssembly;
                     Trace.WriteLine($"MvvmIocInitialize Scanning EXE: {location}");
-                    RegisterWaiMvvmIocTypes((IoC.Current as UnityIoC).UnityContainer, rsrcAssembly.GetTypes().ToList());
+                    types.AddRange(rsrcAssembly.GetTypes());
                 }
                 catch (Exception ex)
                 {
                     Trace.TraceError("MvvmIocInitialize Skipped EXE: {0} ({1})\n{2}", location, ex.Message, ex);
                 }
             }
+
+            RegisterWaiMvvmIocTypes((IoC.Current as UnityIoC).UnityContainer, types);
         }
 
         public static void RegisterWaiMvvmIocTypes(IUnityContainer i_UnityContainer, List<Type> i_Types)
@@ -124,7 +124,7 @@ namespace Galvonia
                             break;
 
                         case WaiMvvmIocType.Interface:
-                            foreach (var i_type in i_Types.Where(i_type => type.IsAssignableFrom(i_type) && i_type != type))
+                            foreach (var i_type in i_Types.Where(i_type => type.IsAssignableFrom(i_type) && i_type != type && i_type.IsClass && !i_type.IsAbstract))
                             {
                                 try
                                 {
@@ -219,7 +219,7 @@ namespace Galvonia
 
         public override void Reset()
         {
-            if (_container != null)
+            if (_unityContainer != null)
             {
                 _unityContainer.Dispose();
                 _unityContainer = null;

@@ -81,7 +81,7 @@ namespace Galvonia.UnityBootstrap {
 
                 try {
                     // Load the DLL
-                    Assembly fileAssembly = Assembly.LoadFile(path);
+                    Assembly fileAssembly = Assembly.LoadFrom(path);
 
                     Trace.WriteLine(string.Format("UnityInitialize Scanning DLL: {0}", fileName));
 
@@ -98,24 +98,24 @@ namespace Galvonia.UnityBootstrap {
                 }
             }
 
-            RegisterUnityTypes(i_container, types);
-
             // Scan the EXE
             if (Assembly.GetEntryAssembly() != null) {
                 string fileName = Assembly.GetEntryAssembly().Location;
                 try {
-                    // Load the EXE
-                    Assembly fileAssembly = Assembly.LoadFile(fileName);
+                    // The running EXE
+                    Assembly fileAssembly = Assembly.GetEntryAssembly();
 
                     Trace.WriteLine(string.Format("UnityInitialize Scanning EXE: {0}", fileName));
 
-                    // Register
-                    RegisterUnityTypes(i_container, fileAssembly.GetTypes().ToList());
+                    // Add the Types
+                    types.AddRange(fileAssembly.GetTypes());
                 } catch (Exception e) {
                     // Skip the file
                     Trace.TraceError("UnityInitialize Skipped EXE: {0} ({1})\n{2}", fileName, e.Message, e);
                 }
             }
+
+            RegisterUnityTypes(i_container, types);
         }
 
         /// <summary>
@@ -164,7 +164,7 @@ namespace Galvonia.UnityBootstrap {
                             IEnumerable<Type> relatedTypes = i_types.Where(
                                 i_type =>
                                     (localType.IsAssignableFrom(i_type) || IsAssignableToGenericType(i_type, localType)) &&
-                                    i_type != localType);
+                                    i_type != localType && i_type.IsClass && !i_type.IsAbstract);
 
                             foreach (Type relatedType in relatedTypes) {
                                 try {
@@ -280,6 +280,9 @@ namespace Galvonia.UnityBootstrap {
                     break;
                 case UnityLifetime.Singleton:
                     lifetimeManager = new ContainerControlledLifetimeManager();
+                    break;
+                case UnityLifetime.PerResolve:
+                    lifetimeManager = new PerResolveLifetimeManager();
                     break;
             }
             return lifetimeManager;

@@ -87,76 +87,76 @@ namespace Galvonia.Base
                                                               return methodInfos.Where(method => method.Name.StartsWith(CAN_EXECUTE_PREFIX));
                                                           }));
                 }
-
-                IDictionary<string, List<string>> treeMap = MapDependencies(() => type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy),
-                                                                            true);
-                DependencyObject dependencyObject = null;
-                _dispatcher.Invoke(() =>
-                                       {
-                                           dependencyObject = new DependencyObject();
-                                           //Map out properties
-                                           foreach (var pair in treeMap.Where(p => p.Value != null && p.Value.Count > 0))
-                                           {
-                                               var localPair = pair;
-
-                                               // Register property for notify
-                                               string propName = string.Format("{0}.{1}_OnDependsUponNotify",
-                                                                               i_Instance.GetType().ToString().Replace("+", "."), _depPropMoniker++);
-                                               DependencyProperty depProp =
-                                                   DependencyProperty.Register(
-                                                       propName, typeof(object),
-                                                       dependencyObject.GetType(),
-                                                       new PropertyMetadata(
-                                                           (i_D, i_E) => RaiseDependencyProperties(i_Instance, localPair.Value)));
-
-                                               // Map Dependency object
-                                               var binding = new Binding
-                                                                 {
-                                                                     Source = i_Instance,
-                                                                     Path = new PropertyPath(localPair.Key),
-                                                                     Mode = BindingMode.OneWay,
-                                                                 };
-
-                                               BindingOperations.SetBinding(
-                                                   dependencyObject,
-                                                   depProp, binding);
-                                           }
-
-                                           IDictionary<string, List<string>> methodTreeMap = MapDependencies(() =>
-                                                                                                                 type.GetMethods(BindingFlags.Public |
-                                                                                                                                 BindingFlags.Instance)
-                                                                                                                     .Cast<MemberInfo>(), true);
-                                           foreach (var pair in methodTreeMap.Where(p => p.Value != null && p.Value.Count > 0))
-                                           {
-                                               var localPair = pair;
-
-                                               // Register property for notify
-                                               string propName = string.Format("{0}.{1}_OnDependsUponNotify",
-                                                                               i_Instance.GetType().ToString().Replace("+", "."), _depPropMoniker++);
-                                               DependencyProperty depProp =
-                                                   DependencyProperty.Register(
-                                                       propName, typeof(object),
-                                                       dependencyObject.GetType(),
-                                                       new PropertyMetadata(
-                                                           (i_D, i_E) => RaiseDependencyProperties(i_Instance, localPair.Value)));
-
-                                               // Map Dependency object
-                                               var binding = new Binding
-                                               {
-                                                   Source = i_Instance,
-                                                   Path = new PropertyPath(localPair.Key),
-                                                   Mode = BindingMode.OneWay,
-                                               };
-
-                                               BindingOperations.SetBinding(
-                                                   dependencyObject,
-                                                   depProp, binding);
-                                           }
-                                       });
-
-                VerifyDependancies(type);
-                return dependencyObject;
             }
+
+            IDictionary<string, List<string>> treeMap = MapDependencies(() => type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy),
+                                                                        true);
+            DependencyObject dependencyObject = null;
+            _dispatcher.Invoke(() =>
+                                   {
+                                       dependencyObject = new DependencyObject();
+                                       //Map out properties
+                                       foreach (var pair in treeMap.Where(p => p.Value != null && p.Value.Count > 0))
+                                       {
+                                           var localPair = pair;
+
+                                           // Register property for notify
+                                           string propName = string.Format("{0}.{1}_OnDependsUponNotify",
+                                                                           i_Instance.GetType().ToString().Replace("+", "."), System.Threading.Interlocked.Increment(ref _depPropMoniker));
+                                           DependencyProperty depProp =
+                                               DependencyProperty.Register(
+                                                   propName, typeof(object),
+                                                   dependencyObject.GetType(),
+                                                   new PropertyMetadata(
+                                                       (i_D, i_E) => RaiseDependencyProperties(i_Instance, localPair.Value)));
+
+                                           // Map Dependency object
+                                           var binding = new Binding
+                                                             {
+                                                                 Source = i_Instance,
+                                                                 Path = new PropertyPath(localPair.Key),
+                                                                 Mode = BindingMode.OneWay,
+                                                             };
+
+                                           BindingOperations.SetBinding(
+                                               dependencyObject,
+                                               depProp, binding);
+                                       }
+
+                                       IDictionary<string, List<string>> methodTreeMap = MapDependencies(() =>
+                                                                                                             type.GetMethods(BindingFlags.Public |
+                                                                                                                             BindingFlags.Instance)
+                                                                                                                 .Cast<MemberInfo>(), true);
+                                       foreach (var pair in methodTreeMap.Where(p => p.Value != null && p.Value.Count > 0))
+                                       {
+                                           var localPair = pair;
+
+                                           // Register property for notify
+                                           string propName = string.Format("{0}.{1}_OnDependsUponNotify",
+                                                                           i_Instance.GetType().ToString().Replace("+", "."), System.Threading.Interlocked.Increment(ref _depPropMoniker));
+                                           DependencyProperty depProp =
+                                               DependencyProperty.Register(
+                                                   propName, typeof(object),
+                                                   dependencyObject.GetType(),
+                                                   new PropertyMetadata(
+                                                       (i_D, i_E) => RaiseDependencyProperties(i_Instance, localPair.Value)));
+
+                                           // Map Dependency object
+                                           var binding = new Binding
+                                           {
+                                               Source = i_Instance,
+                                               Path = new PropertyPath(localPair.Key),
+                                               Mode = BindingMode.OneWay,
+                                           };
+
+                                           BindingOperations.SetBinding(
+                                               dependencyObject,
+                                               depProp, binding);
+                                       }
+                                   });
+
+            VerifyDependancies(type);
+            return dependencyObject;
         }
 
         /// <summary>

@@ -13,8 +13,11 @@ namespace Galvonia.Unity
             LifetimeManager mgr = null;
             switch (attribute.Lifetime)
             {
-                case UnityLifetime.PerResolve:
+                case UnityLifetime.Transient:
                     mgr = new TransientLifetimeManager();
+                    break;
+                case UnityLifetime.PerResolve:
+                    mgr = new PerResolveLifetimeManager();
                     break;
                 case UnityLifetime.Singleton:
                     mgr = new ContainerControlledLifetimeManager();

@@ -31,7 +31,7 @@ namespace Galvonia.Unity
 
         public override void Reset()
         {
-            if (_container == null) return;
+            if (_unityContainer == null) return;
             _unityContainer.Dispose();
             _unityContainer = null;
             _container = null;

@@ -22,9 +22,9 @@ namespace Galvonia.Services.Services
         public static List<Language> AvailableLanguages { get; } = FindLanguages();
 
         /// <summary>
-        /// The available language of the current UI culture, else English.
+        /// The available language of the current UI culture, else of its neutral culture, else English.
         /// </summary>
-        public static Language CurrentLanguage => GetValidLanguage(CultureInfo.CurrentUICulture.Name);
+        public static Language CurrentLanguage => AvailableLanguages.FirstOrDefault(i_Language => string.Equals(i_Language.Code, CultureInfo.CurrentUICulture.Name, StringComparison.OrdinalIgnoreCase)) ?? GetValidLanguage(CultureInfo.CurrentUICulture.Parent.Name);
 
         #endregion
 
