@@ -56,8 +56,8 @@ namespace Galvonia.Base
             }
 
             DependencyName = propertyName;
-            List<string> dependsUponAttributeList = propertyName.Split(new[] { '.', '[' }).ToList();
-            HasComplexDependencies = dependsUponAttributeList.Count >= 2;
+            List<string> pathParts = propertyName.Split(new[] { '.', '[' }).ToList();
+            HasComplexDependencies = pathParts.Count >= 2;
             VerifyStaticExistence = !HasComplexDependencies;
         }
         #endregion
@@ -83,8 +83,8 @@ namespace Galvonia.Base
                     _commandMap.TryAdd(type,
                                       MapDependencies(() =>
                                                           {
-                                                              var methodInfos = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
-                                                              return methodInfos.Where(method => method.Name.StartsWith(CAN_EXECUTE_PREFIX));
+                                                              return type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy)
+                                                                         .Where(method => method.Name.StartsWith(CAN_EXECUTE_PREFIX));
                                                           }));
                 }
             }
@@ -176,11 +176,11 @@ namespace Galvonia.Base
 
         private static void RaiseDependencyProperties<T>(T instance, List<string> depProps) where T : class, ISupportDependsUpon
         {
-            Type i_instanceType = instance.GetType();
+            Type instanceType = instance.GetType();
             depProps.Each(p =>
             {
-                var methodInfo = i_instanceType.GetMethod(p);
-                if (i_instanceType.GetProperty(p) != null)
+                var methodInfo = instanceType.GetMethod(p);
+                if (instanceType.GetProperty(p) != null)
                 {
                     instance.RaisePropertyChanged(p);
                 }
@@ -199,8 +199,7 @@ namespace Galvonia.Base
 
         public static IDictionary<string, List<string>> MapDependencies(Func<IEnumerable<MemberInfo>> getInfo, bool complex = false)
         {
-            var allProps = getInfo();
-            var map = allProps
+            var map = getInfo()
                 .GroupBy(i_X => i_X.Name)
                 .Select(x => x.First())
                 .ToDictionary(p => p.Name, p => p.GetCustomAttributes(typeof(DependsUponAttribute), true)
