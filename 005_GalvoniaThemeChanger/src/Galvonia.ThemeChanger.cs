@@ -14,8 +14,7 @@ namespace Galvonia.ThemeChanger
             {
                 try
                 {
-                    var __theme = Application.LoadComponent(theme) as ResourceDictionary;
-                    return __theme;
+                    return Application.LoadComponent(theme) as ResourceDictionary;
                 }
                 catch (Exception ex)
                 {
@@ -37,19 +36,19 @@ namespace Galvonia.ThemeChanger
             if (theme != null)
             {                
                 Application.Current.Resources.MergedDictionaries.Add(theme);
-                var __removeIndex = IndexOf(i_OldTheme.ToString());
-                if (__removeIndex != null)
+                var removeIndex = IndexOf(i_OldTheme.ToString());
+                if (removeIndex != null)
                 {
-                    Application.Current.Resources.MergedDictionaries.RemoveAt(__removeIndex.Value);
+                    Application.Current.Resources.MergedDictionaries.RemoveAt(removeIndex.Value);
                 }
                 else
                 {
-                    var __originalThemes = new StringBuilder();
+                    var originalThemes = new StringBuilder();
                     foreach (ResourceDictionary mergedDictionary in Application.Current.Resources.MergedDictionaries)
                     {
-                        __originalThemes.Append(mergedDictionary.Source + "\n\t");
+                        originalThemes.Append(mergedDictionary.Source + "\n\t");
                     }
-                    MessageBox.Show(string.Format("The following theme ({0}) to be removed was not found in the applications list of loaded themes: \n\t{1}", i_OldTheme, __originalThemes), "Lorretro.ThemeSwitcher");
+                    MessageBox.Show(string.Format("The following theme ({0}) to be removed was not found in the applications list of loaded themes: \n\t{1}", i_OldTheme, originalThemes), "Lorretro.ThemeSwitcher");
                 }
             }
         }
