@@ -172,7 +172,7 @@ namespace Galvonia.UnityBootstrap {
                                         localType,
                                         relatedType,
                                         unityType == UnityType.Singletone
-                                            ? (ITypeLifetimeManager) new ContainerControlledLifetimeManager()
+                                            ? new ContainerControlledLifetimeManager()
                                             : unityClass.GetLifetimeManager());
                                     Trace.WriteLine(string.Format("Registered UnityInterface: {0} => {1}",
                                         localType.Name, relatedType.Name));
