@@ -58,8 +58,8 @@ namespace Galvonia.Updater.Services
 
                 if (updateFolder.CurrentVersion.Build < updates.BaseLineVersion)
                 {
-                    var bl = updates.Update.First(i_X => i_X.RemoteDownloadInfoFilename == updates.BaseLineInfoFilename);
-                    await AddUpdate(bl, updateFolder, updateFileViewModels);
+                    var baseLineUpdate = updates.Update.First(i_X => i_X.RemoteDownloadInfoFilename == updates.BaseLineInfoFilename);
+                    await AddUpdate(baseLineUpdate, updateFolder, updateFileViewModels);
                 }
                 else
                 {

@@ -9,11 +9,11 @@ namespace Galvonia.Updater.Services
     {
         public static void CloseWindow(Type i_WindowType)
         {
-            var window = (from Window item in Application.Current.Windows where (item.GetType() == i_WindowType) select item);
-            var enumerable = window as IList<Window> ?? window.ToList();
-            if (enumerable.Any())
+            var windows = (from Window item in Application.Current.Windows where (item.GetType() == i_WindowType) select item);
+            var foundWindows = windows as IList<Window> ?? windows.ToList();
+            if (foundWindows.Any())
             {
-                foreach (var foundWindow in enumerable)
+                foreach (var foundWindow in foundWindows)
                 {
                     foundWindow.Close();
                 }

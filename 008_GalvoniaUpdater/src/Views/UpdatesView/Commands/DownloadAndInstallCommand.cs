@@ -20,25 +20,25 @@ namespace Galvonia.Updater.Views.UpdatesView.Commands
 
         public UpdatesViewModel ViewModel { get; set; }
 
-        public async void ExecuteCommand(UpdateFileViewModel i_obj)
+        public async void ExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel)
         {
             try
             {
-                var task = _updatesService.DownloadAndInstallUpdate(i_obj);
+                var task = _updatesService.DownloadAndInstallUpdate(i_UpdateFileViewModel);
                 ViewModel.RaiseCommandsCanExecuteChanged();
                 await task;
             }
             catch (Exception e)
             {
                 ViewModel.Message = e.Message;
-                i_obj.Status = UpdateFileModel.StatusTypes.UpdateAvailable;
+                i_UpdateFileViewModel.Status = UpdateFileModel.StatusTypes.UpdateAvailable;
             }
             ViewModel.RaiseCommandsCanExecuteChanged();
         }
 
-        public bool CanExecuteCommand(UpdateFileViewModel i_obj)
+        public bool CanExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel)
         {
-            return i_obj != null && i_obj.Status == UpdateFileModel.StatusTypes.UpdateAvailable;
+            return i_UpdateFileViewModel != null && i_UpdateFileViewModel.Status == UpdateFileModel.StatusTypes.UpdateAvailable;
         }
 
         public RelayCommand<UpdateFileViewModel> Wire(DynamicViewModelBase i_Vm)

@@ -11,9 +11,9 @@ namespace Galvonia.Updater.Views.UpdatesView.Commands
     {
         UpdatesViewModel ViewModel { get; set; }
 
-        void ExecuteCommand(UpdateFileViewModel i_obj);
+        void ExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel);
 
-        bool CanExecuteCommand(UpdateFileViewModel i_obj);
+        bool CanExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel);
 
         RelayCommand<UpdateFileViewModel> Wire(Base.DynamicViewModelBase i_Vm);
     }

@@ -21,25 +21,25 @@ namespace Galvonia.Updater.Views.UpdatesView.Commands
 
         public UpdatesViewModel ViewModel { get; set; }
 
-        public async void ExecuteCommand(UpdateFileViewModel i_obj)
+        public async void ExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel)
         {
             try
             {
-                var task = _patchInstallService.Install(i_obj);
+                var task = _patchInstallService.Install(i_UpdateFileViewModel);
                 ViewModel.RaiseCommandsCanExecuteChanged();
                 await task;
             }
             catch (Exception e)
             {
                 ViewModel.Message = e.Message;
-                i_obj.Status = UpdateFileModel.StatusTypes.UpdateAvailable;
+                i_UpdateFileViewModel.Status = UpdateFileModel.StatusTypes.UpdateAvailable;
             }
             ViewModel.RaiseCommandsCanExecuteChanged();
         }
 
-        public bool CanExecuteCommand(UpdateFileViewModel i_obj)
+        public bool CanExecuteCommand(UpdateFileViewModel i_UpdateFileViewModel)
         {
-            return i_obj != null && i_obj.Status == UpdateFileModel.StatusTypes.UpdateAvailable && File.Exists(i_obj.LocalUpdateFullFilename);
+            return i_UpdateFileViewModel != null && i_UpdateFileViewModel.Status == UpdateFileModel.StatusTypes.UpdateAvailable && File.Exists(i_UpdateFileViewModel.LocalUpdateFullFilename);
         }
 
         public RelayCommand<UpdateFileViewModel> Wire(DynamicViewModelBase i_Vm)
