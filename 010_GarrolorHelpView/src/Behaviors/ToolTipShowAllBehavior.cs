@@ -20,8 +20,7 @@ namespace Garrolor.Help.View.Behaviors
 
         protected override void Invoke(object i_Parameter)
         {
-            var container = AssociatedObject;
-            Window root = Window.GetWindow(container);
+            Window root = Window.GetWindow(AssociatedObject);
             _PopupItems = root.FindVisualChildren<HelpPopupControl>().ToList();
             _AllowOnlyOneList = new Dictionary<string, HelpPopupControl>();
 

@@ -38,7 +38,6 @@ namespace Garrolor.Help.View.Helpers
 
         private static void HelpCommandExecuted(object sender, ExecutedRoutedEventArgs args)
         {
-            var obj = args.OriginalSource;
             ViewModel.ShowHelp(new HelpMessage());
         }
 
