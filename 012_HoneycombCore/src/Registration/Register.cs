@@ -42,7 +42,7 @@ namespace Honeycomb.Core.Registration {
         }
         catch (ResolutionFailedException e) {
           i_Failures.Add(new ExceptionContainer { Message = e.Message, Exception = e });
-          continue; ;
+          continue;
         }
         catch (Exception e) {
           i_Failures.Add(new ExceptionContainer { Message = e.Message, Exception = e });

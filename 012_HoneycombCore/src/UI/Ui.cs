@@ -59,10 +59,10 @@ namespace Honeycomb.Core.UI {
 
     public static void InitializeTabViews(IHoneycombContainer i_Container, IEnumerable<INavigationItemViewModel> i_TabsItemViewModels) {
       Core.InitializePermisionBasedTabs(i_Container, i_View => {
-        var secondTab = i_TabsItemViewModels.First(i_Y => i_Y.ID == i_View.TabName);
-        secondTab.View = i_View;
+        var tab = i_TabsItemViewModels.First(i_Y => i_Y.ID == i_View.TabName);
+        tab.View = i_View;
 
-        secondTab.IsHidden = false;
+        tab.IsHidden = false;
       });
     }
 
