@@ -43,8 +43,7 @@ namespace SimplePlanXmlFile.Construction {
 			if (Visitable == null) {
 				return;
 			}
-			string uiGuidString = Utility.GetCommandGuid(Visitable);
-			WriteGuid(uiGuidString);
+			WriteGuid(Utility.GetCommandGuid(Visitable));
 		}
 	}
 }

@@ -119,7 +119,7 @@ namespace SimplePlanXmlFile.Dimensions
 
         private DatumModifier GetLine2DatumModifier(int i_DatumIndex)
         {
-            dynamic toggleValue;
+            int toggleValue;
 
             if (i_DatumIndex == 0)
             {
@@ -183,9 +183,7 @@ namespace SimplePlanXmlFile.Dimensions
         /// </summary>
         private void WriteFirstLineResSymbol()
         {
-            dynamic toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.SIZE_SYMBOL, 0);
-
-            int index = toggleValue;
+            int index = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.SIZE_SYMBOL, 0);
 
             if (index < 0 || index > 2)
             {
@@ -203,9 +201,9 @@ namespace SimplePlanXmlFile.Dimensions
         private void WriteSecondLineDiamSymbol()
         {
             // toggleValue is a toggle index 0: none value: , 1: diam value: ?
-            dynamic toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.FCF_TOL_ZONE_TYPE, 1);
+            int toggleValue = Visitable.get_GetToggleValue(ENUM_FIELD_TYPES.FCF_TOL_ZONE_TYPE, 1);
 
-            bool diameterSymbolIsPresent = (int)toggleValue == 1;
+            bool diameterSymbolIsPresent = toggleValue == 1;
 
             Writer.WriteStartElement("diameterSymbol");
             Writer.WriteAttributeString("value", diameterSymbolIsPresent.ToString().ToLower());
