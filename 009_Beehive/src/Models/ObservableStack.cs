@@ -53,7 +53,7 @@ namespace Beehive.Models
         public virtual new T Pop()
         {
             T item = base.Pop();
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, (Object)item, 0));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item, 0));
             return item;
         }
 

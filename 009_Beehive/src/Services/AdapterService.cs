@@ -50,16 +50,15 @@ namespace Beehive.Services
                 throw new Exception("Add-on not valid");
             }
 
-            var package = new ZipPackage(pathToPackage);
-            return package;
+            return new ZipPackage(pathToPackage);
         }   
 
         /// <summary>
         /// Moves the adapter folder.
         /// </summary>
-        /// <param name="i_PackagePackageFolder">The package package folder.</param>
+        /// <param name="i_PackageFolder">The package folder.</param>
         /// <param name="i_TempFolder">The temporary folder.</param>
-        public static void MoveAdapterFolder(string i_PackagePackageFolder, string i_TempFolder)
+        public static void MoveAdapterFolder(string i_PackageFolder, string i_TempFolder)
         {
             //if the directory doesn't exist, we create it
             if (!Directory.Exists(i_TempFolder))
@@ -68,7 +67,7 @@ namespace Beehive.Services
                 GrantAccess(i_TempFolder);
             }
             //Get filenames from folder
-            foreach (var filename in Directory.GetFiles(i_PackagePackageFolder))
+            foreach (var filename in Directory.GetFiles(i_PackageFolder))
             {
                 var fileName = Path.GetFileName(filename);
                 var newFilename = Path.Combine(i_TempFolder, fileName);
@@ -77,14 +76,14 @@ namespace Beehive.Services
             }
 
             //recursively move all the folders to the repository
-            foreach (var directory in Directory.GetDirectories(i_PackagePackageFolder))
+            foreach (var directory in Directory.GetDirectories(i_PackageFolder))
             {
                 var directoryName = Path.GetFileName(directory);
                 var newDirectory = Path.Combine(i_TempFolder, directoryName);
                 MoveAdapterFolder(directory, newDirectory);
             }
 
-            Directory.Delete(i_PackagePackageFolder, true);
+            Directory.Delete(i_PackageFolder, true);
         }
 
         /// <summary>

@@ -301,7 +301,7 @@ public class HoneycombLoaderService
         }
 
         // Is there an Adapters installed because of the installer
-        var adapterPath = (string)null;
+        string adapterPath = null;
 
         // Set the directory we need to look at adapters
         var workingActiveAdapterPath = new DirectoryInfo(_adapterActivePath);

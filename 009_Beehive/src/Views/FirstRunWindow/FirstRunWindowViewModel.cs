@@ -115,7 +115,7 @@ namespace Beehive.Views.FirstRunWindow
             Task.Run(async () =>
             {
                 await i_AdaptersViewModel.LoadPackageCollections();
-                Dispatcher.Invoke((Action) (() =>
+                Dispatcher.Invoke(() =>
                 {
                     AllPackages = i_AdaptersViewModel.AllPackages;
                     foreach (PackageViewModel package in AllPackages)
@@ -154,7 +154,7 @@ namespace Beehive.Views.FirstRunWindow
 
                     RaisePropertyChanged(nameof(CurrentPcDmis));
                     Install?.RaiseCanExecuteChanged();
-                }));
+                });
             });
 
             Install = new RelayCommand(OnInstall, CanInstall);

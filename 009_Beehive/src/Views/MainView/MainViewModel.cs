@@ -409,8 +409,7 @@ namespace Beehive.Views.MainView
 
     private void OnShowHelpCommand()
     {
-      var helpView = HelpView;
-      helpView?.ShowMainPage();
+      HelpView?.ShowMainPage();
     }
 
     public override void Load()

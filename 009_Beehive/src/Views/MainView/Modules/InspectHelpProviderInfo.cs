@@ -53,7 +53,7 @@ namespace Beehive.Views.MainView.Modules
             HostType = HtmlHostType.WebBrowserControl;
             var subUrl = string.Empty;
 
-            var sLang = System.Threading.Thread.CurrentThread.CurrentUICulture.Name.ToString();
+            var sLang = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
             if (sLang.Contains("en"))
             {
                 HelpFileName = string.Format("{0}/bundle/inspect-{1}.{2}-help/page/", garrolorDocsInspectUrl, v.Major, v.Minor);

@@ -131,8 +131,7 @@ namespace Beehive.Views.MainView.Services
                 });
 
 
-                ISecurityToken adapterSecurityToken = i_MainViewModel.User;
-                var imageSecurityToken = adapterSecurityToken as ISecurityTokenImageLoad;
+                var imageSecurityToken = i_MainViewModel.User as ISecurityTokenImageLoad;
                 if (imageSecurityToken != null)
                 {
                     await Task.Run(() => imageSecurityToken.TokenImageLoad(i_MainViewModel.Container.SecurityTokens, null));
