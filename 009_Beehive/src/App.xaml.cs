@@ -414,12 +414,12 @@ namespace Beehive
             var argumentsList = new List<string>(i_CommandlineArgs);
             if (argumentsList.Count > 0)
             {
-                foreach (string temp in argumentsList)
+                foreach (string argument in argumentsList)
                 {
-                    if (temp.IsNullOrEmpty()) continue;
-                    if (temp.StartsWith("-", StringComparison.InvariantCultureIgnoreCase) || temp.StartsWith("/", StringComparison.InvariantCultureIgnoreCase))
+                    if (argument.IsNullOrEmpty()) continue;
+                    if (argument.StartsWith("-", StringComparison.InvariantCultureIgnoreCase) || argument.StartsWith("/", StringComparison.InvariantCultureIgnoreCase))
                     {
-                        string arg = temp.Substring(1);
+                        string arg = argument.Substring(1);
                         if (arg.Equals("?"))
                             DisplayHelp();
                         if (arg.Equals("resetaddons", StringComparison.InvariantCultureIgnoreCase))

@@ -32,11 +32,11 @@ namespace Beehive.Models
 
         private void OnSelectedDetailsChanged(object i_Sender, Detail i_OldTreeNode, Detail i_NewTreeNode)
         {
-            var sctl = i_Sender as INavigationService;
+            var navigationService = i_Sender as INavigationService;
 
-            if (sctl != null)
+            if (navigationService != null)
             {
-                switch (sctl.Identity)
+                switch (navigationService.Identity)
                 {
                     case "Home":
                         Galvonia.IoC.Current.Container.GetInstance<DetailsViewModelHome>()?.OnSelectedDetailsChanged(i_Sender, i_OldTreeNode, i_NewTreeNode);

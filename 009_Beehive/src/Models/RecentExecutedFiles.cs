@@ -58,7 +58,7 @@ namespace Beehive.Models
             await UpdateItem(newItem);
         }
 
-        private async Task<bool> UpdateItem(RecentExecutedItem i_RecentExecutedItemExecutedItem)
+        private async Task<bool> UpdateItem(RecentExecutedItem i_RecentExecutedItem)
         {
             if (RecentExecutedItems == null)
             {
@@ -73,31 +73,31 @@ namespace Beehive.Models
                 {
                     break;
                 }
-                switch (i_RecentExecutedItemExecutedItem.Type)
+                switch (i_RecentExecutedItem.Type)
                 {
                     case RecentExecutedItem.RecentExecutedType.Routine:
-                        itemFound = RecentExecutedItems.Where(i_Item => i_Item.Type == RecentExecutedItem.RecentExecutedType.Routine).FirstOrDefault(i_Item => i_Item.RoutineId.Equals(i_RecentExecutedItemExecutedItem.RoutineId));
+                        itemFound = RecentExecutedItems.Where(i_Item => i_Item.Type == RecentExecutedItem.RecentExecutedType.Routine).FirstOrDefault(i_Item => i_Item.RoutineId.Equals(i_RecentExecutedItem.RoutineId));
                         break;
                     case RecentExecutedItem.RecentExecutedType.PlayList:
-                        itemFound = RecentExecutedItems.Where(i_Item => i_Item.Type == RecentExecutedItem.RecentExecutedType.PlayList).FirstOrDefault(i_Item => i_Item.Name.Equals(i_RecentExecutedItemExecutedItem.Name));
+                        itemFound = RecentExecutedItems.Where(i_Item => i_Item.Type == RecentExecutedItem.RecentExecutedType.PlayList).FirstOrDefault(i_Item => i_Item.Name.Equals(i_RecentExecutedItem.Name));
                         break;
                 }
             }
 
             if (itemFound == null)
             {
-                RecentExecutedItems.Add(i_RecentExecutedItemExecutedItem);
-                await i_RecentExecutedItemExecutedItem.UpdateThumbnailFromService(_container);
+                RecentExecutedItems.Add(i_RecentExecutedItem);
+                await i_RecentExecutedItem.UpdateThumbnailFromService(_container);
             }
             else
             {
-                itemFound.LastExecutedTime = i_RecentExecutedItemExecutedItem.LastExecutedTime;
-                itemFound.SelectedRoutines = i_RecentExecutedItemExecutedItem.SelectedRoutines;
-                itemFound.ServiceId = i_RecentExecutedItemExecutedItem.ServiceId;
+                itemFound.LastExecutedTime = i_RecentExecutedItem.LastExecutedTime;
+                itemFound.SelectedRoutines = i_RecentExecutedItem.SelectedRoutines;
+                itemFound.ServiceId = i_RecentExecutedItem.ServiceId;
               
             }
             RecentExecutedItems.RefreshSort();
-            await i_RecentExecutedItemExecutedItem.UpdateThumbnailFromService(_container);
+            await i_RecentExecutedItem.UpdateThumbnailFromService(_container);
             Save();
             return true;
         }

@@ -285,17 +285,17 @@ namespace Beehive.Services
 
 		private TimeSpan GetEstimatedDuration()
 		{
-			var estimatedSpan = DateTime.Now;
+			var latestEndTime = DateTime.Now;
 			foreach (var kvp in _objectStates)
 			{
 				var endTime = kvp.Value.Item1.DateTime + kvp.Value.Item1.EstimatedDuration;
-				if (endTime > estimatedSpan)
+				if (endTime > latestEndTime)
 				{
-					estimatedSpan = endTime;
+					latestEndTime = endTime;
 				}
 			}
 
-			return estimatedSpan - DateTime.Now;
+			return latestEndTime - DateTime.Now;
 		}
 
 		private bool IgnoreStateChange(WatchState i_WatchState)

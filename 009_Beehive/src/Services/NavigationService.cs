@@ -240,9 +240,9 @@ namespace Beehive.Services
                 SelectedItems.Clear();
                 foreach (var node in value)
                 {
-                    if (node is TreeNode node1)
+                    if (node is TreeNode treeNode)
                     {
-                        SelectedItems.Add(node1);
+                        SelectedItems.Add(treeNode);
                     }
                 }
                 IsMultiSelection = SelectedItems.Count > 1;
@@ -770,9 +770,9 @@ namespace Beehive.Services
                     ObservableCollection<TreeNode> newItems = new ObservableCollection<TreeNode>();
                     foreach (TreeNode treeNode in i_NotifyCollectionChangedEventArgs.NewItems)
                     {
-                        foreach(var x in ActiveCollection.Where(i_X => i_X.Current?.UID == treeNode.Current.UID).ToList())
+                        foreach(var existingNode in ActiveCollection.Where(i_X => i_X.Current?.UID == treeNode.Current.UID).ToList())
                         {
-                            ActiveCollection.Remove(x);
+                            ActiveCollection.Remove(existingNode);
                         }
                         newItems.Add(treeNode);
                     }

@@ -215,9 +215,9 @@ namespace Beehive.Views.FirstRunWindow
             IsBusy = true;
             LocalSet.Packages.Clear();
 
-            foreach (var versions in Versions.Where((i_X) => { return i_X.IsEnabled; }))
+            foreach (var adapter in Versions.Where((i_X) => { return i_X.IsEnabled; }))
             {
-                LocalSet.Packages.Add(versions.Id);
+                LocalSet.Packages.Add(adapter.Id);
             }
 
 

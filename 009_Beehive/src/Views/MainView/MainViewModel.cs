@@ -421,9 +421,9 @@ namespace Beehive.Views.MainView
       IsLoggedOut = true;
       var backstageView = TabViews.FirstOrDefault(i_View => i_View.ID.Equals(BackstageId));
 
-      Mediator.Register<Core.MediatorMessages>(Core.MediatorMessages.LoggedIn, async o =>
+      Mediator.Register<Core.MediatorMessages>(Core.MediatorMessages.LoggedIn, async i_IsLoggedIn =>
       {
-        IsLoggedOut = !(bool)o;
+        IsLoggedOut = !(bool)i_IsLoggedIn;
 
         if (!IsLoggedOut)
         {
