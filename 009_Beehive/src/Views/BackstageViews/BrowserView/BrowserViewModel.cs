@@ -222,7 +222,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
             MouseOverTileMenuItems = new ObservableCollection<IEmbeddedTileItem>();
 
 
-            NavigationService.ActiveCollectionChanged += (i_TreeNode, i_EventArgs) =>
+            NavigationService.ActiveCollectionChanged += (i_Sender, i_EventArgs) =>
             {
                 RefreshAddProductButtons();
             };

@@ -65,9 +65,9 @@ namespace Beehive.Views.BackstageViews.BrowserView
                 {
                     if (Get<int>(nameof(SelectedContextIndex)) == -1)
                     {
-                        if (ActiveServiceCRUDable is IServiceCRUDableContextSwitcher activeOctopusElement)
+                        if (ActiveServiceCRUDable is IServiceCRUDableContextSwitcher contextSwitcher)
                         {
-                            SelectedContext = activeOctopusElement.Contexts[0];
+                            SelectedContext = contextSwitcher.Contexts[0];
                         }
                         return 0;
                     }
@@ -80,10 +80,10 @@ namespace Beehive.Views.BackstageViews.BrowserView
                 {
                     var changed = Set(value, nameof(SelectedContextIndex));
 
-                    if (changed && ActiveServiceCRUDable is IServiceCRUDableContextSwitcher activeOctopusElement)
+                    if (changed && ActiveServiceCRUDable is IServiceCRUDableContextSwitcher contextSwitcher)
                     {
-                        activeOctopusElement.SelectedContext(value);//index
-                        SelectedContext = activeOctopusElement.Contexts[value];
+                        contextSwitcher.SelectedContext(value);//index
+                        SelectedContext = contextSwitcher.Contexts[value];
 
                         NavigationService.Initialize(ActiveServiceCRUDable);
                     }
@@ -98,7 +98,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
                     var set = Set(value, "CurrentViewStyle");
                     if (set)
                     {
-                        Settings.Set<string>("ViewStyle_" + ((IAdapter)ActiveServiceCRUDable).Identity, value.Style.ToString());
+                        Settings.Set<string>("ViewStyle_" + ActiveServiceCRUDable.Identity, value.Style.ToString());
 
                         Settings.Save();
                     }
@@ -194,9 +194,9 @@ namespace Beehive.Views.BackstageViews.BrowserView
                 });
             }
 
-            private bool IsNodeContainedByService(IServiceCRUDable i_ServiceCruDable, INode i_Node)
+            private bool IsNodeContainedByService(IServiceCRUDable i_ServiceCRUDable, INode i_Node)
             {
-                return i_ServiceCruDable?.ReadFromUniqueIdentifier(_container.SecurityTokens, i_Node.UID) != null;
+                return i_ServiceCRUDable?.ReadFromUniqueIdentifier(_container.SecurityTokens, i_Node.UID) != null;
             }
 
             private void ExecuteImmediateAction(TreeNode i_NewTreeNode)
@@ -239,7 +239,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
 
                 ContextSwitcher = new ObservableCollection<string>();
 
-                string id = ((IAdapter)i_ServiceCRUDable).Identity;
+                string id = i_ServiceCRUDable.Identity;
 
                 var viewStyle = ViewStyle.FromInt(Settings.Get<int>("ViewStyle_" + id, 3));
 
@@ -249,7 +249,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
                     {
                         case "AdapterServiceFavorites":
                         case "AdapterServiceRecent":
-                            CurrentViewStyle = ViewStyle.FromInt(0);
+                            CurrentViewStyle = ViewStyle.FromInt((int)BrowserViewStyle.Tile);
                             break;
                         default:
                             break;
@@ -262,7 +262,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
 
                 if (System.Windows.Threading.Dispatcher.CurrentDispatcher.CheckAccess())
                 {
-                    await System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke((Delegate)new Action(async () =>
+                    await System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(new Action(async () =>
                     {
                         FilterViewModelService.NavigationService = NavigationService;
 
@@ -271,11 +271,11 @@ namespace Beehive.Views.BackstageViews.BrowserView
                 }
             }
 
-            if (ActiveServiceCRUDable is IServiceCRUDableContextSwitcher activeOctopusElement)
+            if (ActiveServiceCRUDable is IServiceCRUDableContextSwitcher contextSwitcher)
             {
-                ContextSwitcher = new ObservableCollection<string>(activeOctopusElement.Contexts);
+                ContextSwitcher = new ObservableCollection<string>(contextSwitcher.Contexts);
 
-                activeOctopusElement.SelectedContext(0);
+                contextSwitcher.SelectedContext(0);
             }
 
             RaisePropertyChanged(() => ActiveServiceCRUDable);
@@ -334,7 +334,7 @@ namespace Beehive.Views.BackstageViews.BrowserView
                             {
                                 if (i_ButtonItems != null)
                                 {
-                                    i_ButtonItems.Items.ForEach(i_Item => { i_Item.ValidateSelected((IList<INode>)null); });
+                                    i_ButtonItems.Items.ForEach(i_Item => { i_Item.ValidateSelected(null); });
                                 }
                             });
 

@@ -13,8 +13,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Converters
             if (strLevelFrom == null)
                 return Visibility.Collapsed;
 
-            var comboVisibility = int.Parse(parameter as string);
-            switch (comboVisibility)
+            var barLevel = int.Parse(parameter as string);
+            switch (barLevel)
             {
                 case 1:
                     return strLevelFrom.Contains("Level") ? Visibility.Visible : Visibility.Collapsed;

@@ -26,8 +26,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
             {
                 try
                 {
-                    var x = File as IFileItems;
-                    if (x == null)
+                    var fileItems = File as IFileItems;
+                    if (fileItems == null)
                     {
                         if (IsFileDownloaded)
                         {
@@ -36,7 +36,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
                     }
                     else
                     {
-                        foreach (var fileItem in x.FileItems)
+                        foreach (var fileItem in fileItems.FileItems)
                         {
                             if (!System.IO.File.Exists(Path.Combine(File.FilePath, fileItem.Name)))
                             {

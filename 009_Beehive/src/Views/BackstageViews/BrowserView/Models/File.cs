@@ -34,8 +34,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         {
             get
             {
-                var x = Current as ICreationDetails;
-                return x != null && x.CreationDate > default(DateTime);
+                var creationDetails = Current as ICreationDetails;
+                return creationDetails != null && creationDetails.CreationDate > default(DateTime);
             }
         }
 
@@ -43,8 +43,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
         {
             get
             {
-                var x = Current as IExecutionDetails;
-                return x != null && x.LastExecutionDate > default(DateTime);
+                var executionDetails = Current as IExecutionDetails;
+                return executionDetails != null && executionDetails.LastExecutionDate > default(DateTime);
             }
         }
         public bool IsFileModified
@@ -53,8 +53,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
             {
                 try
                 {
-                    var x = Current as IFileItems;
-                    if (x == null)
+                    var fileItems = Current as IFileItems;
+                    if (fileItems == null)
                     {
                         if (IsFileDownloaded)
                         {
@@ -63,7 +63,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
                     }
                     else
                     {
-                        foreach (var fileItem in x.FileItems)
+                        foreach (var fileItem in fileItems.FileItems)
                         {
                             foreach (var fileName in fileItem.FileNames)
                             {

@@ -33,8 +33,7 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
 
         public IServiceCRUDable GetParentService()
         {
-            var isp = Current as IParentService;
-            return isp?.ParentService;
+            return (Current as IParentService)?.ParentService;
         }
 
         public TreeNode Parent { get; }
@@ -258,8 +257,8 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
                                     .ToList().AsParallel()
                                     .ForEach(i_ActItem =>
                                         {
-                                            var rootNode = GetInnerNode(Current);
-                                            if (i_ActItem.ValidateMouseOver(rootNode))
+                                            var innerNode = GetInnerNode(Current);
+                                            if (i_ActItem.ValidateMouseOver(innerNode))
                                             {
                                                 EmbeddedTileIndicatorItems.Add(i_ActItem);
                                             }
@@ -292,11 +291,11 @@ namespace Beehive.Views.BackstageViews.BrowserView.Models
             RaisePropertyChanged("TreeNodes");
         }
 
-        public void AddChildren(IEnumerable<INode> i_NodeCanBeParents)
+        public void AddChildren(IEnumerable<INode> i_ChildNodes)
         {
-            if (i_NodeCanBeParents == null) return;
+            if (i_ChildNodes == null) return;
 
-            var lstTreeNodes = i_NodeCanBeParents.Select(i_X => new TreeNode(_honeycombContainer, i_X, this)).ToList();
+            var lstTreeNodes = i_ChildNodes.Select(i_X => new TreeNode(_honeycombContainer, i_X, this)).ToList();
             Children.AddRange(lstTreeNodes);
             RaisePropertyChanged(nameof(Children));
         }
