@@ -64,7 +64,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 
             try
             {
-                Tuple<INode, string> cad = await System.Threading.Tasks.Task.Run(async () => await workingParentService.Create<IFileCAD>(_container.SecurityTokens, (INode)i_SelectedBranch));
+                Tuple<INode, string> cad = await System.Threading.Tasks.Task.Run(async () => await workingParentService.Create<IFileCAD>(_container.SecurityTokens, i_SelectedBranch));
                 if (cad.Item1 != null)
                 {
                     IFileCAD cadFile = cad.Item1 as IFileCAD;

@@ -56,7 +56,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands {
 
     #endregion
 
-    #region IAddRoutineCommand1 Members
+    #region IAddRoutineCommand Members
     private static string CreateFileFilters(IEnumerable<IAdapterApplication> i_ApplicationAdaptors) {
       string cmcFilter = string.Empty;
 
@@ -70,8 +70,8 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands {
           extensions = string.IsNullOrWhiteSpace(extensions) ? workingExt : extensions + ";" + workingExt;
         }
 
-        string adapter = $"{loopAdaptor.Name} ({extensions})|{extensions}";
-        cmcFilter = string.IsNullOrWhiteSpace(cmcFilter) ? adapter : cmcFilter + "|" + adapter;
+        string adapterFilter = $"{loopAdaptor.Name} ({extensions})|{extensions}";
+        cmcFilter = string.IsNullOrWhiteSpace(cmcFilter) ? adapterFilter : cmcFilter + "|" + adapterFilter;
       }
 
       string all = $"{Resources.ViewBackstage_AllFiles_Filter} ({"*.*"})|{"*.*"}";

@@ -112,15 +112,15 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 				return false;
 			}
 
-			var exists = _navigationService?.SelectedItem != null;
+			var canExecute = _navigationService?.SelectedItem != null;
 
 			if (_navigationService?.SelectedItem?.GetParentService() is IServiceSecurity serviceSecurity)
 			{
-				exists = !file.IsFileDownloaded && serviceSecurity.IsAllowableActivity(_container.SecurityTokens,
+				canExecute = !file.IsFileDownloaded && serviceSecurity.IsAllowableActivity(_container.SecurityTokens,
 					           PermissionFactory<Update, IFileMeasurementRoutine>.Get());
 			}
 
-			return exists;
+			return canExecute;
 		}
 
 		public RelayCommand<object> Wire(DynamicViewModelBase i_Vm)

@@ -36,7 +36,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
 
         public async void ExecuteCommand(TreeNode i_Obj)
         {
-            if (!(i_Obj.GetParentService() is IServiceThumbnailUpdate container))
+            if (!(i_Obj.GetParentService() is IServiceThumbnailUpdate thumbnailService))
                 return;
 
             var dialog = new WPFOpenFileService
@@ -48,7 +48,7 @@ namespace Beehive.Views.BackstageViews.DetailsView.Commands
             {
                 try
                 {
-                    await container.UpdateThumbnail(_container.SecurityTokens, i_Obj.Current, dialog.FileName);
+                    await thumbnailService.UpdateThumbnail(_container.SecurityTokens, i_Obj.Current, dialog.FileName);
                     await i_Obj.RefreshThumbnail();
                 }
                 catch (Exception e)
