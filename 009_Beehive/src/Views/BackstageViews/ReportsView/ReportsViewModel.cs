@@ -155,9 +155,8 @@ namespace Beehive.Views.BackstageViews.ReportsView
         {
             Options = i_Options;
 
-            var honeycombContainer = i_Container;
             var supportbarcodeInfo =
-                honeycombContainer.Adapters.OfType<ISupportsBarcodeInfo>().ToList();
+                i_Container.Adapters.OfType<ISupportsBarcodeInfo>().ToList();
             SupportsBarcodeInfo = supportbarcodeInfo.FirstOrDefault();
             IsBarcodeInfoSupported = SupportsBarcodeInfo != null;
 
@@ -216,14 +215,14 @@ namespace Beehive.Views.BackstageViews.ReportsView
             ChangeDateRangeCommand = new RelayCommand(() => Refresh());
             SetDateToTodayCommand = new RelayCommand(SetDateToToday);
             ScanBarcodeCommand = new RelayCommand(OnScanBarcode, () => IsBarcodeInfoSupported);
-            honeycombContainer.Applications.RegisterBeginBroadcast<IApplicationExecutionEventPublisher>(
+            i_Container.Applications.RegisterBeginBroadcast<IApplicationExecutionEventPublisher>(
                 (i_Adapter, i_Channel) =>
                 {
                     i_Channel.Subscribe<IExecutionResult>(this, i_Task => OnBeginBroadcast(i_Channel, i_Task));
                 });
 
             //handling other applications
-            var adapterApplications = honeycombContainer.Applications.OfType<IAdapterApplicationSupportsMultipleVersions>().ToList();
+            var adapterApplications = i_Container.Applications.OfType<IAdapterApplicationSupportsMultipleVersions>().ToList();
             if (adapterApplications.Any())
             {
                 List<IAdapter> activeAdapterApplications = new List<IAdapter>();
@@ -255,7 +254,7 @@ namespace Beehive.Views.BackstageViews.ReportsView
 
 
 
-            honeycombContainer.Applications.RegisterEndBroadcast<IApplicationExecutionEventPublisher>(
+            i_Container.Applications.RegisterEndBroadcast<IApplicationExecutionEventPublisher>(
                 (i_Adapter, i_Channel) => { OnEndBroadcast(i_Channel); });
 
             if (adapterApplications.Any())

@@ -179,10 +179,9 @@ namespace Beehive.Views.BackstageViews.AdaptersView.Models
                 var iconString = IconUrl.AbsoluteUri;
                 const string iconMarker = @"?icondata=";
                 var iconMarkerIndex = iconString.IndexOf(iconMarker, StringComparison.CurrentCultureIgnoreCase);
-                var result = iconMarkerIndex > 0 && iconMarkerIndex + iconMarker.Length < iconString.Length
+                return iconMarkerIndex > 0 && iconMarkerIndex + iconMarker.Length < iconString.Length
                     ? iconString.Substring(iconMarkerIndex + iconMarker.Length)
                     : @"M16,7V3H14V7H10V3H8V7H8C7,7 6,8 6,9V14.5L9.5,18V21H14.5V18L18,14.5V9C18,8 17,7 16,7Z";
-                return result;
             }
         }
 

@@ -36,8 +36,7 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Commands
         /// <param name="i_obj">The i object.</param>
         public void ExecuteCommand(object i_obj)
         {
-            string value = ViewModel.BackupFolder;
-            var cfd = new CommonFolderDialog(value);
+            var cfd = new CommonFolderDialog(ViewModel.BackupFolder);
            
             if (cfd.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
             {
