@@ -359,9 +359,9 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 					{
 						if (package.Dependencies != null && package.Dependencies.Any())
 						{
-							foreach (var dependencyPckage in package.Dependencies)
+							foreach (var dependencyId in package.Dependencies)
 							{
-								var dependency = Packages.FirstOrDefault(i_X => i_X.Id.Equals(dependencyPckage));
+								var dependency = Packages.FirstOrDefault(i_X => i_X.Id.Equals(dependencyId));
 								if (dependency != null)
 									dependency.ChangeType = PackageViewModel.ChangeTypeEnum.Install;
 							}
@@ -452,17 +452,17 @@ namespace Beehive.Views.BackstageViews.AdaptersView
 					CopyFilesRecursively(adapterPendingPath, package);
 				}
 
-				MessageBoxService m = new MessageBoxService();
-				var status = m.ShowOkCancel(Resources.AdaptersViewModel_InstallPackagesCommand_Restart_needed_to_complete_installation__Proceed_now_, null, DialogIcons.Question);
+				MessageBoxService messageBoxService = new MessageBoxService();
+				var status = messageBoxService.ShowOkCancel(Resources.AdaptersViewModel_InstallPackagesCommand_Restart_needed_to_complete_installation__Proceed_now_, null, DialogIcons.Question);
 				if(status == DialogResults.Cancel)
 					return;
 			}
 			WindowService.RestartApplication(true);
 		}
 
-		private void CopyFilesRecursively(string adapterPendingPath, string pendingPackageCopyContentToPublicDocs)
+		private void CopyFilesRecursively(string i_AdapterPendingPath, string i_PackageName)
 		{
-			var copyFrom = Path.Combine(adapterPendingPath, pendingPackageCopyContentToPublicDocs, "content");
+			var copyFrom = Path.Combine(i_AdapterPendingPath, i_PackageName, "content");
 			var commonDocumentsFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments);
 			var pathTo = Path.Combine(commonDocumentsFolder, "Garrolor");
 			CopyFiles(copyFrom, pathTo, i_IncludeSubFolders: true);

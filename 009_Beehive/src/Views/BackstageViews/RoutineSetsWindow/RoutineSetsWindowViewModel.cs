@@ -112,8 +112,8 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
         public void Init(ObservableCollection<TreeNode> i_Nodes)
         {
             IsBusy = true;
-            var nodes = i_Nodes?.FirstOrDefault();
-            if (nodes == null)
+            var firstNode = i_Nodes?.FirstOrDefault();
+            if (firstNode == null)
                 return;
 
             SavedPlayLists = new ObservableCollection<RoutineSets>();
@@ -122,7 +122,7 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
             {
                 if (activeService == null)
                 {
-                    activeService = nodes.GetParentService();
+                    activeService = firstNode.GetParentService();
                     RoutineSets = new RoutineSets((IAdapterService)activeService) { Routines = new ObservableCollection<RoutineSet>() };
                 }
                 SelectedItem = node;
@@ -353,23 +353,23 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
             }
             else
             {
-                if (i_BrowserCollection.Current is IFileMeasurementRoutine measRoutuine && !i_BrowserCollection.HasChildren)
+                if (i_BrowserCollection.Current is IFileMeasurementRoutine measurementRoutine && !i_BrowserCollection.HasChildren)
                 {
                      WindowService.RunOnUi(() =>
                     {
-                        var aNode = new RoutineSet()
+                        var routineSet = new RoutineSet()
                         {
-                            Name = measRoutuine.Name,
+                            Name = measurementRoutine.Name,
                             Uid = i_BrowserCollection.Current.UID,
                             IsChecked = false,
                             IsRoot = true,
                             IsExpanded = true,
                             Routines = new ObservableCollection<RoutineSet>()
                         };
-                        var routineSetContainsRoutine = RoutineSetContainsRoutine(i_Routines, aNode);
+                        var routineSetContainsRoutine = RoutineSetContainsRoutine(i_Routines, routineSet);
                         if (routineSetContainsRoutine != null)
                             return false;
-                        i_Routines.Add(aNode);
+                        i_Routines.Add(routineSet);
                         return true;
                     });
                     return;
@@ -646,9 +646,9 @@ public class RoutineSetsWindowViewModel : DynamicStatusViewModelBase
             {
                 try
                 {
-                    var textWriter = new StreamReader(filename);
-                    string xml = textWriter.ReadToEnd();
-                    textWriter.Close();
+                    var textReader = new StreamReader(filename);
+                    string xml = textReader.ReadToEnd();
+                    textReader.Close();
                     RoutineSets playList = xml.XmlToObject<RoutineSets>();
                     if (playList is null)
                         continue;

@@ -52,18 +52,18 @@ namespace Beehive.Views.BackstageViews.SettingsView
 
         public override void Load()
         {
-            var _GeneralOptionView = new GeneralOptionsView.GeneralOptionsView
+            var generalOptionsView = new GeneralOptionsView.GeneralOptionsView
             {
                 State = States.Content,
             };
-            OptionsViews = new ObservableCollection<IOptionsView>{_GeneralOptionView};
+            OptionsViews = new ObservableCollection<IOptionsView>{generalOptionsView};
 
             m_Container.ForEach<IOptionsView>(i_Y =>
             {
                 OptionsViews.Add(i_Y);
-                var _View = i_Y as ViewBase;
-                if (_View != null)
-                    _View.State = States.Content;
+                var view = i_Y as ViewBase;
+                if (view != null)
+                    view.State = States.Content;
             });
         }
 

@@ -172,9 +172,9 @@ namespace Beehive.Views.BackstageViews.StartView
 
             EnumerableExtensions.ForEach(_container.GetEmbeddedContentViewsOfId(EmbeddedContainerViewIds.StartView), i_Y =>
             {
-                if (i_Y.Content is ViewBase i_ViewBase && i_ViewBase.State != States.Normal)
+                if (i_Y.Content is ViewBase viewBase && viewBase.State != States.Normal)
                 {
-                    i_ViewBase.State = States.Normal;
+                    viewBase.State = States.Normal;
                 }
                 if (i_Y is IHomeElementContent homeElementContent)
                 {

@@ -66,10 +66,10 @@ namespace Beehive.Views.BackstageViews.WorkflowInfoWindow
                 m_Container.GetEmbeddedContentViewsOfId(EmbeddedContainerViewIds.DetailsView)
                     .ForEach(i_Y =>
                     {
-                        var _View = i_Y.Content as ViewBase;
-                        if (_View != null && _View.State != States.Content)
+                        var view = i_Y.Content as ViewBase;
+                        if (view != null && view.State != States.Content)
                         {
-                            _View.State = States.Content;
+                            view.State = States.Content;
                         }
 
                         if (i_Y.Button != null) return;

@@ -234,13 +234,13 @@ namespace Beehive.Views.BackstageViews.AdaptersView.Models
 
         public bool Contains(string i_SearchTerm)
         {
-            var compareInfo = Thread.CurrentThread.CurrentCulture;
+            var culture = Thread.CurrentThread.CurrentCulture;
             return
-                compareInfo.CompareInfo.IndexOf(Name, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Authors, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Description ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Summary ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(string.Join(" ", Tags ?? new string[0]), i_SearchTerm,
+                culture.CompareInfo.IndexOf(Name, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Authors, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Description ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Summary ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(string.Join(" ", Tags ?? new string[0]), i_SearchTerm,
                     CompareOptions.IgnoreCase) >= 0;
         }
 

@@ -36,7 +36,7 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Commands
         /// <param name="i_obj">The i object.</param>
         public void ExecuteCommand(object i_obj)
         {
-            var fileName = string.Empty;
+            var folder = string.Empty;
             var param = i_obj as string;
             if (param == null)
             {
@@ -47,15 +47,15 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Commands
             {
                 case "Reports":
                     {
-                        fileName = ViewModel.AllReportsFolder;
+                        folder = ViewModel.AllReportsFolder;
                         break;
                     }
                 case "JSON":
-                    fileName = ViewModel.JsonCustomFolder;
+                    folder = ViewModel.JsonCustomFolder;
                     break;
             }
 
-            var cfd = new CommonFolderDialog(fileName);
+            var cfd = new CommonFolderDialog(folder);
             if (cfd.ShowDialog() == Microsoft.WindowsAPICodePack.Dialogs.CommonFileDialogResult.Ok)
             {
                 switch (param)

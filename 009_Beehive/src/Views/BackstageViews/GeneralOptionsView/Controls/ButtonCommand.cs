@@ -9,8 +9,8 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
     /// <typeparam name="T">Generic type</typeparam>
     public class ButtonCommand<T> : ICommand 
     {
-        private readonly Action<T> _iExecuteAction;
-        private readonly Func<T, bool> _iCanExecute;
+        private readonly Action<T> _executeAction;
+        private readonly Func<T, bool> _canExecute;
 
         /// <summary>
         /// Determines whether can execute button command
@@ -18,7 +18,7 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
         /// <param name="i_Parameter">The parameter</param>
         public bool CanExecute(object i_Parameter)
         {
-            return _iCanExecute((T) i_Parameter);
+            return _canExecute((T) i_Parameter);
         }
 
        /// <summary>
@@ -28,7 +28,7 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
         {
             if (CanExecute(i_Parameter))
             {
-                _iExecuteAction((T)i_Parameter);
+                _executeAction((T)i_Parameter);
             }
         }
 
@@ -52,8 +52,8 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
         /// <param name="i_CanExecute">the function</param>
         public ButtonCommand(Action<T> i_ExecuteAction, Func<T, bool> i_CanExecute)
         {
-            _iExecuteAction = i_ExecuteAction;
-            _iCanExecute = i_CanExecute;
+            _executeAction = i_ExecuteAction;
+            _canExecute = i_CanExecute;
         }
     }
 }

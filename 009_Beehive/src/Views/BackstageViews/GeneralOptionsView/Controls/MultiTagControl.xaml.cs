@@ -192,11 +192,11 @@ namespace Beehive.Views.BackstageViews.GeneralOptionsView.Controls
             }
             _isSelecting = true;
             AvailableItems.Clear();
-            foreach (var itemsSource in ItemsSource)
+            foreach (var item in ItemsSource)
             {
-                if (!SelectedItems.Contains(itemsSource))
+                if (!SelectedItems.Contains(item))
                 {
-                    AvailableItems.Add(itemsSource);
+                    AvailableItems.Add(item);
                 }
             }
             SelectionChanged = true;

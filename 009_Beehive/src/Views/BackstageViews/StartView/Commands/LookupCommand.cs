@@ -62,7 +62,7 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
                 return;
             }
 
-            var list = new List<Detail>();
+            var details = new List<Detail>();
 
             LookupDetailsWindow.LookupDetailsWindow.ShowSingle();
 
@@ -86,7 +86,7 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
                         _navigationService.SelectedItem = TreeNodeWrapper.CreateTreeNode(_container, node);
                         _detailsViewModel.SelectedItem = _navigationService.SelectedItem;
 
-                        list.Add(new Detail());
+                        details.Add(new Detail());
 
                         return;
                     }
@@ -104,7 +104,7 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
                             _navigationService.SelectedItem = _detailsViewModel.SelectedItems.FirstOrDefault();
                             _detailsViewModel.SelectedItem = _navigationService.SelectedItem;
 
-                            list.Add(new Detail());
+                            details.Add(new Detail());
                         }
                     }
                 }
@@ -116,8 +116,8 @@ namespace Beehive.Views.BackstageViews.StartView.Commands
                 }
             });
 
-            _navigationService.SelectedDetails = list.Count == 0 ? null : list[0];
-            if (list.Count == 0)
+            _navigationService.SelectedDetails = details.Count == 0 ? null : details[0];
+            if (details.Count == 0)
             {
                 // An unknown id looked up again leaves SelectedDetails null, which raises no change.
                 LookupDetailsWindow.LookupDetailsWindow.SetNotFound();
