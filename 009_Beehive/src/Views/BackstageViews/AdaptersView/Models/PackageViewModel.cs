@@ -179,10 +179,9 @@ namespace Beehive.Views.BackstageViews.AdaptersView.Models
                 var iconString = IconUrl.AbsoluteUri;
                 const string iconMarker = @"?icondata=";
                 var iconMarkerIndex = iconString.IndexOf(iconMarker, StringComparison.CurrentCultureIgnoreCase);
-                var result = iconMarkerIndex > 0 && iconMarkerIndex + iconMarker.Length < iconString.Length
+                return iconMarkerIndex > 0 && iconMarkerIndex + iconMarker.Length < iconString.Length
                     ? iconString.Substring(iconMarkerIndex + iconMarker.Length)
                     : @"M16,7V3H14V7H10V3H8V7H8C7,7 6,8 6,9V14.5L9.5,18V21H14.5V18L18,14.5V9C18,8 17,7 16,7Z";
-                return result;
             }
         }
 
@@ -235,13 +234,13 @@ namespace Beehive.Views.BackstageViews.AdaptersView.Models
 
         public bool Contains(string i_SearchTerm)
         {
-            var compareInfo = Thread.CurrentThread.CurrentCulture;
+            var culture = Thread.CurrentThread.CurrentCulture;
             return
-                compareInfo.CompareInfo.IndexOf(Name, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Authors, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Description ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(Summary ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
-                compareInfo.CompareInfo.IndexOf(string.Join(" ", Tags ?? new string[0]), i_SearchTerm,
+                culture.CompareInfo.IndexOf(Name, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Authors, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Description ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(Summary ?? string.Empty, i_SearchTerm, CompareOptions.IgnoreCase) >= 0 ||
+                culture.CompareInfo.IndexOf(string.Join(" ", Tags ?? new string[0]), i_SearchTerm,
                     CompareOptions.IgnoreCase) >= 0;
         }
 
